@@ -15,7 +15,7 @@ namespace DownloadCALVENIXInvoices.Controller
         /// Decrypted once when the class is first used; a bad key or value makes every later use of
         /// the class fail with a type initializer exception.
         /// </summary>
-        private static string _CRMEntityValue = ControllerEncode.DecryptConfig(ConfigurationManager.ConnectionStrings["CRMEntities"].ToString(), "CONFIG_KEY_PLACEHOLDER");
+        private static string _CRMEntityValue = ControllerEncode.DecryptConfig(ConfigurationManager.ConnectionStrings["CRMEntities"].ToString(), "CONFIG_ENCRYPTION_PASSPHRASE");
 
         public static List<CRMServer> CRMServer()
         {

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace DownloadCALVENIXInvoices.Controller
 {
-    public static class ControllerInvoice
+    public static partial class ControllerInvoice
     {
         /// <summary>
         /// Returns signed invoices for one series, seller and buyer whose issue date falls within

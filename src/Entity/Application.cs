@@ -1,0 +1,13 @@
+using System;
+
+namespace DownloadCALVENIXInvoices.Entity
+{
+    /// <summary>
+    /// Application that users and roles belong to.
+    /// </summary>
+    public class Application
+    {
+        public Guid ApplicationId { get; set; }
+        public string ApplicationName { get; set; }
+    }
+}
