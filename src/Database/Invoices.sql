@@ -12,9 +12,9 @@ CREATE TABLE "CRMITemplateFile" (
     "CRMTemplateFileId" uuid PRIMARY KEY,
     "TemplateFile" bytea,
     "Logo" boolean,
-    "LogoFile" bytea,
+    "LogoFile" text,
     "Blurred" boolean,
-    "PatternBlurredFile" bytea
+    "PatternBlurredFile" text
 );
 
 CREATE TABLE "ListInvoiceGTGTOne" (

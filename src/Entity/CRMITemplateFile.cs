@@ -12,8 +12,8 @@ namespace DownloadCALVENIXInvoices.Entity
         public Guid CRMTemplateFileId { get; set; }
         public byte[] TemplateFile { get; set; }
         public bool? Logo { get; set; }
-        public byte[] LogoFile { get; set; }
+        public string LogoFile { get; set; }
         public bool? Blurred { get; set; }
-        public byte[] PatternBlurredFile { get; set; }
+        public string PatternBlurredFile { get; set; }
     }
 }

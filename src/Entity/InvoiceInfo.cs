@@ -22,7 +22,10 @@ namespace DownloadCALVENIXInvoices.Entity
         public string sellerWebsite { get; set; }
         public string sellerBankName { get; set; }
         public string sellerBankAccount { get; set; }
-        public string sellerInfoOther { get; set; }
+        public string sellerInfoOther1 { get; set; }
+        public string sellerInfoOther2 { get; set; }
+        public string sellerInfoOther3 { get; set; }
+        public string sellerInfoOther4 { get; set; }
         public string buyerLegalName { get; set; }
         public string buyerTaxCode { get; set; }
         public string buyerAddressLine { get; set; }
@@ -46,6 +49,18 @@ namespace DownloadCALVENIXInvoices.Entity
         public decimal? AmountWithoutVAT { get; set; }
         public decimal? AmountVAT { get; set; }
         public decimal? AmountWithVAT { get; set; }
+        public decimal? AmountWithoutVAT0 { get; set; }
+        public decimal? AmountWithoutVAT5 { get; set; }
+        public decimal? AmountWithoutVAT8 { get; set; }
+        public decimal? AmountWithoutVAT10 { get; set; }
+        public decimal? AmountVAT0 { get; set; }
+        public decimal? AmountVAT5 { get; set; }
+        public decimal? AmountVAT8 { get; set; }
+        public decimal? AmountVAT10 { get; set; }
+        public decimal? AmountWithVAT0 { get; set; }
+        public decimal? AmountWithVAT5 { get; set; }
+        public decimal? AmountWithVAT8 { get; set; }
+        public decimal? AmountWithVAT10 { get; set; }
         public decimal? AmountWithoutVATKC { get; set; }
         public decimal? AmountVATKC { get; set; }
         public decimal? AmountWithoutVATX { get; set; }
