@@ -8,7 +8,6 @@ using DevExpress.XtraEditors;
 
 using DownloadCALVENIXInvoices.Entity;
 using DownloadCALVENIXInvoices.Controller;
-using DownloadCALVENIXInvoices.Connection;
 using System.Globalization;
 using DevExpress.XtraSplashScreen;
 using DevExpress.XtraPrinting.Drawing;

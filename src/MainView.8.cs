@@ -3,22 +3,14 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
-using DevExpress.XtraLayout.Utils;
 using DevExpress.XtraReports.UI;
 using DevExpress.XtraEditors.Repository;
 using System.ComponentModel;
 using DownloadCALVENIXInvoices.Controller;
 using DownloadCALVENIXInvoices.Entity;
 using DevExpress.XtraBars.Navigation;
-using DownloadCALVENIXInvoices.Hepper;
 using System.Drawing.Printing;
-using DownloadCALVENIXInvoices.Controller.APIController;
-using DownloadCALVENIXInvoices.DAO;
 using DevExpress.Utils;
-using DownloadCALVENIXInvoices.Invoicecode;
-using DownloadCALVENIXInvoices.Element;
-using DevExpress.XtraEditors.DXErrorProvider;
-using DownloadCALVENIXInvoices.Element.InputValidate;
 using System.Runtime.Remoting.Messaging;
 
 namespace DownloadCALVENIXInvoices

@@ -4,32 +4,21 @@ using System.Net.Sockets;
 using System.Runtime.Remoting;
 
 using DevExpress.XtraEditors;
-using DevExpress.XtraLayout.Utils;
 using DevExpress.XtraEditors.Controls;
 using System.Threading;
-using DevExpress.XtraRichEdit;
 using System.ComponentModel;
 
 using System.Net.Configuration;
 using System.Net.NetworkInformation;
 using DevExpress.XtraBars;
-using DevExpress.XtraBars.Ribbon;
-using DevExpress.XtraBars.Ribbon.ViewInfo;
 using System.Globalization;
 using DevExpress.XtraPrinting;
-using DevExpress.XtraGrid.Views.Grid;
 
 using DownloadCALVENIXInvoices.Entity;
 using System.Xml.XPath;
 using DevExpress.XtraReports.UI;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid;
-using DownloadCALVENIXInvoices.Report;
-using DownloadCALVENIXInvoices.Util;
 using DevExpress.XtraBars.Navigation;
-using CALVENIX.OBJECT.TEMPLATE;
 using DownloadCALVENIXInvoices.Controller;
-using DevExpress.XtraGrid.Views.Layout;
 
 namespace DownloadCALVENIXInvoices
 {

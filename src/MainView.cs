@@ -97,6 +97,8 @@ namespace DownloadCALVENIXInvoices
         private string _invoiceSeri = "";
 
         private Guid _parentCustomerId = Guid.Empty;
+        private DateTime _datedateEdit_FromDate;
+        private DateTime _datedateEdit_ToDate;
         private DevExpress.XtraEditors.CheckEdit checkEdit_HDLoi;
         private DevExpress.XtraEditors.CheckEdit checkEdit_HDDaHuy;
         private DevExpress.XtraEditors.CheckEdit checkEdit_HDHoanTat;

@@ -14,3 +14,6 @@ CREATE TABLE "CRMCustomer" (
     "DownloadPermision" boolean,
     "DownloadAmount" integer
 );
+
+-- The CRM server of this machine, whose invoice database is "invoices".
+INSERT INTO "CRMServer" VALUES ('00000000-0000-0000-0000-000000000001', 'localhost', 'Server=127.0.0.1;Database=invoices;User Id=invoices;Password=invoices');

@@ -1,0 +1,185 @@
+// Stand-in for part of the DevExpress suite (DevExpress.Spreadsheet), written from this project's
+// callers only. A Workbook loads and saves .xlsx files through ClosedXML; Range["C2"] reaches a
+// cell (or range) of the active (first) worksheet, whose Value and NumberFormat can be set.
+using System;
+using System.Globalization;
+using System.IO;
+using ClosedXML.Excel;
+
+namespace DevExpress.Spreadsheet
+{
+    public enum DocumentFormat { Undefined, Xlsx }
+
+    /// <summary>A cell value; the project assigns strings, numbers and dates to it.</summary>
+    public class CellValue
+    {
+        private CellValue(object value) { Value = value; }
+
+        /// <summary>The plain value: null, string, double, decimal, DateTime or bool.</summary>
+        public object Value { get; }
+        public bool IsEmpty => Value == null;
+        public static readonly CellValue Empty = new CellValue(null);
+
+        public object ToObject() => Value;
+        public override string ToString() => Convert.ToString(Value, CultureInfo.CurrentCulture) ?? "";
+
+        public static implicit operator CellValue(string value) => value == null ? Empty : new CellValue(value);
+        public static implicit operator CellValue(double value) => new CellValue(value);
+        public static implicit operator CellValue(decimal value) => new CellValue(value);
+        public static implicit operator CellValue(int value) => new CellValue((double)value);
+        public static implicit operator CellValue(long value) => new CellValue((double)value);
+        public static implicit operator CellValue(float value) => new CellValue((double)value);
+        public static implicit operator CellValue(DateTime value) => new CellValue(value);
+        public static implicit operator CellValue(bool value) => new CellValue(value);
+
+        public static CellValue FromObject(object value)
+        {
+            switch (value)
+            {
+                case null: return Empty;
+                case CellValue cv: return cv;
+                case string s: return s;
+                case decimal m: return m;
+                case DateTime d: return d;
+                case bool b: return b;
+                case IConvertible c when value is byte || value is sbyte || value is short || value is ushort || value is int
+                                       || value is uint || value is long || value is ulong || value is float || value is double:
+                    return c.ToDouble(CultureInfo.InvariantCulture);
+                default: return value.ToString();
+            }
+        }
+    }
+
+    /// <summary>A cell or block of cells of a worksheet.</summary>
+    public class CellRange
+    {
+        private readonly IXLRange _range;
+        internal CellRange(IXLRange range) { _range = range; }
+
+        /// <summary>The value of the top-left cell; setting it sets every cell of the range.</summary>
+        public CellValue Value
+        {
+            get { return CellValue.FromObject(_range.FirstCell().Value is string s && s.Length == 0 ? null : _range.FirstCell().Value); }
+            set
+            {
+                var v = value?.Value;
+                foreach (var cell in _range.Cells())
+                {
+                    switch (v)
+                    {
+                        case null: cell.Clear(XLClearOptions.Contents); break;
+                        case string s: cell.SetValue(s); break;
+                        case decimal m: cell.SetValue(m); break;
+                        case double d: cell.SetValue(d); break;
+                        case DateTime dt: cell.SetValue(dt); break;
+                        case bool b: cell.SetValue(b); break;
+                        default: cell.SetValue(v.ToString()); break;
+                    }
+                }
+            }
+        }
+
+        /// <summary>The Excel number format of the range, e.g. "#,##0.######".</summary>
+        public string NumberFormat
+        {
+            get { return _range.FirstCell().Style.NumberFormat.Format; }
+            set { _range.Style.NumberFormat.Format = value; }
+        }
+
+        public string GetReferenceA1() => _range.RangeAddress.ToStringRelative();
+    }
+
+    /// <summary>Gives Range["A1"] / Range["A1:C3"] access on a sheet.</summary>
+    public class RangeProvider
+    {
+        private readonly Func<IXLWorksheet> _sheet;
+        internal RangeProvider(Func<IXLWorksheet> sheet) { _sheet = sheet; }
+        public CellRange this[string reference] => new CellRange(_sheet().Range(reference));
+    }
+
+    public class Worksheet
+    {
+        internal Worksheet(IXLWorksheet sheet)
+        {
+            Sheet = sheet;
+            Range = new RangeProvider(() => Sheet);
+        }
+
+        internal IXLWorksheet Sheet { get; }
+        public string Name { get => Sheet.Name; set => Sheet.Name = value; }
+        public RangeProvider Range { get; }
+        public CellRange this[string reference] => Range[reference];
+    }
+
+    public class WorksheetCollection
+    {
+        private readonly Workbook _book;
+        internal WorksheetCollection(Workbook book) { _book = book; }
+        public int Count => _book.Book.Worksheets.Count;
+        /// <summary>The sheet at a 0-based index.</summary>
+        public Worksheet this[int index] => new Worksheet(_book.Book.Worksheet(index + 1));
+        public Worksheet this[string name] => new Worksheet(_book.Book.Worksheet(name));
+        public Worksheet ActiveWorksheet => this[0];
+    }
+
+    public class WorkbookOptions
+    {
+        /// <summary>The culture the workbook formats numbers and dates with (kept; ClosedXML writes raw values).</summary>
+        public CultureInfo Culture { get; set; } = CultureInfo.CurrentCulture;
+    }
+
+    /// <summary>An Excel workbook backed by ClosedXML.</summary>
+    public class Workbook : IDisposable
+    {
+        public Workbook()
+        {
+            Book = new XLWorkbook();
+            Book.AddWorksheet("Sheet1");
+            Worksheets = new WorksheetCollection(this);
+            Range = new RangeProvider(() => Book.Worksheet(1));
+        }
+
+        internal XLWorkbook Book { get; private set; }
+        public WorksheetCollection Worksheets { get; }
+        public WorkbookOptions Options { get; } = new WorkbookOptions();
+        /// <summary>Ranges of the first worksheet.</summary>
+        public RangeProvider Range { get; }
+
+        public bool LoadDocument(string fileName)
+        {
+            fileName = LocalPath(fileName);
+            var old = Book;
+            Book = new XLWorkbook(fileName);
+            old?.Dispose();
+            return true;
+        }
+
+        public bool LoadDocument(string fileName, DocumentFormat format) => LoadDocument(fileName);
+
+        public bool LoadDocument(Stream stream, DocumentFormat format)
+        {
+            var old = Book;
+            Book = new XLWorkbook(stream);
+            old?.Dispose();
+            return true;
+        }
+
+        public void SaveDocument(string fileName, DocumentFormat format)
+        {
+            Book.SaveAs(LocalPath(fileName));
+        }
+
+        public void SaveDocument(string fileName) => SaveDocument(fileName, DocumentFormat.Xlsx);
+
+        public void SaveDocument(Stream stream, DocumentFormat format) => Book.SaveAs(stream);
+
+        public void Dispose() { Book?.Dispose(); }
+
+        /// <summary>On Linux/Mono, turns Windows-style '\' separators into '/'.</summary>
+        private static string LocalPath(string path)
+        {
+            if (path != null && Path.DirectorySeparatorChar == '/') path = path.Replace('\\', '/');
+            return path;
+        }
+    }
+}
