@@ -1242,7 +1242,7 @@ namespace DownloadCALVENIXInvoices
                         }
                         XRTableCell xrTableCellAmountAfterPositizon = (XRTableCell)report.FindControl("xrTableCellAmount", true);
                         xrTableCellAmountAfterPositizon.DataBindings.AddRange(new XRBinding[] {
-                             new XRBinding("Text", null, "TotalAmountWithoutVat", InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalAmount)))
+                             new XRBinding("Text", null, "TotalAmount", InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalAmount)))
                          });
                         XRTableCell xrdiscountAmount = (XRTableCell)report.FindControl("tableCellDiscountAmount", true);
                         if (xrdiscountAmount != null)
@@ -1279,7 +1279,7 @@ namespace DownloadCALVENIXInvoices
                         }
                         XRTableCell xrTableCellAmountAfterPositizon = (XRTableCell)report.FindControl("xrTableCellAmount", true);
                         xrTableCellAmountAfterPositizon.DataBindings.AddRange(new XRBinding[] {
-                             new XRBinding("Text", null, "TotalAmountWithoutVat", "{0:#,0.##}")
+                             new XRBinding("Text", null, "TotalAmount", "{0:#,0.##}")
                          });
                         XRTableCell xrdiscountAmount = (XRTableCell)report.FindControl("tableCellDiscountAmount", true);
                         if (xrdiscountAmount != null)

@@ -28,7 +28,7 @@ namespace DownloadCALVENIXInvoices.Controller
                 // to the Huy list, so the two sets never share a row through that value.
                 var temp = Edbc.ListInvoiceGTGTs.Where(
                                                             i =>
-                                                                  i.isSign == true && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode == buyerTaxCode &&
+                                                                  i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode == buyerTaxCode &&
                                                                   DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom)
                                                                   &&
                                                                   DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == 3

@@ -52,13 +52,12 @@ namespace DownloadCALVENIXInvoices.Controller
             using (var context = new InvoicesEntities(CRMServerId))
             {
                 // The database filter keeps completed invoices (Flag 3) that are not type 7. After
-                // AsEnumerable, the second Where runs in memory and drops type 3 unless
-                // PassiveInvoice is exactly true. A null PassiveInvoice counts as not true there,
-                // so those rows are removed. The list is ordered again after that filter so
-                // callers still get it by invoice number.
+                // AsEnumerable, the second Where runs in memory and drops type 3 when
+                // PassiveInvoice is exactly true, the rows the cancelled queries return. The list is
+                // ordered again after that filter so callers still get it by invoice number.
                 return context.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode == buyerTaxCode
                 && DbFunctions.TruncateTime(i.DateCreate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == 3 && i.AdjustmentType != 7)
-                    .OrderBy(i => i.InvoiceNumber).AsEnumerable().Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice != true)).OrderBy(i => i.InvoiceNumber).ToList();
+                    .OrderBy(i => i.InvoiceNumber).AsEnumerable().Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
         public static List<ListInvoiceSale> GetListInvoiceSaleToDateCreaterBuyerTaxCodeHoanTatParentId(Guid CRMServerId, DateTime _datetimefom, DateTime _datetimeto, string InvoiceSeries, Guid ParentId, string buyerTaxCode)
@@ -70,7 +69,7 @@ namespace DownloadCALVENIXInvoices.Controller
                 // and the list must be built before the context is disposed.
                 return context.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.ParentCustomerId == ParentId && i.BuyerTaxCode == buyerTaxCode
                 && DbFunctions.TruncateTime(i.DateCreate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == 3 && i.AdjustmentType != 7)
-                    .OrderBy(i => i.InvoiceNumber).AsEnumerable().Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice != true)).OrderBy(i => i.InvoiceNumber).ToList();
+                    .OrderBy(i => i.InvoiceNumber).AsEnumerable().Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
 
@@ -126,9 +125,9 @@ namespace DownloadCALVENIXInvoices.Controller
                 // InvoiceIssuedDate is compared by date only through TruncateTime, so the whole
                 // end day is included. For example, an end value of 10:00 on the 5th still matches
                 // an invoice issued at 23:30 on the 5th.
-                return context.ListInvoiceSales.Where(i => i.isSign == true && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode == buyerTaxCode
+                return context.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode == buyerTaxCode
                 && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == 3 && i.AdjustmentType != 7)
-                    .OrderBy(i => i.InvoiceNumber).AsEnumerable().Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice != true)).OrderBy(i => i.InvoiceNumber).ToList();
+                    .OrderBy(i => i.InvoiceNumber).AsEnumerable().Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
         public static List<ListInvoiceSale> GetListInvoiceSaleToDateExportBuyerTaxCodeHoanTatParentId(Guid CRMServerId, DateTime _datetimefom, DateTime _datetimeto, string InvoiceSeries, Guid ParentId, string buyerTaxCode)
@@ -137,9 +136,9 @@ namespace DownloadCALVENIXInvoices.Controller
             {
                 // The day bounds are inclusive, and the rows are filtered in two stages: on the
                 // database first, then in memory.
-                return context.ListInvoiceSales.Where(i => i.isSign == true && i.ParentCustomerId == ParentId && i.BuyerTaxCode == buyerTaxCode
+                return context.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.ParentCustomerId == ParentId && i.BuyerTaxCode == buyerTaxCode
                 && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == 3 && i.AdjustmentType != 7)
-                    .OrderBy(i => i.InvoiceNumber).AsEnumerable().Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice != true)).OrderBy(i => i.InvoiceNumber).ToList();
+                    .OrderBy(i => i.InvoiceNumber).AsEnumerable().Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
 

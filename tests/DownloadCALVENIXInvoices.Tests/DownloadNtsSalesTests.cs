@@ -66,13 +66,6 @@ namespace DownloadCALVENIXInvoices.Tests
             return window;
         }
 
-        /// <summary>A file the program wrote into folder; on Mono a "\" joined name may land beside the folder.</summary>
-        public static string FileIn(string folder, string name)
-        {
-            string path = Path.Combine(folder, name);
-            return File.Exists(path) ? path : folder + "\\" + name;
-        }
-
         public static string PdfText(string path)
         {
             var start = new ProcessStartInfo("pdftotext", "-layout \"" + path + "\" -") { RedirectStandardOutput = true, UseShellExecute = false };
@@ -86,16 +79,9 @@ namespace DownloadCALVENIXInvoices.Tests
 
         public static string NewFolder()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "wtB-" + Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             return folder;
-        }
-
-        public static void Delete(string folder)
-        {
-            foreach (var file in Directory.GetFiles(Path.GetDirectoryName(folder), Path.GetFileName(folder) + "\\*"))
-                File.Delete(file);
-            Directory.Delete(folder, true);
         }
     }
 
@@ -128,15 +114,15 @@ namespace DownloadCALVENIXInvoices.Tests
                     Download(window, folder);
                     Assert.Equal("Đã tải xong hóa đơn", window.Messages.Last());
                 }
-                string first = InvoiceRows.PdfText(InvoiceRows.FileIn(folder, "HoaDon-0101010101-1C26TAA-0000001.pdf"));
-                foreach (var expected in new[] { "1C26TAA", "0000001", "Ngay 10 Thang 03 Nam 2026", "Cong ty B1", "1 | Ban go | Cai | 2 | 550.000 | 10 | 1.100.000", "1.210.000" })
+                string first = InvoiceRows.PdfText(Path.Combine(folder, "HoaDon-0101010101-1C26TAA-0000001.pdf"));
+                foreach (var expected in new[] { "1C26TAA", "0000001", "Ngay 10 Thang 03 Nam 2026", "Cong ty B1", "1 | Ban go | Cai | 2 | 550.000 | 10 | 1.210.000", "1.210.000" })
                     Assert.Contains(expected, first);
                 Assert.DoesNotContain("DA HUY", first);
-                Assert.Contains("DA HUY", InvoiceRows.PdfText(InvoiceRows.FileIn(folder, "HoaDon-0101010101-1C26TAA-0000002.pdf")));
-                Assert.Equal("<HDon><SHDon>1</SHDon></HDon>", File.ReadAllText(InvoiceRows.FileIn(folder, "HoaDon-0101010101-1C26TAA-0000001.xml")));
-                Assert.False(File.Exists(InvoiceRows.FileIn(folder, "HoaDon-0101010101-1C26TAA-0000003.pdf")));
+                Assert.Contains("DA HUY", InvoiceRows.PdfText(Path.Combine(folder, "HoaDon-0101010101-1C26TAA-0000002.pdf")));
+                Assert.Equal("<HDon><SHDon>1</SHDon></HDon>", File.ReadAllText(Path.Combine(folder, "HoaDon-0101010101-1C26TAA-0000001.xml")));
+                Assert.False(File.Exists(Path.Combine(folder, "HoaDon-0101010101-1C26TAA-0000003.pdf")));
             }
-            finally { InvoiceRows.Delete(folder); }
+            finally { Directory.Delete(folder, true); }
         }
 
         [Fact]
@@ -153,13 +139,13 @@ namespace DownloadCALVENIXInvoices.Tests
                     Download(window, folder);
                     Assert.Equal("Đã tải xong hóa đơn", window.Messages.Last());
                 }
-                string second = InvoiceRows.PdfText(InvoiceRows.FileIn(folder, "HoaDon-0101010101-1C26TAA-0000002.pdf"));
+                string second = InvoiceRows.PdfText(Path.Combine(folder, "HoaDon-0101010101-1C26TAA-0000002.pdf"));
                 foreach (var expected in new[] { "1C26TAA", "0000002", "Ngay 11 Thang 03 Nam 2026", "Cong ty B2", "Ban go", "1.100.000", "1.210.000" })
                     Assert.Contains(expected, second);
-                Assert.Equal("<HDon><SHDon>2</SHDon></HDon>", File.ReadAllText(InvoiceRows.FileIn(folder, "HoaDon-0101010101-1C26TAA-0000002.xml")));
-                Assert.False(File.Exists(InvoiceRows.FileIn(folder, "HoaDon-0101010101-1C26TAA-0000001.pdf")));
+                Assert.Equal("<HDon><SHDon>2</SHDon></HDon>", File.ReadAllText(Path.Combine(folder, "HoaDon-0101010101-1C26TAA-0000002.xml")));
+                Assert.False(File.Exists(Path.Combine(folder, "HoaDon-0101010101-1C26TAA-0000001.pdf")));
             }
-            finally { InvoiceRows.Delete(folder); }
+            finally { Directory.Delete(folder, true); }
         }
     }
 }

@@ -39,7 +39,7 @@ namespace DownloadCALVENIXInvoices.Tests
             finally
             {
                 Environment.SetEnvironmentVariable("DEVEXPRESS_PRINT_DIR", null);
-                InvoiceRows.Delete(printer);
+                Directory.Delete(printer, true);
             }
         }
 
@@ -81,7 +81,7 @@ namespace DownloadCALVENIXInvoices.Tests
             finally
             {
                 Environment.CurrentDirectory = current;
-                InvoiceRows.Delete(folder);
+                Directory.Delete(folder, true);
             }
         }
     }
