@@ -147,7 +147,6 @@ namespace DevExpress.Spreadsheet
 
         public bool LoadDocument(string fileName)
         {
-            fileName = LocalPath(fileName);
             var old = Book;
             Book = new XLWorkbook(fileName);
             old?.Dispose();
@@ -166,7 +165,7 @@ namespace DevExpress.Spreadsheet
 
         public void SaveDocument(string fileName, DocumentFormat format)
         {
-            Book.SaveAs(LocalPath(fileName));
+            Book.SaveAs(fileName);
         }
 
         public void SaveDocument(string fileName) => SaveDocument(fileName, DocumentFormat.Xlsx);
@@ -174,12 +173,5 @@ namespace DevExpress.Spreadsheet
         public void SaveDocument(Stream stream, DocumentFormat format) => Book.SaveAs(stream);
 
         public void Dispose() { Book?.Dispose(); }
-
-        /// <summary>On Linux/Mono, turns Windows-style '\' separators into '/'.</summary>
-        private static string LocalPath(string path)
-        {
-            if (path != null && Path.DirectorySeparatorChar == '/') path = path.Replace('\\', '/');
-            return path;
-        }
     }
 }

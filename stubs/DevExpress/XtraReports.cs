@@ -430,7 +430,6 @@ namespace DevExpress.XtraReports.UI
 
         public void ExportToPdf(string path)
         {
-            path = LocalPath(path);
             var pages = Document();
             using (var fs = new FileStream(path, FileMode.Create, FileAccess.Write))
                 SimplePdfWriter.Write(fs, pages);
@@ -487,13 +486,6 @@ namespace DevExpress.XtraReports.UI
                     catch (IOException) when (File.Exists(path)) { next++; }
                 }
             }
-        }
-
-        /// <summary>On Linux/Mono, turns Windows-style '\' separators into '/'.</summary>
-        internal static string LocalPath(string path)
-        {
-            if (path != null && Path.DirectorySeparatorChar == '/') path = path.Replace('\\', '/');
-            return path;
         }
     }
 
