@@ -344,7 +344,7 @@ namespace DownloadCALVENIXInvoices
 
                                         if (_ListInvoiceOneHuy.Count == 0)
                                         {
-                                            _ListInvoiceOneHuy = ControllerInvoice.GetListInvoiceOneToDateCreaterBuyerTaxCodeHuy(_comboxSelect,
+                                            _ListInvoiceOneHuy = ControllerInvoice.GetListInvoiceOneToDateCreaterBuyerTaxCodeHuyAtServerDestination(_comboxSelect,
                                             _datedateEdit_FromDate, _datedateEdit_ToDate,
                                             _invoiceSeri, _sellerTaxCode, textEdit_MSTBuyer.Text);
                                         }
@@ -393,7 +393,7 @@ namespace DownloadCALVENIXInvoices
 
                                         if (_ListInvoiceOneLoi.Count == 0)
                                         {
-                                            _ListInvoiceOneLoi = ControllerInvoice.GetListInvoiceOneToDateCreaterLoi(_comboxSelect,
+                                            _ListInvoiceOneLoi = ControllerInvoice.GetListInvoiceOneToDateCreaterLoiAtServerDestination(_comboxSelect,
                                             _datedateEdit_FromDate, _datedateEdit_ToDate,
                                             _invoiceSeri, _sellerTaxCode);
                                         }

@@ -248,23 +248,18 @@ namespace DownloadCALVENIXInvoices
                             if (textEdit_MSTBuyer.Text.Trim() != String.Empty)
                             {
                                 _ListInvoiceOneHuy = ControllerInvoice.GetListInvoiceOneToDateCreaterBuyerTaxCodeHuy(_comboxSelectValue, fromDate, toDate, _invoiceSeri, _sellerTaxCode, textEdit_MSTBuyer.Text);
-                                // This fallback calls the same
-                                // GetListInvoiceOneToDateCreaterBuyerTaxCodeHuy as the first query
-                                // above.
                                 if (_ListInvoiceOneHuy.Count == 0)
                                 {
-                                    _ListInvoiceOneHuy = ControllerInvoice.GetListInvoiceOneToDateCreaterBuyerTaxCodeHuy(_comboxSelectValue, fromDate, toDate, _invoiceSeri, _sellerTaxCode, textEdit_MSTBuyer.Text);
+                                    _ListInvoiceOneHuy = ControllerInvoice.GetListInvoiceOneToDateCreaterBuyerTaxCodeHuyAtServerDestination(_comboxSelectValue, fromDate, toDate, _invoiceSeri, _sellerTaxCode, textEdit_MSTBuyer.Text);
                                 }
                                 AmountInvoiceDownload += _ListInvoiceOneHuy.Count;
                             }
                             else
                             {
                                 _ListInvoiceOneHuy = ControllerInvoice.GetListInvoiceOneToDateCreaterHuy(_comboxSelectValue, fromDate, toDate, _invoiceSeri, _sellerTaxCode);
-                                // This fallback calls the same GetListInvoiceOneToDateCreaterHuy
-                                // as the first query above.
                                 if (_ListInvoiceOneHuy.Count == 0)
                                 {
-                                    _ListInvoiceOneHuy = ControllerInvoice.GetListInvoiceOneToDateCreaterHuy(_comboxSelectValue, fromDate, toDate, _invoiceSeri, _sellerTaxCode);
+                                    _ListInvoiceOneHuy = ControllerInvoice.GetListInvoiceOneToDateCreaterHuyAtServerDestination(_comboxSelectValue, fromDate, toDate, _invoiceSeri, _sellerTaxCode);
                                 }
                                 AmountInvoiceDownload += _ListInvoiceOneHuy.Count;
                             }

@@ -219,9 +219,8 @@ namespace DownloadCALVENIXInvoices.Controller
         }
 
         /// <summary>
-        /// The return sits inside the try, so the first year whose query runs without throwing ends
-        /// the search, even when it yields no rows. Earlier years are reached only when a query
-        /// throws. The final return then gives an empty list.
+        /// Searches the yearly archives from this year down to 2021 and stops at the first year
+        /// that has rows; a year whose query throws counts as empty.
         /// </summary>
         public static List<ListInvoiceGTGTOne> GetListInvoiceOneToDateCreaterHoanTatAtServerDestination(Guid CRMServerId, DateTime _datetimefom, DateTime _datetimeto, string InvoiceSeries, string sellerTaxCode)
         {
@@ -259,7 +258,7 @@ namespace DownloadCALVENIXInvoices.Controller
                     // The in-memory filter drops passive AdjustmentType 3 invoices, which the
                     // query alone still includes.
                     var allList = autalLists.Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
-                    return allList;
+                    autalLists = allList;
                 }
                 catch
                 { }
@@ -295,8 +294,7 @@ namespace DownloadCALVENIXInvoices.Controller
         }
 
         /// <summary>
-        /// Year-by-year version of the buyer-filtered completed query. As above, the first year
-        /// whose query runs returns, even with no rows.
+        /// Year-by-year version of the buyer-filtered completed query, searched as above.
         /// </summary>
         public static List<ListInvoiceGTGTOne> GetListInvoiceOneToDateCreaterBuyerTaxCodeHoanTatAtServerDestination(Guid CRMServerId, DateTime _datetimefom, DateTime _datetimeto, string InvoiceSeries, string sellerTaxCode, string buyerTaxCode)
         {
@@ -335,7 +333,7 @@ namespace DownloadCALVENIXInvoices.Controller
                     // Removes passive AdjustmentType 3 invoices, which the query cannot exclude
                     // through its AdjustmentType 7 test.
                     var allList = autalLists.Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
-                    return allList;
+                    autalLists = allList;
                 }
                 catch
                 { }

@@ -15,13 +15,11 @@ namespace DownloadCALVENIXInvoices.Controller
         /// </summary>
         public static List<ListInvoiceGTGTOne> GetListInvoiceOneToDateCreaterHuyAtServerDestination(Guid CRMServerId, DateTime _datetimefom, DateTime _datetimeto, string InvoiceSeries, string sellerTaxCode)
         {
-            // Starts from the current year's database and steps back one year per failed attempt,
-            // down to the 2021 database; if every attempt fails, the empty list is returned.
+            // Starts from the current year's database and steps back one year while nothing is
+            // found, down to the 2021 database; if no year has rows, the empty list is returned.
             var listInvoice = new List<ListInvoiceGTGTOne>();
             var currentYear = DateTime.Now.Year;
-            // The first query that completes without an exception ends the loop through the break,
-            // even when it returns no rows. Only an exception moves the search to the previous
-            // year.
+            // The first year that returns rows ends the loop. An exception counts as no rows.
             do
             {
                 try
@@ -53,16 +51,11 @@ namespace DownloadCALVENIXInvoices.Controller
                         && ((DbFunctions.TruncateTime(i.DateCreate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto))
                         && (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))))
                         .OrderBy(i => i.InvoiceNumber).ToList();
-                    // Leaves the loop, so the while condition on the count is only reached after
-                    // an exception.
-                    break;
                 }
                 catch
                 {
                     // ignored
                 }
-                // Reached only through the catch, and listInvoice is still the empty list from
-                // before.
                 currentYear--;
             }
             while (currentYear >= 2021 && listInvoice.Count == 0);
@@ -93,8 +86,7 @@ namespace DownloadCALVENIXInvoices.Controller
         /// </summary>
         public static List<ListInvoiceGTGTOne> GetListInvoiceOneToDateCreaterBuyerTaxCodeHuyAtServerDestination(Guid CRMServerId, DateTime _datetimefom, DateTime _datetimeto, string InvoiceSeries, string sellerTaxCode, string buyerTaxCode)
         {
-            // Same year-by-year search as the method without a buyer. The first year whose query
-            // does not throw ends the search, even with no rows.
+            // Same year-by-year search as the method without a buyer.
             var listInvoice = new List<ListInvoiceGTGTOne>();
             var currentYear = DateTime.Now.Year;
             do
@@ -120,8 +112,6 @@ namespace DownloadCALVENIXInvoices.Controller
                         && ((DbFunctions.TruncateTime(i.DateCreate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto))
                         && (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))))
                         .OrderBy(i => i.InvoiceNumber).ToList();
-                    // Leaves the loop even when the buyer filter matched nothing.
-                    break;
                 }
                 catch
                 {
@@ -179,8 +169,6 @@ namespace DownloadCALVENIXInvoices.Controller
                         ((DbFunctions.TruncateTime(i.DateCreate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto))
                         && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")))
                         .OrderBy(i => i.InvoiceNumber).ToList();
-                    // Leaves the loop on the first query that completes, even with zero rows.
-                    break;
                 }
                 catch
                 {
@@ -236,8 +224,6 @@ namespace DownloadCALVENIXInvoices.Controller
                         ((DbFunctions.TruncateTime(i.DateCreate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto))
                         && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")))
                         .OrderBy(i => i.InvoiceNumber).ToList();
-                    // Leaves the loop on the first query that completes, even with zero rows.
-                    break;
                 }
                 catch
                 {
@@ -272,7 +258,7 @@ namespace DownloadCALVENIXInvoices.Controller
 
         /// <summary>
         /// Completed invoices, searched year by year down to 2021. The search stops at the first
-        /// year whose query does not throw.
+        /// year that has rows.
         /// </summary>
         public static List<ListInvoiceGTGTOne> GetListInvoiceOneToDateExportHoanTatAtServerDestination(Guid CRMServerId, DateTime _datetimefom, DateTime _datetimeto, string InvoiceSeries, string sellerTaxCode)
         {
@@ -310,9 +296,6 @@ namespace DownloadCALVENIXInvoices.Controller
                     latestListInvoice = lst1.Where(i => (i.AdjustmentType != 3) ||
                                           (i.AdjustmentType == 3 && i.PassiveInvoice != true)).OrderBy(i => i.InvoiceNumber)
                         .ToList();
-                    // Leaves the loop even if the filter left no rows, so earlier years are not
-                    // searched then.
-                    break;
                 }
                 catch
                 {

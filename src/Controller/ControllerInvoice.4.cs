@@ -98,8 +98,6 @@ namespace DownloadCALVENIXInvoices.Controller
                         .OrderBy(i => i.InvoiceNumber)
                         .ToList();
                     // Assigning to result2 ends the loop on the next check when rows were found.
-                    // When the query succeeds with no rows, the break below still ends the loop,
-                    // so older years are not tried.
                     result2 = result
                         .Where(i =>
                             !(i.AdjustmentType == 3 && i.PassiveInvoice == true)
@@ -115,9 +113,7 @@ namespace DownloadCALVENIXInvoices.Controller
                     year--;
                     continue;
                 }
-                // Reached only when the query ran without throwing. Lookup stops at this year even
-                // if it returned no rows.
-                break;
+                year--;
             }
             return result2;
         }
@@ -169,10 +165,7 @@ namespace DownloadCALVENIXInvoices.Controller
                     var initialCatalog = string.Concat(sqlSting.InitialCatalog, year);
                     var password = sqlSting.Password;
                     InvoicesEntities db = new InvoicesEntities(userId, initialCatalog, password);
-                    // Returns directly from inside the loop, so the first year whose query does
-                    // not throw decides the result, even when it is empty. Only a thrown exception
-                    // moves on to an older year.
-                    return result = db.ListInvoiceGTGTOnes
+                    result = db.ListInvoiceGTGTOnes
                     .Where(i => i.isSign == true
                         && i.InvoiceSeries == InvoiceSeries
                         && i.sellerTaxCode == sellerTaxCode
@@ -190,7 +183,7 @@ namespace DownloadCALVENIXInvoices.Controller
                     year--;
                     continue;
                 }
-                break;
+                year--;
             }
             return result;
         }
@@ -241,9 +234,7 @@ namespace DownloadCALVENIXInvoices.Controller
                     var initialCatalog = string.Concat(sqlSting.InitialCatalog, year);
                     var password = sqlSting.Password;
                     InvoicesEntities db = new InvoicesEntities(userId, initialCatalog, password);
-                    // The first year that answers without an exception is returned, even when it
-                    // has no rows.
-                    return result = db.ListInvoiceGTGTOnes
+                    result = db.ListInvoiceGTGTOnes
                     .Where(i => i.isSign == true
                         && i.InvoiceSeries == InvoiceSeries
                         && i.sellerTaxCode == sellerTaxCode
@@ -260,7 +251,7 @@ namespace DownloadCALVENIXInvoices.Controller
                     year--;
                     continue;
                 }
-                break;
+                year--;
             }
             return result;
         }
@@ -290,7 +281,7 @@ namespace DownloadCALVENIXInvoices.Controller
 
         /// <summary>
         /// Archive variant of the query above. It walks back from the current year to 2021 and
-        /// stops at the first year that does not throw.
+        /// stops at the first year that has rows.
         /// </summary>
         public static List<ListInvoiceGTGTOne> GetListInvoiceOneToDateExportLoiAtServerDestination(Guid CRMServerId, DateTime _datetimefom, DateTime _datetimeto, string InvoiceSeries, string sellerTaxCode)
         {
@@ -315,7 +306,7 @@ namespace DownloadCALVENIXInvoices.Controller
                     InvoicesEntities db = new InvoicesEntities(userId, initialCatalog, password);
                     // The status texts here must stay identical to those in the live query, or
                     // archive and live results will differ.
-                    return result = db.ListInvoiceGTGTOnes
+                    result = db.ListInvoiceGTGTOnes
                             .Where(i => i.isSign == true
                                 && i.InvoiceSeries == InvoiceSeries
                                 && i.sellerTaxCode == sellerTaxCode
@@ -334,7 +325,7 @@ namespace DownloadCALVENIXInvoices.Controller
                     year--;
                     continue;
                 }
-                break;
+                year--;
             }
             return result;
         }
@@ -385,9 +376,7 @@ namespace DownloadCALVENIXInvoices.Controller
                     var initialCatalog = string.Concat(sqlSting.InitialCatalog, year);
                     var password = sqlSting.Password;
                     InvoicesEntities db = new InvoicesEntities(userId, initialCatalog, password);
-                    // Returns on the first year whose query succeeds, whether or not any rows
-                    // match.
-                    return result = db.ListInvoiceGTGTOnes
+                    result = db.ListInvoiceGTGTOnes
                             .Where(i => i.isSign == true
                                 && i.InvoiceSeries == InvoiceSeries
                                 && i.sellerTaxCode == sellerTaxCode
@@ -406,7 +395,7 @@ namespace DownloadCALVENIXInvoices.Controller
                     year--;
                     continue;
                 }
-                break;
+                year--;
             }
             return result;
         }

@@ -26,7 +26,7 @@ namespace DownloadCALVENIXInvoices.Tests
             return new ListInvoiceGTGTOne
             {
                 InvoiceGTGTOneId = Guid.NewGuid(), sellerTaxCode = Seller, InvoiceSeries = Series, InvoiceNumber = number, isSign = true,
-                Flag = flag, AdjustmentType = adjustment, PassiveInvoice = passive, BuyerTaxCode = buyer, DateCreate = created ?? new DateTime(2026, 3, 10, 9, 0, 0)
+                Flag = flag, AdjustmentType = adjustment, PassiveInvoice = passive, BuyerTaxCode = buyer, DateCreate = created ?? new DateTime(2026, 3, 10, 9, 0, 0), InvoiceIssuedDate = created ?? new DateTime(2026, 3, 10, 9, 0, 0)
             };
         }
 
@@ -86,13 +86,16 @@ namespace DownloadCALVENIXInvoices.Tests
         [Fact]
         public void ArchiveSearchTakesNewestYearWithRowsAndStopsAt2021()
         {
-            Insert(Invoices + LastYear, One(1));
+            Insert(Invoices + LastYear, One(1), One(5, adjustment: 7));
             Insert(Invoices + 2021, One(1), One(2));
             Insert(Invoices + 2020, One(3));
 
             Assert.Equal(new[] { 1 }, Numbers(ControllerInvoice.GetListInvoiceOneToNumberHoanTatAtServerDestinationHoanTat(ServerId, 1, 3, Series, Seller)));
             Assert.Equal(new[] { 2 }, Numbers(ControllerInvoice.GetListInvoiceOneToNumberHoanTatAtServerDestinationHoanTat(ServerId, 2, 3, Series, Seller)));
             Assert.Empty(ControllerInvoice.GetListInvoiceOneToNumberHoanTatAtServerDestinationHoanTat(ServerId, 3, 3, Series, Seller));
+            DateTime created = new DateTime(2026, 3, 10);
+            Assert.Equal(new[] { 1 }, Numbers(ControllerInvoice.GetListInvoiceOneToDateCreaterHoanTatAtServerDestination(ServerId, created, created, Series, Seller)));
+            Assert.Equal(new[] { 5 }, Numbers(ControllerInvoice.GetListInvoiceOneToDateExportHuyAtServerDestination(ServerId, created, created, Series, Seller)));
         }
 
         [Fact]

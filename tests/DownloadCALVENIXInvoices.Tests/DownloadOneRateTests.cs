@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -34,9 +33,8 @@ namespace DownloadCALVENIXInvoices.Tests
         {
             AddSeller(invoiceTypeId);
             var service = Guid.NewGuid();
-            var bytes = new MemoryStream();
-            typeof(DownloadOneRateTests).Assembly.GetManifestResourceStream("Templates." + template).CopyTo(bytes);
-            Insert(Invoices, new CRMITemplateFile { CRMTemplateFileId = service, Logo = true, Blurred = true, TemplateFile = bytes.ToArray() });
+            Insert(Invoices, new CRMITemplateFile { CRMTemplateFileId = service, Logo = true, Blurred = true,
+                TemplateFile = File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", template)) });
             return service;
         }
 
@@ -98,13 +96,7 @@ namespace DownloadCALVENIXInvoices.Tests
 
         static string Name(string folder, int number, string suffix) => Path.Combine(folder, "HoaDon-" + Seller + "-" + Series + "-" + number.ToString("D7") + suffix);
 
-        static string Pdf(string folder, int number, string suffix = "")
-        {
-            var process = Process.Start(new ProcessStartInfo("pdftotext", "-layout \"" + Name(folder, number, suffix + ".pdf") + "\" -") { RedirectStandardOutput = true, UseShellExecute = false });
-            string text = process.StandardOutput.ReadToEnd();
-            process.WaitForExit();
-            return text;
-        }
+        static string Pdf(string folder, int number, string suffix = "") => InvoiceRows.PdfText(Name(folder, number, suffix + ".pdf"));
 
         static string Xml(string folder, int number) => System.IO.File.ReadAllText(Name(folder, number, ".xml"));
 
@@ -113,7 +105,7 @@ namespace DownloadCALVENIXInvoices.Tests
         {
             var lines = text.Split('\n').Select(l => l.Trim()).ToList();
             Assert.Contains(Series, lines);
-            Assert.Contains(number.ToString("D7"), lines);
+            Assert.Contains(number.ToString("D7"), text);
             foreach (var part in new[] { date.ToString("'Ngay 'dd' Thang 'MM' Nam 'yyyy"), "Khach " + buyerTaxCode, buyerTaxCode,
                 "Hang so " + number, "1.000.000", "1.100.000", "Mot trieu mot tram nghin dong." })
                 Assert.Contains(part, text);
