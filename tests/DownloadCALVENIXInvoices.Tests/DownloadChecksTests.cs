@@ -29,13 +29,6 @@ namespace DownloadCALVENIXInvoices.Tests
             }
         }
 
-        static string Folder()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            return folder;
-        }
-
         static void Choose(Window window, string series)
         {
             var list = window.Get<ComboBox>("comboBox_ListSeriInvoice");
@@ -61,7 +54,7 @@ namespace DownloadCALVENIXInvoices.Tests
                 var pdf = window.Get<CheckEdit>("checkEdit_DownloadPdf");
 
                 window.Click("simpleButton_DownloadInvoice");
-                path.Text = Folder();
+                path.Text = InvoiceRows.NewFolder();
                 from.Value = 0;
                 window.Click("simpleButton_DownloadInvoice");
                 from.Value = 3;
@@ -104,7 +97,7 @@ namespace DownloadCALVENIXInvoices.Tests
                 window.SignIn(SignInTests.Seller, SignInTests.Password);
                 window.Messages.Clear();
                 Choose(window, "1C26TAA");
-                string folder = Folder();
+                string folder = InvoiceRows.NewFolder();
                 window.Get<ButtonEdit>("buttonEdit_Path").Text = folder;
                 window.Get<SpinEdit>("spinEdit_ToNumber").Value = 50;
                 window.Get<CheckEdit>("checkEdit_DownloadPdf").Checked = false;
