@@ -8,6 +8,5 @@ namespace DownloadCALVENIXInvoices.Entity
     public class Application
     {
         public Guid ApplicationId { get; set; }
-        public string ApplicationName { get; set; }
     }
 }

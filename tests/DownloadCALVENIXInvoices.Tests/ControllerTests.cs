@@ -41,7 +41,7 @@ namespace DownloadCALVENIXInvoices.Tests
             Insert("crm", new CRMServer { CRMServerId = Guid.NewGuid(), ManagerSite = "https://a.example" },
                 new CRMCustomer { CRMCustomerId = Guid.NewGuid(), TaxCode = Seller, NameCustomer = "Công ty A", DownloadPermision = true, DownloadAmount = 50 });
 
-            Assert.Equal(new[] { "https://a.example", "https://b.example" }, ControllerCRM.CRMServer().Select(i => i.ManagerSite));
+            Assert.Equal(new[] { "https://a.example", "localhost" }, ControllerCRM.CRMServer().Select(i => i.ManagerSite));
             Assert.Equal(50, ControllerCRM.CRMCustomer(Seller).DownloadAmount);
             Assert.Null(ControllerCRM.CRMCustomer("999"));
         }

@@ -13,7 +13,10 @@ namespace DownloadCALVENIXInvoices.Tests
     /// </summary>
     public static class TestDatabase
     {
-        public static readonly Guid ServerId = new Guid("11111111-1111-1111-1111-111111111111");
+        /// <summary>
+        /// The CRM server that src/Database/CRM.sql adds, whose invoice database is "invoices".
+        /// </summary>
+        public static readonly Guid ServerId = new Guid("00000000-0000-0000-0000-000000000001");
         public const string Invoices = "invoices";
 
         static string ConnectionString(string database, string password)
@@ -22,8 +25,8 @@ namespace DownloadCALVENIXInvoices.Tests
         }
 
         /// <summary>
-        /// Empties the CRM database, the invoice database and its archives, then adds one CRM
-        /// server pointing at the invoice database.
+        /// Empties the invoice database and its archives, and leaves the CRM database as
+        /// src/Database/CRM.sql makes it.
         /// </summary>
         public static void Reset()
         {
@@ -31,7 +34,7 @@ namespace DownloadCALVENIXInvoices.Tests
             for (int year = 2020; year <= DateTime.Now.Year; year++)
                 Execute(Invoices + year, Truncate);
             Execute(Invoices, Truncate);
-            Insert("crm", new Entity.CRMServer { CRMServerId = ServerId, ManagerSite = "https://b.example", ConnectionString = ConnectionString(Invoices, Invoices) });
+            Insert("crm", new Entity.CRMServer { CRMServerId = ServerId, ManagerSite = "localhost", ConnectionString = ConnectionString(Invoices, Invoices) });
         }
 
         const string Truncate = "TRUNCATE \"CRMIService\", \"CRMITemplateFile\", \"ListInvoiceGTGTOne\", \"ListInvoiceGTGTOneXML\", \"ListInvoiceGTGT\", \"ListInvoiceGTGTsXML\", \"ListInvoiceSale\", \"ListInvoiceSalesXML\", \"UsersCRMCustomer\"";
