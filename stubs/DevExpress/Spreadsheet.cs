@@ -3,12 +3,11 @@
 // cell (or range) of the active (first) worksheet, whose Value and NumberFormat can be set.
 using System;
 using System.Globalization;
-using System.IO;
 using ClosedXML.Excel;
 
 namespace DevExpress.Spreadsheet
 {
-    public enum DocumentFormat { Undefined, Xlsx }
+    public enum DocumentFormat { Xlsx }
 
     /// <summary>A cell value; the project assigns strings, numbers and dates to it.</summary>
     public class CellValue
@@ -17,18 +16,11 @@ namespace DevExpress.Spreadsheet
 
         /// <summary>The plain value: null, string, double, decimal, DateTime or bool.</summary>
         public object Value { get; }
-        public bool IsEmpty => Value == null;
         public static readonly CellValue Empty = new CellValue(null);
-
-        public object ToObject() => Value;
-        public override string ToString() => Convert.ToString(Value, CultureInfo.CurrentCulture) ?? "";
 
         public static implicit operator CellValue(string value) => value == null ? Empty : new CellValue(value);
         public static implicit operator CellValue(double value) => new CellValue(value);
         public static implicit operator CellValue(decimal value) => new CellValue(value);
-        public static implicit operator CellValue(int value) => new CellValue((double)value);
-        public static implicit operator CellValue(long value) => new CellValue((double)value);
-        public static implicit operator CellValue(float value) => new CellValue((double)value);
         public static implicit operator CellValue(DateTime value) => new CellValue(value);
         public static implicit operator CellValue(bool value) => new CellValue(value);
 
@@ -85,8 +77,6 @@ namespace DevExpress.Spreadsheet
             get { return _range.FirstCell().Style.NumberFormat.Format; }
             set { _range.Style.NumberFormat.Format = value; }
         }
-
-        public string GetReferenceA1() => _range.RangeAddress.ToStringRelative();
     }
 
     /// <summary>Gives Range["A1"] / Range["A1:C3"] access on a sheet.</summary>
@@ -101,25 +91,15 @@ namespace DevExpress.Spreadsheet
     {
         internal Worksheet(IXLWorksheet sheet)
         {
-            Sheet = sheet;
-            Range = new RangeProvider(() => Sheet);
         }
-
-        internal IXLWorksheet Sheet { get; }
-        public string Name { get => Sheet.Name; set => Sheet.Name = value; }
-        public RangeProvider Range { get; }
-        public CellRange this[string reference] => Range[reference];
     }
 
     public class WorksheetCollection
     {
         private readonly Workbook _book;
         internal WorksheetCollection(Workbook book) { _book = book; }
-        public int Count => _book.Book.Worksheets.Count;
         /// <summary>The sheet at a 0-based index.</summary>
         public Worksheet this[int index] => new Worksheet(_book.Book.Worksheet(index + 1));
-        public Worksheet this[string name] => new Worksheet(_book.Book.Worksheet(name));
-        public Worksheet ActiveWorksheet => this[0];
     }
 
     public class WorkbookOptions
@@ -129,7 +109,7 @@ namespace DevExpress.Spreadsheet
     }
 
     /// <summary>An Excel workbook backed by ClosedXML.</summary>
-    public class Workbook : IDisposable
+    public class Workbook
     {
         public Workbook()
         {
@@ -153,25 +133,9 @@ namespace DevExpress.Spreadsheet
             return true;
         }
 
-        public bool LoadDocument(string fileName, DocumentFormat format) => LoadDocument(fileName);
-
-        public bool LoadDocument(Stream stream, DocumentFormat format)
-        {
-            var old = Book;
-            Book = new XLWorkbook(stream);
-            old?.Dispose();
-            return true;
-        }
-
         public void SaveDocument(string fileName, DocumentFormat format)
         {
             Book.SaveAs(fileName);
         }
-
-        public void SaveDocument(string fileName) => SaveDocument(fileName, DocumentFormat.Xlsx);
-
-        public void SaveDocument(Stream stream, DocumentFormat format) => Book.SaveAs(stream);
-
-        public void Dispose() { Book?.Dispose(); }
     }
 }

@@ -8,13 +8,13 @@ using System.Windows.Forms;
 
 namespace DevExpress.Utils
 {
-    public enum DefaultBoolean { Default, True, False }
+    public enum DefaultBoolean { False }
 
     public enum HorzAlignment { Default }
 
     public enum ToolTipAnchor { Default, Object }
 
-    public enum FormatType { None, DateTime }
+    public enum FormatType { DateTime }
 
     /// <summary>Which appearance settings are in use (style only, ignored).</summary>
     public class AppearanceOptions
@@ -40,8 +40,7 @@ namespace DevExpress.Utils
 
     public class KeyShortcut
     {
-        public KeyShortcut(Keys key) { Key = key; }
-        internal Keys Key { get; }
+        public KeyShortcut(Keys key) { }
     }
 
     /// <summary>Display or edit format of a value.</summary>
@@ -61,7 +60,7 @@ namespace DevExpress.Utils
 
 namespace DevExpress.Utils.Drawing
 {
-    public enum TextOrientation { Default, Horizontal }
+    public enum TextOrientation { Horizontal }
 }
 
 namespace DevExpress.Utils.CommonDialogs

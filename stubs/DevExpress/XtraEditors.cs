@@ -26,9 +26,9 @@ namespace DevExpress.LookAndFeel
 
 namespace DevExpress.XtraEditors
 {
-    public enum FormBorderEffect { Default, Shadow }
+    public enum FormBorderEffect { Shadow }
 
-    public enum ImageAlignToText { Default, LeftCenter, RightCenter }
+    public enum ImageAlignToText { LeftCenter, RightCenter }
 
     /// <summary>A plain Form.</summary>
     public class XtraForm : Form
@@ -520,7 +520,7 @@ namespace DevExpress.XtraEditors.Controls
 {
     public enum ButtonPredefines { Combo, Ellipsis, Search }
 
-    public enum BorderStyles { Default, NoBorder, Flat, UltraFlat }
+    public enum BorderStyles { NoBorder, Flat, UltraFlat }
 
     public class EditorButtonImageOptions
     {
@@ -609,8 +609,7 @@ namespace DevExpress.XtraEditors.Controls
 
     public class ButtonPressedEventArgs : EventArgs
     {
-        public ButtonPressedEventArgs(EditorButton button) { Button = button; }
-        public EditorButton Button { get; }
+        public ButtonPressedEventArgs(EditorButton button) { }
     }
 
     public delegate void ButtonPressedEventHandler(object sender, ButtonPressedEventArgs e);

@@ -12,20 +12,19 @@ namespace DevExpress.XtraPrinting
     public enum TextAlignment
     {
         TopLeft, TopCenter, TopRight,
-        MiddleLeft, MiddleCenter, MiddleRight,
-        BottomLeft, BottomCenter, BottomRight,
-        TopJustify, MiddleJustify, BottomJustify
+        MiddleCenter, MiddleRight,
+        BottomCenter, BottomRight
     }
 
     /// <summary>How a picture box fits its image.</summary>
-    public enum ImageSizeMode { Normal, StretchImage, ZoomImage, AutoSize, CenterImage, Squeeze, Tile }
+    public enum ImageSizeMode { Normal, StretchImage }
 
     /// <summary>Which borders of a control are drawn.</summary>
     [Flags]
-    public enum BorderSide { None = 0, Left = 1, Top = 2, Right = 4, Bottom = 8, All = 15 }
+    public enum BorderSide { None = 0, Bottom = 8 }
 
     /// <summary>The dash pattern of a control's borders.</summary>
-    public enum BorderDashStyle { Solid, Dash, Dot, DashDot, DashDotDot, Double }
+    public enum BorderDashStyle { Solid, Dot }
 
     /// <summary>How content wider than a page is split.</summary>
     public enum HorizontalContentSplitting { Exact, Smart }
@@ -64,7 +63,7 @@ namespace DevExpress.XtraPrinting
 namespace DevExpress.XtraPrinting.Drawing
 {
     /// <summary>The direction of a watermark's text.</summary>
-    public enum DirectionMode { Horizontal, ForwardDiagonal, Vertical, BackwardDiagonal }
+    public enum DirectionMode { ForwardDiagonal, Vertical }
 
     /// <summary>
     /// A page watermark: a text and/or an image drawn on the pages named by PageRange. The PDF

@@ -36,7 +36,7 @@
 // - band kind: ReportHeader, PageHeader, Detail, ReportFooter, PageFooter. Controls placed
 //   directly under <report> go to the ReportHeader band.
 // - Attributes of any control (all optional): name, text (or the element's own text),
-//   width, height (points), font (family, default "Times New Roman"), size (default 9.75),
+//   width (points), font (family, default "Times New Roman"), size (default 9.75),
 //   bold, italic ("true"/"false"), visible ("false" hides it), align (a TextAlignment name).
 //
 // RENDERING (ExportToPdf, Print): ReportHeader, then the Detail band once per item of
@@ -100,7 +100,6 @@ namespace DevExpress.XtraReports.UI
     public class XRBindingCollection : ReportCollection<XRBinding>
     {
         public void AddRange(XRBinding[] bindings) { foreach (var b in bindings) Add(b); }
-        public XRBinding this[string propertyName] => this.FirstOrDefault(b => b.PropertyName == propertyName);
     }
 
     /// <summary>Minimal ordered collection used by the report types.</summary>
@@ -111,7 +110,6 @@ namespace DevExpress.XtraReports.UI
         public T this[int index] => Items[index];
         public virtual void Add(T item) { Items.Add(item); }
         public void Clear() { Items.Clear(); }
-        public bool Remove(T item) => Items.Remove(item);
         public int IndexOf(T item) => Items.IndexOf(item);
         public IEnumerator<T> GetEnumerator() => Items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => Items.GetEnumerator();
@@ -119,11 +117,7 @@ namespace DevExpress.XtraReports.UI
 
     public class XRControlCollection : ReportCollection<XRControl>
     {
-        private readonly XRControl _owner;
-        internal XRControlCollection(XRControl owner) { _owner = owner; }
-        public override void Add(XRControl item) { item.Parent = _owner; base.Add(item); }
-        public void AddRange(XRControl[] controls) { foreach (var c in controls) Add(c); }
-        public XRControl this[string name] => Items.FirstOrDefault(c => c.Name == name);
+        internal XRControlCollection() { }
     }
 
     /// <summary>Base of every report element.</summary>
@@ -131,7 +125,7 @@ namespace DevExpress.XtraReports.UI
     {
         private Font _font;
 
-        public XRControl() { Controls = new XRControlCollection(this); }
+        public XRControl() { Controls = new XRControlCollection(); }
 
         public string Name { get; set; } = "";
         public virtual string Text { get; set; } = "";
@@ -141,17 +135,13 @@ namespace DevExpress.XtraReports.UI
             set { _font = value; }
         }
         public Color ForeColor { get; set; } = Color.Black;
-        public Color BackColor { get; set; } = Color.Transparent;
         public bool Visible { get; set; } = true;
         public TextAlignment TextAlignment { get; set; } = TextAlignment.TopLeft;
         public float WidthF { get; set; } = 100f;
-        public float HeightF { get; set; } = 20f;
         public BorderSide Borders { get; set; } = BorderSide.None;
         public BorderDashStyle BorderDashStyle { get; set; } = BorderDashStyle.Solid;
-        public object Tag { get; set; }
         public XRBindingCollection DataBindings { get; } = new XRBindingCollection();
         public XRControlCollection Controls { get; }
-        public XRControl Parent { get; internal set; }
 
         /// <summary>Raised before the control is laid out (once per detail item in the detail band).</summary>
         public event PrintEventHandler BeforePrint;
@@ -199,8 +189,8 @@ namespace DevExpress.XtraReports.UI
         internal virtual XRControl CloneEmpty()
         {
             var c = (XRControl)Activator.CreateInstance(GetType());
-            c.Font = _font; c.ForeColor = ForeColor; c.BackColor = BackColor; c.TextAlignment = TextAlignment;
-            c.WidthF = WidthF; c.HeightF = HeightF; c.Borders = Borders; c.BorderDashStyle = BorderDashStyle;
+            c.Font = _font; c.ForeColor = ForeColor; c.TextAlignment = TextAlignment;
+            c.WidthF = WidthF; c.Borders = Borders; c.BorderDashStyle = BorderDashStyle;
             return c;
         }
     }
@@ -220,7 +210,6 @@ namespace DevExpress.XtraReports.UI
         private readonly XRTableRow _row;
         internal XRTableCellCollection(XRTableRow row) { _row = row; }
         public override void Add(XRTableCell item) { _row.Controls.Add(item); base.Add(item); }
-        public void AddRange(XRTableCell[] cells) { foreach (var c in cells) Add(c); }
         /// <summary>The cell of that name in this row; null when absent.</summary>
         public XRTableCell this[string name] => Items.FirstOrDefault(c => c.Name == name);
     }
@@ -235,10 +224,8 @@ namespace DevExpress.XtraReports.UI
     {
         private readonly XRTable _table;
         internal XRTableRowCollection(XRTable table) { _table = table; }
-        public override void Add(XRTableRow item) { item.Parent = _table; Items.Add(item); _table.SyncControls(); }
-        public void AddRange(XRTableRow[] rows) { foreach (var r in rows) Add(r); }
-        internal void Insert(int index, XRTableRow row) { row.Parent = _table; Items.Insert(index, row); _table.SyncControls(); }
-        public XRTableRow this[string name] => Items.FirstOrDefault(r => r.Name == name);
+        public override void Add(XRTableRow item) { Items.Add(item); _table.SyncControls(); }
+        internal void Insert(int index, XRTableRow row) { Items.Insert(index, row); _table.SyncControls(); }
     }
 
     public class XRTable : XRControl
@@ -255,16 +242,13 @@ namespace DevExpress.XtraReports.UI
         /// <summary>Adds after baseRow a new row with as many empty cells, copying their looks; returns it.</summary>
         public XRTableRow InsertRowBelow(XRTableRow baseRow)
         {
-            var row = new XRTableRow { Font = baseRow?.Font, WidthF = baseRow?.WidthF ?? WidthF, HeightF = baseRow?.HeightF ?? 20f };
+            var row = new XRTableRow { Font = baseRow?.Font, WidthF = baseRow?.WidthF ?? WidthF };
             if (baseRow != null)
                 foreach (var cell in baseRow.Cells) row.Cells.Add((XRTableCell)cell.CloneEmpty());
             int index = baseRow == null ? Rows.Count : Rows.IndexOf(baseRow) + 1;
             Rows.Insert(index, row);
             return row;
         }
-
-        public void BeginInit() { }
-        public void EndInit() { }
     }
 
     public class XRPictureBox : XRControl
@@ -273,10 +257,7 @@ namespace DevExpress.XtraReports.UI
         public ImageSizeMode Sizing { get; set; } = ImageSizeMode.Normal;
     }
 
-    public class XRBarCode : XRControl
-    {
-        public bool ShowText { get; set; } = true;
-    }
+    public class XRBarCode : XRControl { }
 
     public class XRPageBreak : XRControl { }
 
@@ -297,11 +278,9 @@ namespace DevExpress.XtraReports.UI
         public XtraReport() { }
 
         public object DataSource { get; set; }
-        public string DataMember { get; set; }
         public Watermark Watermark { get; } = new Watermark();
         public HorizontalContentSplitting HorizontalContentSplitting { get; set; } = HorizontalContentSplitting.Exact;
         public PrintingSystemBase PrintingSystem { get; } = new PrintingSystemBase();
-        public string DisplayName { get; set; }
 
         public IEnumerable<Band> Bands => Controls.OfType<Band>();
 
@@ -392,7 +371,6 @@ namespace DevExpress.XtraReports.UI
             c.Text = text ?? "";
             float f;
             if (float.TryParse(Attr(el, "width"), NumberStyles.Float, CultureInfo.InvariantCulture, out f)) c.WidthF = f;
-            if (float.TryParse(Attr(el, "height"), NumberStyles.Float, CultureInfo.InvariantCulture, out f)) c.HeightF = f;
             c.Visible = !string.Equals(Attr(el, "visible"), "false", StringComparison.OrdinalIgnoreCase);
             TextAlignment align;
             if (Enum.TryParse(Attr(el, "align") ?? "", true, out align)) c.TextAlignment = align;

@@ -17,19 +17,14 @@ namespace DevExpress.XtraSplashScreen
     }
 
     /// <summary>
-    /// Remembers the window and the splash form type it was made for. Nothing is shown:
-    /// the project never asks it to show or close a form.
+    /// Takes the window and the splash form type it is made for, and keeps neither. Nothing is
+    /// shown: the project never asks it to show or close a form.
     /// </summary>
     public class SplashScreenManager
     {
         public SplashScreenManager(Form parentForm, Type splashFormType, bool useFadeIn, bool useFadeOut)
         {
-            ParentForm = parentForm;
-            SplashFormType = splashFormType;
         }
-
-        internal Form ParentForm { get; }
-        internal Type SplashFormType { get; }
 
         /// <summary>Milliseconds to wait before closing a splash form (kept, unused).</summary>
         public int ClosingDelay { get; set; }
