@@ -31,8 +31,7 @@
 //   </report>
 //
 // - Element names are control kinds: label (XRLabel), table (XRTable) > row (XRTableRow) >
-//   cell (XRTableCell), picture (XRPictureBox), barcode (XRBarCode), pagebreak (XRPageBreak),
-//   panel (XRPanel, may hold other controls).
+//   cell (XRTableCell), picture (XRPictureBox), barcode (XRBarCode), pagebreak (XRPageBreak).
 // - band kind: ReportHeader, PageHeader, Detail, ReportFooter, PageFooter. Controls placed
 //   directly under <report> go to the ReportHeader band.
 // - Attributes of any control (all optional): name, text (or the element's own text),
@@ -201,8 +200,6 @@ namespace DevExpress.XtraReports.UI
         public bool Multiline { get; set; }
     }
 
-    public class XRPanel : XRControl { }
-
     public class XRTableCell : XRLabel { }
 
     public class XRTableCellCollection : ReportCollection<XRTableCell>
@@ -332,7 +329,6 @@ namespace DevExpress.XtraReports.UI
                 case "picture": control = new XRPictureBox(); break;
                 case "barcode": control = new XRBarCode(); break;
                 case "pagebreak": control = new XRPageBreak(); break;
-                case "panel": control = new XRPanel(); break;
                 case "table":
                     {
                         var table = new XRTable();
@@ -357,8 +353,6 @@ namespace DevExpress.XtraReports.UI
                     throw new InvalidDataException("Report template: unknown control kind <" + el.Name + ">.");
             }
             ApplyAttributes(control, el);
-            if (control is XRPanel)
-                foreach (XmlElement child in el.ChildNodes.OfType<XmlElement>()) control.Controls.Add(ReadControl(child));
             return control;
         }
 
@@ -366,7 +360,7 @@ namespace DevExpress.XtraReports.UI
         {
             c.Name = Attr(el, "name") ?? "";
             var text = Attr(el, "text");
-            if (text == null && !(c is XRTable) && !(c is XRTableRow) && !(c is XRPanel))
+            if (text == null && !(c is XRTable) && !(c is XRTableRow))
                 text = string.Concat(el.ChildNodes.OfType<XmlNode>().Where(n => n is XmlText || n is XmlCDataSection).Select(n => n.Value));
             c.Text = text ?? "";
             float f;
