@@ -84,9 +84,8 @@ namespace DownloadCALVENIXInvoices
                     {
                         if (_invoiceGTGTOne.InvoiceNumber != null)
                         {
-                            // The header number uses eight digits while the QR text uses seven.
-                            // Example: 123 prints "00000123" here.
-                            _xrlbInvoiceNumber.Text = _invoiceGTGTOne.InvoiceNumber.Value.ToString("D8");
+                            // Seven digits, as in the QR text. Example: 123 prints "0000123" here.
+                            _xrlbInvoiceNumber.Text = _invoiceGTGTOne.InvoiceNumber.Value.ToString("D7");
                         }
                     }
 
@@ -1579,9 +1578,9 @@ namespace DownloadCALVENIXInvoices
                             XRLabel _xrlMCCQT = (XRLabel)report.FindControl("xrMaXacThuc", true);
                             if (_xrlMCCQT != null)
                             {
-                                // Appends the upper-cased tax-authority code to the label's
-                                // existing template text instead of replacing it.
-                                _xrlMCCQT.Text += _invoiceGTGTOne.MCCQT.ToUpper();
+                                // Appends the invoice's lookup code (its id, upper-cased) to the
+                                // label's existing template text, as the other loaders do.
+                                _xrlMCCQT.Text += _invoiceGTGTOne.InvoiceGTGTOneId.ToString("N").ToUpper();
                             }
                         }
                         // The tax-authority signature block appears only for a completed

@@ -197,6 +197,22 @@ namespace DownloadCALVENIXInvoices.Tests
         }
 
         [Fact]
+        public void FCRErrorInvoiceWithoutTaxAuthorityCodeShowsSevenDigitNumberAndLookupCode()
+        {
+            var service = Setup(FCR, "FCR.xml");
+            AddInvoice(Invoices, service, 8, Day, Day, "0202020202", flag: 2, flagStatus: "Lỗi gửi");
+
+            using (var window = Download(folder, w => { Numbers(w, 8, 8); Check(w, "checkEdit_HDLoi", "checkEdit_DownloadPdf"); }))
+                Assert.Equal(new[] { "Đã tải xong hóa đơn" }, window.Messages);
+
+            string text = Pdf(folder, 8);
+            var lines = text.Split('\n').Select(l => l.Trim()).ToList();
+            Assert.Contains("0000008", lines);
+            Assert.Contains("HOA DON LOI", text);
+            Assert.Matches("^Ma tra cuu: [0-9A-F]{32}$", lines.Single(l => l.StartsWith("Ma tra cuu")));
+        }
+
+        [Fact]
         public void RowsOnlyInLastYearsArchiveAreDownloaded()
         {
             var service = Setup(One, "One.xml");
