@@ -84,8 +84,9 @@ namespace DownloadCALVENIXInvoices
                     {
                         if (_invoiceGTGTOne.InvoiceNumber != null)
                         {
-                            // Seven digits, as in the QR text. Example: 123 prints "0000123" here.
-                            _xrlbInvoiceNumber.Text = _invoiceGTGTOne.InvoiceNumber.Value.ToString("D7");
+                            // The header number uses eight digits while the QR text uses seven.
+                            // Example: 123 prints "00000123" here.
+                            _xrlbInvoiceNumber.Text = _invoiceGTGTOne.InvoiceNumber.Value.ToString("D8");
                         }
                     }
 

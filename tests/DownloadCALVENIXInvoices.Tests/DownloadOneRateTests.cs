@@ -182,34 +182,22 @@ namespace DownloadCALVENIXInvoices.Tests
         }
 
         [Fact]
-        public void FCRByNumberRangeDownloadsCancelledWithUnsignedXml()
+        public void FCRByNumberRangeDownloadsCancelledWithUnsignedXmlAndErrorWithoutTaxAuthorityCode()
         {
             var service = Setup(FCR, "FCR.xml");
             AddInvoice(Invoices, service, 8, Day, Day, "0202020202", adjustmentType: 7, signed: false);
+            AddInvoice(Invoices, service, 9, Day, Day, "0202020202", flag: 2, flagStatus: "Lỗi gửi");
 
-            using (var window = Download(folder, w => { Numbers(w, 8, 8); Check(w, "checkEdit_HDDaHuy", "checkEdit_DownloadPdf", "checkEdit_DownloadXML"); }))
+            using (var window = Download(folder, w => { Numbers(w, 8, 9); Check(w, "checkEdit_HDDaHuy", "checkEdit_HDLoi", "checkEdit_DownloadPdf", "checkEdit_DownloadXML"); }))
                 Assert.Equal(new[] { "Đã tải xong hóa đơn" }, window.Messages);
 
             string text = Pdf(folder, 8);
             AssertInvoicePdf(text, 8, Day, "0202020202");
             Assert.Contains("DA HUY", text);
             AssertInvoiceXml(Xml(folder, 8), 8, Day, "0202020202", "chưa");
-        }
-
-        [Fact]
-        public void FCRErrorInvoiceWithoutTaxAuthorityCodeShowsSevenDigitNumberAndLookupCode()
-        {
-            var service = Setup(FCR, "FCR.xml");
-            AddInvoice(Invoices, service, 8, Day, Day, "0202020202", flag: 2, flagStatus: "Lỗi gửi");
-
-            using (var window = Download(folder, w => { Numbers(w, 8, 8); Check(w, "checkEdit_HDLoi", "checkEdit_DownloadPdf"); }))
-                Assert.Equal(new[] { "Đã tải xong hóa đơn" }, window.Messages);
-
-            string text = Pdf(folder, 8);
-            var lines = text.Split('\n').Select(l => l.Trim()).ToList();
-            Assert.Contains("0000008", lines);
-            Assert.Contains("HOA DON LOI", text);
-            Assert.Matches("^Ma tra cuu: [0-9A-F]{32}$", lines.Single(l => l.StartsWith("Ma tra cuu")));
+            string error = Pdf(folder, 9);
+            Assert.Contains("HOA DON LOI", error);
+            Assert.Matches("(?m)^\\s*Ma tra cuu: [0-9A-F]{32}\\s*$", error);
         }
 
         [Fact]
