@@ -17,7 +17,7 @@ namespace DownloadCALVENIXInvoices.Tests
     /// </summary>
     public class DownloadOneRateTests : IDisposable
     {
-        readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "download-" + Guid.NewGuid().ToString("N"))).FullName;
+        readonly string folder = InvoiceRows.NewFolder();
 
         public void Dispose() => Directory.Delete(folder, true);
 
