@@ -1067,6 +1067,7 @@ namespace DownloadCALVENIXInvoices
                                 }
                             }
                         }
+                        CountItem = invoiceItems.Count;
                     }
                     #endregion
                     report.HorizontalContentSplitting = DevExpress.XtraPrinting.HorizontalContentSplitting.Smart;

@@ -799,6 +799,7 @@ namespace DownloadCALVENIXInvoices
                                     }
                                 }
                             }
+                            CountItem = _invoiceItemInfo.Count;
                         }
 
 

@@ -723,8 +723,7 @@ namespace DownloadCALVENIXInvoices
                                 invoiceItemInfoAdujst1.Add(invoiceItemInfoAdujst);
                             }
                             // CountItem follows the rows actually bound. It includes the discount
-                            // and note rows, but not the rows the extra-field expansion below may
-                            // insert.
+                            // and note rows.
                             report.DataSource = invoiceItemInfoAdujst1;
                             CountItem = invoiceItemInfoAdujst1.Count;
                         }
@@ -748,9 +747,8 @@ namespace DownloadCALVENIXInvoices
                     var xrTableCellMSTNGHang = (DevExpress.XtraReports.UI.XRTableCell)report.FindControl("xrTableCellMSTNGHang", true);
                     var xrTableCellMDDNGHang = (DevExpress.XtraReports.UI.XRTableCell)report.FindControl("xrTableCellMDDNGHang", true);
                     // Expanding extra fields into rows changes the list already bound as
-                    // DataSource, so it must run before the report builds its document. Rows
-                    // inserted here take part in CountItem only if it is recomputed later, since
-                    // CountItem was set before the inserts.
+                    // DataSource, so it must run before the report builds its document. CountItem
+                    // is counted again after the inserts, so the padding comes after the last row.
                     if (_invoiceGTGTOne.AdjustmentType != 5)
                     {
                         // This cast works only because, outside adjustment type 5, DataSource was
@@ -876,6 +874,7 @@ namespace DownloadCALVENIXInvoices
                                 }
                             }
                         }
+                        CountItem = listItemInfo.Count;
                     }
                     // Smart splitting lets content wider than the page be split at control edges
                     // instead of being clipped.

@@ -1088,6 +1088,7 @@ namespace DownloadCALVENIXInvoices
                                 }
                             }
                         }
+                        CountItem = _InvoiceItemInfo.Count;
                     }
                     // Smart horizontal splitting lets content too wide for one page width be split
                     // across pages.

@@ -959,8 +959,7 @@ namespace DownloadCALVENIXInvoices
                                 var details = detaisl[i].ListHHDTrung;
                                 // n tracks the insertion point, so several extra rows keep their
                                 // source order under the parent line. Rows are inserted into the
-                                // list already bound, and after CountItem was set, so CountItem
-                                // does not include them.
+                                // list already bound, and CountItem is counted again after them.
                                 int n = detaisl.IndexOf(detaisl[i]);
                                 foreach (var newInvoice in details)
                                 {
@@ -1061,6 +1060,7 @@ namespace DownloadCALVENIXInvoices
                                              break;
                                      }
                                 }
+                                CountItem = detaisl.Count;
                             }
                             
                         }
@@ -1242,7 +1242,7 @@ namespace DownloadCALVENIXInvoices
                         }
                         XRTableCell xrTableCellAmountAfterPositizon = (XRTableCell)report.FindControl("xrTableCellAmount", true);
                         xrTableCellAmountAfterPositizon.DataBindings.AddRange(new XRBinding[] {
-                             new XRBinding("Text", null, "TotalAmount", InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalAmount)))
+                             new XRBinding("Text", null, "TotalAmountWithoutVat", InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalAmount)))
                          });
                         XRTableCell xrdiscountAmount = (XRTableCell)report.FindControl("tableCellDiscountAmount", true);
                         if (xrdiscountAmount != null)
@@ -1279,7 +1279,7 @@ namespace DownloadCALVENIXInvoices
                         }
                         XRTableCell xrTableCellAmountAfterPositizon = (XRTableCell)report.FindControl("xrTableCellAmount", true);
                         xrTableCellAmountAfterPositizon.DataBindings.AddRange(new XRBinding[] {
-                             new XRBinding("Text", null, "TotalAmount", "{0:#,0.##}")
+                             new XRBinding("Text", null, "TotalAmountWithoutVat", "{0:#,0.##}")
                          });
                         XRTableCell xrdiscountAmount = (XRTableCell)report.FindControl("tableCellDiscountAmount", true);
                         if (xrdiscountAmount != null)

@@ -959,6 +959,7 @@ namespace DownloadCALVENIXInvoices
                                 }
                             }
                         }
+                        CountItem = _invoiceItemInfos.Count;
                     }
                     #endregion
                     #region report bind

@@ -13,7 +13,7 @@ using static DownloadCALVENIXInvoices.Tests.TestDatabase;
 namespace DownloadCALVENIXInvoices.Tests
 {
     /// <summary>
-    /// Rows of the multi-rate (NTS) and sales families, with a template of Templates/, and the
+    /// Rows of the multi-rate (NTS) and sales families, with a template of src/Database/Templates/, and the
     /// window's range controls.
     /// </summary>
     public static class InvoiceRows
@@ -115,7 +115,7 @@ namespace DownloadCALVENIXInvoices.Tests
                     Assert.Equal("Đã tải xong hóa đơn", window.Messages.Last());
                 }
                 string first = InvoiceRows.PdfText(Path.Combine(folder, "HoaDon-0101010101-1C26TAA-0000001.pdf"));
-                foreach (var expected in new[] { "1C26TAA", "0000001", "Ngay 10 Thang 03 Nam 2026", "Cong ty B1", "1 | Ban go | Cai | 2 | 550.000 | 10 | 1.210.000", "1.210.000" })
+                foreach (var expected in new[] { "1C26TAA", "0000001", "Ngay 10 Thang 03 Nam 2026", "Cong ty B1", "1 | Ban go | Cai | 2 | 550.000 | 10 | 1.100.000", "1.210.000" })
                     Assert.Contains(expected, first);
                 Assert.DoesNotContain("DA HUY", first);
                 Assert.Contains("DA HUY", InvoiceRows.PdfText(Path.Combine(folder, "HoaDon-0101010101-1C26TAA-0000002.pdf")));

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DownloadCALVENIXInvoices.Entity;
@@ -28,19 +29,20 @@ namespace DownloadCALVENIXInvoices.Tests
         const string Series = "1C26TAA";
         static readonly DateTime Day = new DateTime(DateTime.Now.Year, 3, 5, 9, 30, 0);
 
-        /// <summary>The seller and its template, keyed by the invoices' CRMServiceId.</summary>
-        static Guid Setup(Guid invoiceTypeId, string template)
+        /// <summary>The seller and its template, keyed by the invoices' CRMServiceId; footer goes first in its footer band.</summary>
+        static Guid Setup(Guid invoiceTypeId, string template, string footer = "")
         {
             AddSeller(invoiceTypeId);
             var service = Guid.NewGuid();
+            string layout = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", template));
             Insert(Invoices, new CRMITemplateFile { CRMTemplateFileId = service, Logo = true, Blurred = true,
-                TemplateFile = File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", template)) });
+                TemplateFile = Encoding.UTF8.GetBytes(layout.Replace("<band kind=\"ReportFooter\">", "<band kind=\"ReportFooter\">" + footer)) });
             return service;
         }
 
-        /// <summary>One signed invoice of one item, with its JSON and XML, in the given database.</summary>
+        /// <summary>One signed invoice of one item (of Tchat 5 when it has details), with its JSON and XML, in the given database.</summary>
         static void AddInvoice(string database, Guid service, int number, DateTime created, DateTime issued, string buyerTaxCode,
-            int flag = 3, int adjustmentType = 1, string flagStatus = "Hoàn tất", bool cqt = false, bool signed = true)
+            int flag = 3, int adjustmentType = 1, string flagStatus = "Hoàn tất", bool cqt = false, bool signed = true, params InvoiceItemHHDTrung[] details)
         {
             var id = Guid.NewGuid();
             string buyer = "Khách " + buyerTaxCode;
@@ -51,7 +53,8 @@ namespace DownloadCALVENIXInvoices.Tests
                 buyerLegalName = buyer, buyerTaxCode = buyerTaxCode, OneVATTaxCode = "10", totalAmountWithoutVATDiscount = 1000000m,
                 totalAmountWithoutVAT = 1000000m, totalAmountVAT = 100000m, totalPlanes = 800000m, totalPay = 1100000m, totalAmountWithVATInWords = "Một triệu một trăm nghìn đồng." };
             var items = new[] { new InvoiceItemInfo { InvoiceItemId = Guid.NewGuid(), lineNumber = 1, itemName = "Hàng số " + number, unitName = "Cái",
-                Quantities = 2, unitPrice = 500000m, TotalAmountWithoutVat = 1000000m, vatPercentage = 10, LotNumber = "LO" + number, DueDate = Day.AddYears(1) } };
+                Quantities = 2, unitPrice = 500000m, TotalAmountWithoutVat = 1000000m, vatPercentage = 10, LotNumber = "LO" + number, DueDate = Day.AddYears(1),
+                Tchat = details.Length > 0 ? 5 : (int?)null, ListHHDTrung = details.ToList() } };
             string xml = "<HDon><KHHDon>" + Series + "</KHHDon><SHDon>" + number + "</SHDon><NLap>" + issued.ToString("yyyy-MM-dd") + "</NLap><MSTNMua>" + buyerTaxCode
                 + "</MSTNMua><THHDVu>Hàng số " + number + "</THHDVu><TgTTTBSo>1100000</TgTTTBSo>";
             Insert(database, new ListInvoiceGTGTOneXML { InvoiceGTGTOneId = id, InvoiceXML = xml + "<Ky>chưa</Ky></HDon>", InvoiceXMLSign = signed ? xml + "<Ky>người bán</Ky></HDon>" : null,
@@ -118,10 +121,11 @@ namespace DownloadCALVENIXInvoices.Tests
         }
 
         [Fact]
-        public void OneByNumberRangeDownloadsCompletedAndCancelledWithWatermark()
+        public void OneByNumberRangeDownloadsCompletedWithDetailRowsAndPaddingAndCancelledWithWatermark()
         {
-            var service = Setup(One, "One.xml");
-            AddInvoice(Invoices, service, 3, Day, Day, "0202020202");
+            var service = Setup(One, "One.xml", "<label name=\"xrlbSoDong\" visible=\"false\">8</label>");
+            AddInvoice(Invoices, service, 3, Day, Day, "0202020202", details: new[] {
+                new InvoiceItemHHDTrung { TTruong = "SKhung", DLieu = "RLHJF1234" }, new InvoiceItemHHDTrung { TTruong = "SMay", DLieu = "JF12E5678" } });
             AddInvoice(Invoices, service, 4, Day, Day, "0202020202", adjustmentType: 7);
             AddInvoice(Invoices, service, 9, Day, Day, "0202020202");
 
@@ -134,6 +138,9 @@ namespace DownloadCALVENIXInvoices.Tests
             AssertInvoicePdf(cancelled, 4, Day, "0202020202");
             Assert.DoesNotContain("DA HUY", completed);
             Assert.Contains("DA HUY", cancelled);
+            var lines = completed.Split('\n').Select(l => l.Trim()).ToList();
+            int item = lines.IndexOf("1 | Hang so 3 | Cai | 2 | 500.000 | 1.000.000");
+            Assert.Equal(new[] { "| So khung: RLHJF1234 | | | |", "| So may: JF12E5678 | | | |", "| | | | |" }, lines.Skip(item + 1).Take(3));
             AssertInvoiceXml(Xml(folder, 4), 4, Day, "0202020202", "người bán");
         }
 
