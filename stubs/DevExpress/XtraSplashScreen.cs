@@ -17,13 +17,17 @@ namespace DevExpress.XtraSplashScreen
     }
 
     /// <summary>
-    /// Takes the window and the splash form type it is made for, and keeps neither. Nothing is
-    /// shown: the project never asks it to show or close a form.
+    /// Shows a new form of the given splash type while the window loads, and closes it once the
+    /// window has been shown. The fades are not drawn.
     /// </summary>
     public class SplashScreenManager
     {
         public SplashScreenManager(Form parentForm, Type splashFormType, bool useFadeIn, bool useFadeOut)
         {
+            var splash = (Form)Activator.CreateInstance(splashFormType);
+            splash.Show();
+            Application.DoEvents();
+            parentForm.Shown += (sender, e) => splash.Close();
         }
 
         /// <summary>Milliseconds to wait before closing a splash form (kept, unused).</summary>
