@@ -294,7 +294,7 @@ namespace DevExpress.XtraEditors
     /// <summary>
     /// A number box with up/down arrows and no range limit of its own. Value is the
     /// decimal number; Text is the same number as typed, e.g. "5". Setting Text parses
-    /// it into Value at once.
+    /// it into Value at once, and reading Value first parses what was typed, without Enter.
     /// </summary>
     public class SpinEdit : NumericUpDown
     {
@@ -313,6 +313,16 @@ namespace DevExpress.XtraEditors
             set => Value = value == null ? 0m : Convert.ToDecimal(value);
         }
 
+        public new decimal Value
+        {
+            get
+            {
+                Parse(); // Mono's box does not mark typed text as a user edit
+                return base.Value;
+            }
+            set => base.Value = value;
+        }
+
         [Browsable(true), EditorBrowsable(EditorBrowsableState.Always)]
         public override string Text
         {
@@ -320,12 +330,16 @@ namespace DevExpress.XtraEditors
             set
             {
                 base.Text = value;
-                if (parsing)
-                    return; // parsing writes the tidied text back through here
-                parsing = true;
-                try { ValidateEditText(); }
-                finally { parsing = false; }
+                if (!parsing) // parsing writes the tidied text back through here
+                    Parse();
             }
+        }
+
+        void Parse()
+        {
+            parsing = true;
+            try { ValidateEditText(); }
+            finally { parsing = false; }
         }
 
         bool parsing;
