@@ -1,5 +1,5 @@
-// Stand-in for part of the DevExpress WinForms suite (DevExpress.XtraEditors and
-// DevExpress.XtraEditors.Controls/Repository/Behaviors), written only from what this
+// Stand-in for part of the DevExpress WinForms suite (DevExpress.LookAndFeel, DevExpress.XtraEditors
+// and DevExpress.XtraEditors.Controls/Repository/Behaviors), written only from what this
 // project's own callers use. Each editor is a plain System.Windows.Forms control;
 // look-and-feel, appearance, border and image-layout settings are accepted and ignored.
 using System;
@@ -154,27 +154,13 @@ namespace DevExpress.XtraEditors
             }
             foreach (EditorButton button in Properties.Buttons)
             {
-                if (!button.Visible)
-                    continue;
                 var pressed = button;
-                var b = new Button
-                {
-                    Name = "editorButton",
-                    Dock = button.IsLeft ? DockStyle.Left : DockStyle.Right,
-                    Width = button.Width > 0 ? button.Width : 24,
-                    Enabled = button.Enabled,
-                    TabStop = false,
-                };
+                var b = new Button { Name = "editorButton", Dock = DockStyle.Right, Width = 24, TabStop = false };
                 Image image = button.ImageOptions?.Image ?? button.Appearance?.Image;
                 if (image != null)
                     b.Image = image;
                 else
-                    b.Text = button.Caption.Length > 0 ? button.Caption
-                        : button.Kind == ButtonPredefines.Ellipsis ? "..."
-                        : button.Kind == ButtonPredefines.Search ? "x"
-                        : "v";
-                if (!string.IsNullOrEmpty(button.ToolTip))
-                    ToolTips.Set(b, button.ToolTip);
+                    b.Text = button.Kind == ButtonPredefines.Ellipsis ? "..." : "x";
                 b.Click += (s, e) => ButtonClick?.Invoke(this, new ButtonPressedEventArgs(pressed));
                 Controls.Add(b);
             }
@@ -557,26 +543,13 @@ namespace DevExpress.XtraEditors.Controls
             string toolTip, object tag, object superTip, ToolTipAnchor toolTipAnchor)
         {
             Kind = kind;
-            Caption = caption ?? "";
-            Width = width;
-            Enabled = enabled;
-            Visible = visible;
-            IsLeft = isLeft;
             ImageOptions = imageOptions;
             Appearance = appearance;
-            ToolTip = toolTip;
         }
 
         internal ButtonPredefines Kind { get; }
-        internal string Caption { get; } = "";
-        /// <summary>Width in pixels; -1 means the default width.</summary>
-        internal int Width { get; } = -1;
-        internal bool Enabled { get; } = true;
-        internal bool Visible { get; } = true;
-        internal bool IsLeft { get; }
         internal EditorButtonImageOptions ImageOptions { get; }
         internal SerializableAppearanceObject Appearance { get; }
-        internal string ToolTip { get; }
     }
 
     public class EditorButtonCollection : NotifyingCollection<EditorButton>
