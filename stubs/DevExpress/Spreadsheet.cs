@@ -9,37 +9,17 @@ namespace DevExpress.Spreadsheet
 {
     public enum DocumentFormat { Xlsx }
 
-    /// <summary>A cell value; the project assigns strings, numbers and dates to it.</summary>
+    /// <summary>A cell value; the project assigns strings and decimals to it.</summary>
     public class CellValue
     {
         private CellValue(object value) { Value = value; }
 
-        /// <summary>The plain value: null, string, double, decimal, DateTime or bool.</summary>
+        /// <summary>The plain value: null, string or decimal.</summary>
         public object Value { get; }
         public static readonly CellValue Empty = new CellValue(null);
 
         public static implicit operator CellValue(string value) => value == null ? Empty : new CellValue(value);
-        public static implicit operator CellValue(double value) => new CellValue(value);
         public static implicit operator CellValue(decimal value) => new CellValue(value);
-        public static implicit operator CellValue(DateTime value) => new CellValue(value);
-        public static implicit operator CellValue(bool value) => new CellValue(value);
-
-        public static CellValue FromObject(object value)
-        {
-            switch (value)
-            {
-                case null: return Empty;
-                case CellValue cv: return cv;
-                case string s: return s;
-                case decimal m: return m;
-                case DateTime d: return d;
-                case bool b: return b;
-                case IConvertible c when value is byte || value is sbyte || value is short || value is ushort || value is int
-                                       || value is uint || value is long || value is ulong || value is float || value is double:
-                    return c.ToDouble(CultureInfo.InvariantCulture);
-                default: return value.ToString();
-            }
-        }
     }
 
     /// <summary>A cell or block of cells of a worksheet.</summary>
@@ -48,10 +28,9 @@ namespace DevExpress.Spreadsheet
         private readonly IXLRange _range;
         internal CellRange(IXLRange range) { _range = range; }
 
-        /// <summary>The value of the top-left cell; setting it sets every cell of the range.</summary>
+        /// <summary>The value set into every cell of the range.</summary>
         public CellValue Value
         {
-            get { return CellValue.FromObject(_range.FirstCell().Value is string s && s.Length == 0 ? null : _range.FirstCell().Value); }
             set
             {
                 var v = value?.Value;
@@ -62,10 +41,6 @@ namespace DevExpress.Spreadsheet
                         case null: cell.Clear(XLClearOptions.Contents); break;
                         case string s: cell.SetValue(s); break;
                         case decimal m: cell.SetValue(m); break;
-                        case double d: cell.SetValue(d); break;
-                        case DateTime dt: cell.SetValue(dt); break;
-                        case bool b: cell.SetValue(b); break;
-                        default: cell.SetValue(v.ToString()); break;
                     }
                 }
             }
@@ -74,7 +49,6 @@ namespace DevExpress.Spreadsheet
         /// <summary>The Excel number format of the range, e.g. "#,##0.######".</summary>
         public string NumberFormat
         {
-            get { return _range.FirstCell().Style.NumberFormat.Format; }
             set { _range.Style.NumberFormat.Format = value; }
         }
     }

@@ -1,7 +1,7 @@
 // Stand-in for part of the DevExpress suite (the PDF export behind XtraReport.ExportToPdf),
 // written from this project's callers only. It is a minimal PDF writer: A4 pages, the standard
 // Helvetica and Helvetica-Bold fonts with WinAnsiEncoding, and text runs placed at given
-// positions (optionally coloured and rotated). Letters outside WinAnsi (Vietnamese letters) are
+// positions (optionally coloured). Letters outside WinAnsi (Vietnamese letters) are
 // folded to their base letters: Unicode FormD with combining marks dropped, đ->d, Đ->D.
 using System;
 using System.Collections.Generic;
@@ -21,8 +21,6 @@ namespace DevExpress.XtraPrinting
         public bool Bold;
         public string Text = "";
         public Color Color = Color.Black;
-        /// <summary>Rotation in degrees, counter-clockwise.</summary>
-        public float Angle;
     }
 
     internal static class SimplePdfWriter
@@ -111,16 +109,7 @@ namespace DevExpress.XtraPrinting
                     C("BT\n");
                     C(Num(run.Color.R / 255f) + " " + Num(run.Color.G / 255f) + " " + Num(run.Color.B / 255f) + " rg\n");
                     C((run.Bold ? "/F2 " : "/F1 ") + Num(run.Size) + " Tf\n");
-                    if (run.Angle != 0)
-                    {
-                        double a = run.Angle * Math.PI / 180.0;
-                        float cos = (float)Math.Cos(a), sin = (float)Math.Sin(a);
-                        C(Num(cos) + " " + Num(sin) + " " + Num(-sin) + " " + Num(cos) + " " + Num(run.X) + " " + Num(run.Y) + " Tm\n");
-                    }
-                    else
-                    {
-                        C("1 0 0 1 " + Num(run.X) + " " + Num(run.Y) + " Tm\n");
-                    }
+                    C("1 0 0 1 " + Num(run.X) + " " + Num(run.Y) + " Tm\n");
                     C("(");
                     foreach (byte b in bytes)
                     {

@@ -11,9 +11,8 @@ namespace DevExpress.XtraPrinting
     /// <summary>Where a control's text sits inside its bounds.</summary>
     public enum TextAlignment
     {
-        TopLeft, TopCenter, TopRight,
-        MiddleCenter, MiddleRight,
-        BottomCenter, BottomRight
+        TopLeft, TopCenter,
+        MiddleCenter
     }
 
     /// <summary>How a picture box fits its image.</summary>
@@ -55,7 +54,6 @@ namespace DevExpress.XtraPrinting
     /// <summary>A print document whose EndPrint the stand-in printer can raise without a printer.</summary>
     internal class StandInPrintDocument : PrintDocument
     {
-        public void RaiseBeginPrint() { OnBeginPrint(new PrintEventArgs()); }
         public void RaiseEndPrint() { OnEndPrint(new PrintEventArgs()); }
     }
 }
@@ -63,12 +61,11 @@ namespace DevExpress.XtraPrinting
 namespace DevExpress.XtraPrinting.Drawing
 {
     /// <summary>The direction of a watermark's text.</summary>
-    public enum DirectionMode { ForwardDiagonal, Vertical }
+    public enum DirectionMode { ForwardDiagonal }
 
     /// <summary>
     /// A page watermark: a text and/or an image drawn on the pages named by PageRange. The PDF
-    /// writer draws the text (rotated for the diagonal directions) in ForeColor; the image is kept
-    /// but not drawn.
+    /// writer draws the text horizontally in ForeColor; the image is kept but not drawn.
     /// </summary>
     public class Watermark
     {

@@ -32,15 +32,14 @@
 //
 // - Element names are control kinds: label (XRLabel), table (XRTable) > row (XRTableRow) >
 //   cell (XRTableCell), picture (XRPictureBox), barcode (XRBarCode), pagebreak (XRPageBreak).
-// - band kind: ReportHeader, PageHeader, Detail, ReportFooter, PageFooter. Controls placed
-//   directly under <report> go to the ReportHeader band.
+// - band kind: ReportHeader, Detail, ReportFooter, PageFooter.
 // - Attributes of any control (all optional): name, text (or the element's own text),
 //   width (points), font (family, default "Times New Roman"), size (default 9.75),
-//   bold, italic ("true"/"false"), visible ("false" hides it), align (a TextAlignment name).
+//   bold ("true"/"false"), visible ("false" hides it), align (a TextAlignment name).
 //
 // RENDERING (ExportToPdf, Print): ReportHeader, then the Detail band once per item of
-// DataSource (once when DataSource is null), then ReportFooter; PageHeader/PageFooter on each
-// page. For each control, its data bindings are applied from the current item (member value
+// DataSource (once when DataSource is null), then ReportFooter; PageFooter on each page. For
+// each control, its data bindings are applied from the current item (member value
 // formatted with the binding's format string, e.g. "{0:#,0.##}"), then BeforePrint is raised
 // (a cancel or Visible=false skips it). A label prints its text, a table one line per row with
 // cell texts joined by " | ", a barcode its text, a picture box "[image NAME WxH]" when it has an
@@ -53,13 +52,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Data;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Xml;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraPrinting.Drawing;
@@ -84,14 +81,10 @@ namespace DevExpress.XtraReports.UI
 
         public XRBinding(string propertyName, object dataSource, string dataMember, string formatString)
         {
-            PropertyName = propertyName;
-            DataSource = dataSource;
             DataMember = dataMember;
             FormatString = formatString;
         }
 
-        public string PropertyName { get; }
-        public object DataSource { get; }
         public string DataMember { get; }
         public string FormatString { get; set; }
     }
@@ -258,7 +251,7 @@ namespace DevExpress.XtraReports.UI
 
     public class XRPageBreak : XRControl { }
 
-    public enum BandKind { ReportHeader, PageHeader, Detail, ReportFooter, PageFooter }
+    public enum BandKind { ReportHeader, Detail, ReportFooter, PageFooter }
 
     /// <summary>A band of the report; the Detail band repeats once per data item.</summary>
     public class Band : XRControl
@@ -292,7 +285,6 @@ namespace DevExpress.XtraReports.UI
             if (root == null || root.Name != "report")
                 throw new InvalidDataException("Report template: the root element must be <report>.");
             var report = new XtraReport { Name = Attr(root, "name") ?? "" };
-            Band implicitHeader = null;
             foreach (XmlElement el in root.ChildNodes.OfType<XmlElement>())
             {
                 if (el.Name == "band")
@@ -303,15 +295,6 @@ namespace DevExpress.XtraReports.UI
                     var band = new Band { Kind = kind, Name = Attr(el, "name") ?? kind.ToString() };
                     report.Controls.Add(band);
                     foreach (XmlElement child in el.ChildNodes.OfType<XmlElement>()) band.Controls.Add(ReadControl(child));
-                }
-                else
-                {
-                    if (implicitHeader == null)
-                    {
-                        implicitHeader = new Band { Kind = BandKind.ReportHeader, Name = "ReportHeader" };
-                        report.Controls.Add(implicitHeader);
-                    }
-                    implicitHeader.Controls.Add(ReadControl(el));
                 }
             }
             return report;
@@ -371,12 +354,11 @@ namespace DevExpress.XtraReports.UI
             var family = Attr(el, "font");
             var sizeText = Attr(el, "size");
             bool bold = string.Equals(Attr(el, "bold"), "true", StringComparison.OrdinalIgnoreCase);
-            bool italic = string.Equals(Attr(el, "italic"), "true", StringComparison.OrdinalIgnoreCase);
-            if (family != null || sizeText != null || bold || italic)
+            if (family != null || sizeText != null || bold)
             {
                 float size = 9.75f;
                 if (sizeText != null) float.TryParse(sizeText, NumberStyles.Float, CultureInfo.InvariantCulture, out size);
-                var style = (bold ? FontStyle.Bold : FontStyle.Regular) | (italic ? FontStyle.Italic : FontStyle.Regular);
+                var style = bold ? FontStyle.Bold : FontStyle.Regular;
                 c.Font = new Font(family ?? "Times New Roman", size > 0 ? size : 9.75f, style);
             }
         }
@@ -409,7 +391,7 @@ namespace DevExpress.XtraReports.UI
 
         /// <summary>
         /// Stand-in printer: raises PrintingSystem.StartPrint with a PrintDocument named after the
-        /// report, then that document's BeginPrint and EndPrint, and writes the pages it would print
+        /// report, then that document's EndPrint, and writes the pages it would print
         /// as a PDF into the folder named by DEVEXPRESS_PRINT_DIR (default: the temp folder's
         /// "devexpress-print"). Files are named "NNNN-ReportName.pdf", NNNN counting up, so
         /// successive prints never overwrite each other.
@@ -421,7 +403,6 @@ namespace DevExpress.XtraReports.UI
             {
                 document.DocumentName = string.IsNullOrEmpty(Name) ? "report" : Name;
                 PrintingSystem.RaiseStartPrint(document);
-                document.RaiseBeginPrint();
                 WritePrintFile(document.DocumentName, pages);
                 document.RaiseEndPrint();
             }
@@ -485,11 +466,9 @@ namespace DevExpress.XtraReports.UI
         public List<IList<PdfTextRun>> Build()
         {
             var body = new List<Line>();
-            var pageHeader = new List<Line>();
             var pageFooter = new List<Line>();
             var bands = _report.Bands.ToList();
 
-            foreach (var band in bands.Where(b => b.Kind == BandKind.PageHeader)) EmitBand(band, null, pageHeader);
             foreach (var band in bands.Where(b => b.Kind == BandKind.PageFooter)) EmitBand(band, null, pageFooter);
             foreach (var band in bands.Where(b => b.Kind == BandKind.ReportHeader)) EmitBand(band, null, body);
             foreach (var band in bands.Where(b => b.Kind == BandKind.Detail))
@@ -500,9 +479,9 @@ namespace DevExpress.XtraReports.UI
             }
             foreach (var band in bands.Where(b => b.Kind == BandKind.ReportFooter)) EmitBand(band, null, body);
 
-            // Paginate the body between the repeated page header and footer.
+            // Paginate the body above the repeated page footer.
             float available = SimplePdfWriter.PageHeight - 2 * Margin
-                              - pageHeader.Sum(l => l.Height) - pageFooter.Sum(l => l.Height);
+                              - pageFooter.Sum(l => l.Height);
             if (available < 50) available = 50;
             var pages = new List<List<Line>> { new List<Line>() };
             float used = 0;
@@ -524,14 +503,12 @@ namespace DevExpress.XtraReports.UI
             {
                 var runs = new List<PdfTextRun>();
                 var wm = _report.Watermark;
-                if (!string.IsNullOrEmpty(wm?.Text) && wm.ShowBehind) runs.Add(WatermarkRun(wm));
+                if (!string.IsNullOrEmpty(wm?.Text)) runs.Add(WatermarkRun(wm));
                 float y = SimplePdfWriter.PageHeight - Margin;
-                var pageLines = pageHeader.Concat(pages[p]).ToList();
-                foreach (var line in pageLines) y = Place(line, y, p, pageCount, runs);
+                foreach (var line in pages[p]) y = Place(line, y, p, pageCount, runs);
                 float footerHeight = pageFooter.Sum(l => l.Height);
                 y = Margin + footerHeight;
                 foreach (var line in pageFooter) y = Place(line, y, p, pageCount, runs);
-                if (!string.IsNullOrEmpty(wm?.Text) && !wm.ShowBehind) runs.Add(WatermarkRun(wm));
                 result.Add(runs);
             }
             return result;
@@ -544,18 +521,15 @@ namespace DevExpress.XtraReports.UI
             float width = SimplePdfWriter.MeasureWidth(SimplePdfWriter.FoldText(wm.Text), size);
             // Diagonal text is drawn horizontally: text readers (pdftotext) split 45-degree text
             // into single letters, and the point of the stand-in is that the text can be read back.
-            float angle = wm.TextDirection == DirectionMode.Vertical ? 90f : 0f;
-            double a = angle * Math.PI / 180.0;
             float cx = SimplePdfWriter.PageWidth / 2, cy = SimplePdfWriter.PageHeight / 2;
             return new PdfTextRun
             {
-                X = cx - (float)Math.Cos(a) * width / 2,
-                Y = cy - (float)Math.Sin(a) * width / 2,
+                X = cx - width / 2,
+                Y = cy,
                 Size = size,
                 Bold = bold,
                 Text = wm.Text,
-                Color = wm.ForeColor.IsEmpty ? Color.Red : wm.ForeColor,
-                Angle = angle
+                Color = wm.ForeColor.IsEmpty ? Color.Red : wm.ForeColor
             };
         }
 
@@ -572,10 +546,8 @@ namespace DevExpress.XtraReports.UI
             float x = Margin;
             switch (line.Align)
             {
-                case TextAlignment.TopCenter: case TextAlignment.MiddleCenter: case TextAlignment.BottomCenter:
+                case TextAlignment.TopCenter: case TextAlignment.MiddleCenter:
                     x = Margin + Math.Max(0, (UsableWidth - width) / 2); break;
-                case TextAlignment.TopRight: case TextAlignment.MiddleRight: case TextAlignment.BottomRight:
-                    x = Margin + Math.Max(0, UsableWidth - width); break;
             }
             runs.Add(new PdfTextRun { X = x, Y = y + line.Size * 0.25f, Size = line.Size, Bold = line.Bold, Text = text, Color = line.Color });
             return y;
@@ -583,12 +555,7 @@ namespace DevExpress.XtraReports.UI
 
         private static IEnumerable Items(object dataSource)
         {
-            if (dataSource == null || dataSource is string) return null;
-            if (dataSource is DataSet ds) return ds.Tables.Count > 0 ? ds.Tables[0].DefaultView : null;
-            if (dataSource is DataTable dt) return dt.DefaultView;
-            if (dataSource is IListSource ls) return ls.GetList();
-            if (dataSource is IEnumerable e) return e;
-            return new[] { dataSource };
+            return dataSource as IEnumerable;
         }
 
         private void EmitBand(Band band, object item, List<Line> output)
@@ -599,29 +566,15 @@ namespace DevExpress.XtraReports.UI
         private static void ApplyBindings(XRControl control, object item)
         {
             foreach (var binding in control.DataBindings)
-            {
-                if (!string.Equals(binding.PropertyName, "Text", StringComparison.OrdinalIgnoreCase)) continue;
-                control.Text = FormatValue(MemberValue(binding.DataSource ?? item, binding.DataMember), binding.FormatString);
-            }
+                control.Text = FormatValue(MemberValue(item, binding.DataMember), binding.FormatString);
             foreach (var child in control.Controls.ToList()) ApplyBindings(child, item);
         }
 
         internal static object MemberValue(object item, string member)
         {
             if (item == null || string.IsNullOrEmpty(member)) return null;
-            if (member.Contains('.'))
-            {
-                // "Table.Column" or "Prop.SubProp": try the whole name first, then walk the path.
-                var direct = MemberValue(item, member.Substring(member.LastIndexOf('.') + 1));
-                if (direct != null) return direct;
-            }
-            if (item is DataRowView drv) return drv.Row.Table.Columns.Contains(member) ? drv[member] : null;
-            if (item is DataRow dr) return dr.Table.Columns.Contains(member) ? dr[member] : null;
-            if (item is IDictionary dict) return dict.Contains(member) ? dict[member] : null;
             var prop = TypeDescriptor.GetProperties(item).Find(member, true);
-            if (prop != null) return prop.GetValue(item);
-            var field = item.GetType().GetField(member, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
-            return field?.GetValue(item);
+            return prop?.GetValue(item);
         }
 
         internal static string FormatValue(object value, string format)
@@ -630,8 +583,7 @@ namespace DevExpress.XtraReports.UI
             if (string.IsNullOrEmpty(format)) return Convert.ToString(value, CultureInfo.CurrentCulture);
             try
             {
-                if (format.Contains("{0")) return string.Format(CultureInfo.CurrentCulture, format, value);
-                if (value is IFormattable f) return f.ToString(format, CultureInfo.CurrentCulture);
+                return string.Format(CultureInfo.CurrentCulture, format, value);
             }
             catch (FormatException) { }
             return Convert.ToString(value, CultureInfo.CurrentCulture);
