@@ -64,8 +64,9 @@ namespace DevExpress.XtraPrinting.Drawing
     public enum DirectionMode { ForwardDiagonal }
 
     /// <summary>
-    /// A page watermark: a text and/or an image drawn on the pages named by PageRange. The PDF
-    /// writer draws the text horizontally in ForeColor; the image is kept but not drawn.
+    /// A page watermark: a text and/or an image drawn on every page (src/ always sets PageRange
+    /// "All"). The PDF writer draws the text horizontally in ForeColor; the image is kept but not
+    /// drawn.
     /// </summary>
     public class Watermark
     {
