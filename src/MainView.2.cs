@@ -1014,7 +1014,7 @@ namespace DownloadCALVENIXInvoices
                                         case "TNGHang":
                                             if (TNGHang != null)
                                             {
-                                                invoiceItems[i].SMay = item.DLieu;
+                                                invoiceItems[i].TNGHang = item.DLieu;
                                             }
                                             else
                                             {
@@ -1027,7 +1027,7 @@ namespace DownloadCALVENIXInvoices
                                         case "DCNGHang":
                                             if (DCNGHang != null)
                                             {
-                                                invoiceItems[i].SMay = item.DLieu;
+                                                invoiceItems[i].DCNGHang = item.DLieu;
                                             }
                                             else
                                             {
@@ -1040,7 +1040,7 @@ namespace DownloadCALVENIXInvoices
                                         case "MSTNGHang":
                                             if (MSTNGHang != null)
                                             {
-                                                invoiceItems[i].SMay = item.DLieu;
+                                                invoiceItems[i].MSTNGHang = item.DLieu;
                                             }
                                             else
                                             {
@@ -1053,7 +1053,7 @@ namespace DownloadCALVENIXInvoices
                                         case "MDDNGHang":
                                             if (MDDNGHang != null)
                                             {
-                                                invoiceItems[i].SMay = item.DLieu;
+                                                invoiceItems[i].MDDNGHang = item.DLieu;
                                             }
                                             else
                                             {

@@ -741,7 +741,7 @@ namespace DownloadCALVENIXInvoices
                                                 case "TNGHang":
                                                     if (xrTableCellTNGHang != null)
                                                     {
-                                                        _invoiceItemInfo[i].SMay = item.DLieu;
+                                                        _invoiceItemInfo[i].TNGHang = item.DLieu;
                                                     }
                                                     else
                                                     {
@@ -754,7 +754,7 @@ namespace DownloadCALVENIXInvoices
                                                 case "DCNGHang":
                                                     if (xrTableCellDCNGHang != null)
                                                     {
-                                                        _invoiceItemInfo[i].SMay = item.DLieu;
+                                                        _invoiceItemInfo[i].DCNGHang = item.DLieu;
                                                     }
                                                     else
                                                     {
@@ -767,7 +767,7 @@ namespace DownloadCALVENIXInvoices
                                                 case "MSTNGHang":
                                                     if (xrTableCellMSTNGHang != null)
                                                     {
-                                                        _invoiceItemInfo[i].SMay = item.DLieu;
+                                                        _invoiceItemInfo[i].MSTNGHang = item.DLieu;
                                                     }
                                                     else
                                                     {
@@ -780,7 +780,7 @@ namespace DownloadCALVENIXInvoices
                                                 case "MDDNGHang":
                                                     if (xrTableCellMDDNGHang != null)
                                                     {
-                                                        _invoiceItemInfo[i].SMay = item.DLieu;
+                                                        _invoiceItemInfo[i].MDDNGHang = item.DLieu;
                                                     }
                                                     else
                                                     {

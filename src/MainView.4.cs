@@ -821,7 +821,7 @@ namespace DownloadCALVENIXInvoices
                                         case "TNGHang":
                                             if (xrTableCellTNGHang != null)
                                             {
-                                                listItemInfo[i].SMay = item.DLieu;
+                                                listItemInfo[i].TNGHang = item.DLieu;
                                             }
                                             else
                                             {
@@ -834,7 +834,7 @@ namespace DownloadCALVENIXInvoices
                                         case "DCNGHang":
                                             if (xrTableCellDCNGHang != null)
                                             {
-                                                listItemInfo[i].SMay = item.DLieu;
+                                                listItemInfo[i].DCNGHang = item.DLieu;
                                             }
                                             else
                                             {
@@ -847,7 +847,7 @@ namespace DownloadCALVENIXInvoices
                                         case "MSTNGHang":
                                             if (xrTableCellMSTNGHang != null)
                                             {
-                                                listItemInfo[i].SMay = item.DLieu;
+                                                listItemInfo[i].MSTNGHang = item.DLieu;
                                             }
                                             else
                                             {
@@ -860,7 +860,7 @@ namespace DownloadCALVENIXInvoices
                                         case "MDDNGHang":
                                             if (xrTableCellMDDNGHang != null)
                                             {
-                                                listItemInfo[i].SMay = item.DLieu;
+                                                listItemInfo[i].MDDNGHang = item.DLieu;
                                             }
                                             else
                                             {

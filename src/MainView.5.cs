@@ -84,9 +84,7 @@ namespace DownloadCALVENIXInvoices
                     {
                         if (_invoiceGTGTOne.InvoiceNumber != null)
                         {
-                            // The header number uses eight digits while the QR text uses seven.
-                            // Example: 123 prints "00000123" here.
-                            _xrlbInvoiceNumber.Text = _invoiceGTGTOne.InvoiceNumber.Value.ToString("D8");
+                            _xrlbInvoiceNumber.Text = _invoiceGTGTOne.InvoiceNumber.Value.ToString("D7");
                         }
                     }
 
@@ -1032,7 +1030,7 @@ namespace DownloadCALVENIXInvoices
                                         case "TNGHang":
                                             if (_xrTableCellTNGHang != null)
                                             {
-                                                _InvoiceItemInfo[i].SMay = item.DLieu;
+                                                _InvoiceItemInfo[i].TNGHang = item.DLieu;
                                             }
                                             else
                                             {
@@ -1046,7 +1044,7 @@ namespace DownloadCALVENIXInvoices
                                         case "DCNGHang":
                                             if (_xrTableCellDCNGHang != null)
                                             {
-                                                _InvoiceItemInfo[i].SMay = item.DLieu;
+                                                _InvoiceItemInfo[i].DCNGHang = item.DLieu;
                                             }
                                             else
                                             {
@@ -1060,7 +1058,7 @@ namespace DownloadCALVENIXInvoices
                                         case "MSTNGHang":
                                             if (_xrTableCellMSTNGHang != null)
                                             {
-                                                _InvoiceItemInfo[i].SMay = item.DLieu;
+                                                _InvoiceItemInfo[i].MSTNGHang = item.DLieu;
                                             }
                                             else
                                             {
@@ -1074,7 +1072,7 @@ namespace DownloadCALVENIXInvoices
                                         case "MDDNGHang":
                                             if (_xrTableCellMDDNGHang != null)
                                             {
-                                                _InvoiceItemInfo[i].SMay = item.DLieu;
+                                                _InvoiceItemInfo[i].MDDNGHang = item.DLieu;
                                             }
                                             else
                                             {

@@ -380,7 +380,7 @@ namespace DownloadCALVENIXInvoices
                     {
                         if (invoiceInfo.sellerInfoOther3 != null || invoiceInfo.sellerInfoOther3 != null)
                         {
-                            XRLabel xrlbCompanyOther3 = (XRLabel)report.FindControl("sellerInfoOther3", true);
+                            XRLabel xrlbCompanyOther3 = (XRLabel)report.FindControl("xrlbSellerInfoOther3", true);
                             if (xrlbCompanyOther3 != null)
                             {
                                 xrlbCompanyOther3.Text = invoiceInfo.sellerInfoOther3;
@@ -596,9 +596,9 @@ namespace DownloadCALVENIXInvoices
                         invoiceItemInfos.Add(DiscountAmountRow);
                     }
                     // Extra "other costs" and "service costs" rows are appended after the real
-                    // lines. For adjustment types 5 and 9, a negative service total also triggers
-                    // these rows, so reductions still appear.
-                    if (invoiceInfo.totalOther > 0 || (invoiceInfo.totalService < 0 && _invoiceGTGTs.AdjustmentType == 5) || (invoiceInfo.totalService < 0 && _invoiceGTGTs.AdjustmentType == 9))
+                    // lines. For adjustment types 5 and 9, a negative total also triggers its
+                    // row, so reductions still appear.
+                    if (invoiceInfo.totalOther > 0 || (invoiceInfo.totalOther < 0 && _invoiceGTGTs.AdjustmentType == 5) || (invoiceInfo.totalOther < 0 && _invoiceGTGTs.AdjustmentType == 9))
                     {
                         InvoiceItemInfo TotalOtherRow = new InvoiceItemInfo();
                         TotalOtherRow.InvoiceItemId = Guid.NewGuid();
@@ -1009,7 +1009,7 @@ namespace DownloadCALVENIXInvoices
                                         case "TNGHang":
                                             if (xrTableCell22 != null)
                                             {
-                                                detaisl[i].SMay = newInvoice.DLieu;
+                                                detaisl[i].TNGHang = newInvoice.DLieu;
                                             }
                                             else
                                             {
@@ -1022,7 +1022,7 @@ namespace DownloadCALVENIXInvoices
                                         case "DCNGHang":
                                             if (xrTableCell23 != null)
                                             {
-                                                detaisl[i].SMay = newInvoice.DLieu;
+                                                detaisl[i].DCNGHang = newInvoice.DLieu;
                                             }
                                             else
                                             {
@@ -1035,7 +1035,7 @@ namespace DownloadCALVENIXInvoices
                                         case "MSTNGHang":
                                             if (xrTableCell24 != null)
                                             {
-                                                detaisl[i].SMay = newInvoice.DLieu;
+                                                detaisl[i].MSTNGHang = newInvoice.DLieu;
                                             }
                                             else
                                             {
@@ -1048,7 +1048,7 @@ namespace DownloadCALVENIXInvoices
                                         case "MDDNGHang":
                                             if (xrTableCell25 != null)
                                             {
-                                                detaisl[i].SMay = newInvoice.DLieu;
+                                                detaisl[i].MDDNGHang = newInvoice.DLieu;
                                             }
                                             else
                                             {

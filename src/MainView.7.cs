@@ -903,10 +903,7 @@ namespace DownloadCALVENIXInvoices
                                         case "TNGHang":
                                             if (_xrTableCellTNGHang != null)
                                             {
-                                                // With a dedicated cell, each of the sender fields
-                                                // is written into SMay, not into the property its
-                                                // own cell binds to.
-                                                _invoiceItemInfos[i].SMay = item.DLieu;
+                                                _invoiceItemInfos[i].TNGHang = item.DLieu;
                                             }
                                             else
                                             {
@@ -919,7 +916,7 @@ namespace DownloadCALVENIXInvoices
                                         case "DCNGHang":
                                             if (_xrTableCellDCNGHang != null)
                                             {
-                                                _invoiceItemInfos[i].SMay = item.DLieu;
+                                                _invoiceItemInfos[i].DCNGHang = item.DLieu;
                                             }
                                             else
                                             {
@@ -932,7 +929,7 @@ namespace DownloadCALVENIXInvoices
                                         case "MSTNGHang":
                                             if (_xrTableCellMSTNGHang != null)
                                             {
-                                                _invoiceItemInfos[i].SMay = item.DLieu;
+                                                _invoiceItemInfos[i].MSTNGHang = item.DLieu;
                                             }
                                             else
                                             {
@@ -945,7 +942,7 @@ namespace DownloadCALVENIXInvoices
                                         case "MDDNGHang":
                                             if (_xrTableCellMDDNGHang != null)
                                             {
-                                                _invoiceItemInfos[i].SMay = item.DLieu;
+                                                _invoiceItemInfos[i].MDDNGHang = item.DLieu;
                                             }
                                             else
                                             {

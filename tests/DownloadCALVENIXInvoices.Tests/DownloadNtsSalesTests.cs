@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DownloadCALVENIXInvoices.Controller;
@@ -22,21 +23,21 @@ namespace DownloadCALVENIXInvoices.Tests
         public static readonly Guid Sales = new Guid("FCD1C345-335D-405D-9F16-BC787FEEF02A");
         public const string Series = "1C26TAA";
 
-        /// <summary>The seller of SignInTests with the template of its family on series 1C26TAA.</summary>
+        /// <summary>The seller of SignInTests with the template of its family, plus a seller info 3 label, on series 1C26TAA.</summary>
         public static Guid AddSeller(Guid type)
         {
             SignInTests.AddSeller(type);
             Guid service = ControllerInvoice.GetListCRMService(ServerId, SignInTests.Seller).Single(s => s.invoiceSeries == Series).CRMServiceId;
             string template = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", type == Nts ? "NTS.xml" : "Sales.xml");
-            Insert(Invoices, new CRMITemplateFile { CRMTemplateFileId = service, TemplateFile = File.ReadAllBytes(template), Logo = true, Blurred = true });
+            Insert(Invoices, new CRMITemplateFile { CRMTemplateFileId = service, TemplateFile = Encoding.UTF8.GetBytes(File.ReadAllText(template).Replace("<band kind=\"ReportHeader\">", "<band kind=\"ReportHeader\"><label name=\"xrlbSellerInfoOther3\"/>")), Logo = true, Blurred = true });
             return service;
         }
 
-        /// <summary>An invoice of the family with one line "Bàn gỗ" 2 x 550.000, its JSON and its XML.</summary>
-        public static void Add(Guid type, Guid service, int number, DateTime date, int flag = 3, int? adjustment = null)
+        /// <summary>An invoice of the family with one line "Bàn gỗ" 2 x 550.000, seller info 3, its JSON and its XML.</summary>
+        public static void Add(Guid type, Guid service, int number, DateTime date, int flag = 3, int? adjustment = null, decimal? totalService = null)
         {
             Guid id = Guid.NewGuid();
-            string info = JsonConvert.SerializeObject(new InvoiceInfo { invoiceSeries = Series, sellerLegalName = "Công ty A", buyerLegalName = "Công ty B" + number, totalPay = 1210000 });
+            string info = JsonConvert.SerializeObject(new InvoiceInfo { invoiceSeries = Series, sellerLegalName = "Công ty A", buyerLegalName = "Công ty B" + number, sellerInfoOther3 = "Thông tin ba", totalService = totalService, totalPay = 1210000 });
             string items = JsonConvert.SerializeObject(new[] { new InvoiceItemInfo { lineNumber = 1, itemName = "Bàn gỗ", unitName = "Cái", Quantities = 2, unitPrice = 550000, TotalAmountWithoutVat = 1100000, TotalAmount = 1100000, vatcode = "10", vatAmount = 110000 } });
             string xml = "<HDon><SHDon>" + number + "</SHDon></HDon>";
             Guid parent = ControllerCRM.CRMCustomer(SignInTests.Seller).CRMCustomerId;
@@ -105,22 +106,26 @@ namespace DownloadCALVENIXInvoices.Tests
             Guid service = InvoiceRows.AddSeller(InvoiceRows.Nts);
             InvoiceRows.Add(InvoiceRows.Nts, service, 1, new DateTime(2026, 3, 10));
             InvoiceRows.Add(InvoiceRows.Nts, service, 2, new DateTime(2026, 3, 11), adjustment: 7);
-            InvoiceRows.Add(InvoiceRows.Nts, service, 3, new DateTime(2026, 3, 12));
+            InvoiceRows.Add(InvoiceRows.Nts, service, 3, new DateTime(2026, 3, 12), adjustment: 5, totalService: -50000);
+            InvoiceRows.Add(InvoiceRows.Nts, service, 4, new DateTime(2026, 3, 12));
             string folder = InvoiceRows.NewFolder();
             try
             {
-                using (var window = InvoiceRows.Open(1, 2))
+                using (var window = InvoiceRows.Open(1, 3))
                 {
                     Download(window, folder);
                     Assert.Equal("Đã tải xong hóa đơn", window.Messages.Last());
                 }
                 string first = InvoiceRows.PdfText(Path.Combine(folder, "HoaDon-0101010101-1C26TAA-0000001.pdf"));
-                foreach (var expected in new[] { "1C26TAA", "0000001", "Ngay 10 Thang 03 Nam 2026", "Cong ty B1", "1 | Ban go | Cai | 2 | 550.000 | 10 | 1.100.000", "1.210.000" })
+                foreach (var expected in new[] { "1C26TAA", "0000001", "Ngay 10 Thang 03 Nam 2026", "Cong ty B1", "1 | Ban go | Cai | 2 | 550.000 | 10 | 1.100.000", "1.210.000", "Thong tin ba" })
                     Assert.Contains(expected, first);
                 Assert.DoesNotContain("DA HUY", first);
                 Assert.Contains("DA HUY", InvoiceRows.PdfText(Path.Combine(folder, "HoaDon-0101010101-1C26TAA-0000002.pdf")));
                 Assert.Equal("<HDon><SHDon>1</SHDon></HDon>", File.ReadAllText(Path.Combine(folder, "HoaDon-0101010101-1C26TAA-0000001.xml")));
-                Assert.False(File.Exists(Path.Combine(folder, "HoaDon-0101010101-1C26TAA-0000003.pdf")));
+                string adjusted = InvoiceRows.PdfText(Path.Combine(folder, "HoaDon-0101010101-1C26TAA-0000003.pdf"));
+                Assert.Matches("(?m)^\\s*\\| Chi phi dich vu \\|.*-50\\.000\\s*$", adjusted);
+                Assert.DoesNotContain("Chi phi khac", adjusted);
+                Assert.False(File.Exists(Path.Combine(folder, "HoaDon-0101010101-1C26TAA-0000004.pdf")));
             }
             finally { Directory.Delete(folder, true); }
         }

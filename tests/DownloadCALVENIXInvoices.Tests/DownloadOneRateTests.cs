@@ -29,14 +29,14 @@ namespace DownloadCALVENIXInvoices.Tests
         const string Series = "1C26TAA";
         static readonly DateTime Day = new DateTime(DateTime.Now.Year, 3, 5, 9, 30, 0);
 
-        /// <summary>The seller and its template, keyed by the invoices' CRMServiceId; footer goes first in its footer band.</summary>
-        static Guid Setup(Guid invoiceTypeId, string template, string footer = "")
+        /// <summary>The seller and its template, keyed by the invoices' CRMServiceId; footer goes first in its footer band, cells last in its row.</summary>
+        static Guid Setup(Guid invoiceTypeId, string template, string footer = "", string cells = "")
         {
             AddSeller(invoiceTypeId);
             var service = Guid.NewGuid();
             string layout = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", template));
             Insert(Invoices, new CRMITemplateFile { CRMTemplateFileId = service, Logo = true, Blurred = true,
-                TemplateFile = Encoding.UTF8.GetBytes(layout.Replace("<band kind=\"ReportFooter\">", "<band kind=\"ReportFooter\">" + footer)) });
+                TemplateFile = Encoding.UTF8.GetBytes(layout.Replace("<band kind=\"ReportFooter\">", "<band kind=\"ReportFooter\">" + footer).Replace("</row>", cells + "</row>")) });
             return service;
         }
 
@@ -108,7 +108,7 @@ namespace DownloadCALVENIXInvoices.Tests
         {
             var lines = text.Split('\n').Select(l => l.Trim()).ToList();
             Assert.Contains(Series, lines);
-            Assert.Contains(number.ToString("D7"), text);
+            Assert.Contains(number.ToString("D7"), lines);
             foreach (var part in new[] { date.ToString("'Ngay 'dd' Thang 'MM' Nam 'yyyy"), "Khach " + buyerTaxCode, buyerTaxCode,
                 "Hang so " + number, "1.000.000", "1.100.000", "Mot trieu mot tram nghin dong." })
                 Assert.Contains(part, text);
@@ -123,9 +123,11 @@ namespace DownloadCALVENIXInvoices.Tests
         [Fact]
         public void OneByNumberRangeDownloadsCompletedWithDetailRowsAndPaddingAndCancelledWithWatermark()
         {
-            var service = Setup(One, "One.xml", "<label name=\"xrlbSoDong\" visible=\"false\">8</label>");
-            AddInvoice(Invoices, service, 3, Day, Day, "0202020202", details: new[] {
-                new InvoiceItemHHDTrung { TTruong = "SKhung", DLieu = "RLHJF1234" }, new InvoiceItemHHDTrung { TTruong = "SMay", DLieu = "JF12E5678" } });
+            var service = Setup(One, "One.xml", "<label name=\"xrlbSoDong\" visible=\"false\">8</label>",
+                "<cell name=\"xrTableCellSMay\"/><cell name=\"xrTableCellTNGHang\"/><cell name=\"xrTableCellMSTNGHang\"/>");
+            AddInvoice(Invoices, service, 3, Day, Day, "0202020202", details: new[] { new InvoiceItemHHDTrung { TTruong = "SKhung", DLieu = "RLHJF1234" },
+                new InvoiceItemHHDTrung { TTruong = "SMay", DLieu = "JF12E5678" }, new InvoiceItemHHDTrung { TTruong = "TNGHang", DLieu = "Nguyễn Văn Gửi" },
+                new InvoiceItemHHDTrung { TTruong = "MSTNGHang", DLieu = "0909090909" } });
             AddInvoice(Invoices, service, 4, Day, Day, "0202020202", adjustmentType: 7);
             AddInvoice(Invoices, service, 9, Day, Day, "0202020202");
 
@@ -139,8 +141,8 @@ namespace DownloadCALVENIXInvoices.Tests
             Assert.DoesNotContain("DA HUY", completed);
             Assert.Contains("DA HUY", cancelled);
             var lines = completed.Split('\n').Select(l => l.Trim()).ToList();
-            int item = lines.IndexOf("1 | Hang so 3 | Cai | 2 | 500.000 | 1.000.000");
-            Assert.Equal(new[] { "| So khung: RLHJF1234 | | | |", "| So may: JF12E5678 | | | |", "| | | | |" }, lines.Skip(item + 1).Take(3));
+            int item = lines.IndexOf("1 | Hang so 3 | Cai | 2 | 500.000 | 1.000.000 | JF12E5678 | Nguyen Van Gui | 0909090909");
+            Assert.Equal(new[] { "| So khung: RLHJF1234 | | | | | | |", "| | | | | | | |" }, lines.Skip(item + 1).Take(2));
             AssertInvoiceXml(Xml(folder, 4), 4, Day, "0202020202", "người bán");
         }
 
