@@ -42,8 +42,8 @@ namespace DownloadCALVENIXInvoices
         #region [ backgroundWorker_RunWorkerCompleted ]
         private void backgroundWorker_Download_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // The message shows on cancel only when _check is false, and on normal completion only
-            // when _check is true.
+            // The message shows on cancel only when _check is false, and on normal completion the
+            // worker's error if it threw, else the message only when _check is true.
             if (e.Cancelled)
             {
                 if (!_check)                      
@@ -51,7 +51,9 @@ namespace DownloadCALVENIXInvoices
             }
             else
             {
-                if (_check)
+                if (e.Error != null)
+                    MessageBox.Show(e.Error.Message);
+                else if (_check)
                 {
                     MessageBox.Show(_message);
                 }                               

@@ -57,15 +57,17 @@ namespace DownloadCALVENIXInvoices
         }
         private void backgroundWorker_Print_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // A cancel reports its message only when _check is false. A normal finish reports only
-            // when _check is true, so a finish with _check false stays silent.
+            // A cancel reports its message only when _check is false. A normal finish reports the
+            // worker's error if it threw, else the message only when _check is true.
             if (e.Cancelled)
             {
                 if (!_check) MessageBox.Show(_message);
             }
             else
             {
-                if (_check)
+                if (e.Error != null)
+                    MessageBox.Show(e.Error.Message);
+                else if (_check)
                 {
                     MessageBox.Show(_message);
                 }
@@ -103,8 +105,8 @@ namespace DownloadCALVENIXInvoices
                 this.simpleButton_CancelAction.Enabled = true;
                 this.simpleButton_CancelAction.Text = "Hủy in hóa đơn";
                 // The selection is copied into fields before the worker starts so the worker reads
-                // stored values instead of the combo box. The cast throws if nothing is selected.
-                _comboxServiceSelectValue = (Guid)comboBox_ListSeriInvoice.SelectedValue;
+                // stored values instead of the combo box. No selection gives the empty Guid.
+                _comboxServiceSelectValue = (Guid?)comboBox_ListSeriInvoice.SelectedValue ?? Guid.Empty;
                 _comboxServiceSelectText = comboBox_ListSeriInvoice.Text;
                 backgroundWorker_Print.RunWorkerAsync(10);
             }
@@ -163,7 +165,7 @@ namespace DownloadCALVENIXInvoices
                 this.simpleButton_CancelAction.Visible = true;
                 this.simpleButton_CancelAction.Enabled = true;
                 this.simpleButton_CancelAction.Text = "Hủy tải hóa đơn";
-                _comboxServiceSelectValue = (Guid)comboBox_ListSeriInvoice.SelectedValue;
+                _comboxServiceSelectValue = (Guid?)comboBox_ListSeriInvoice.SelectedValue ?? Guid.Empty;
                 _comboxServiceSelectText = comboBox_ListSeriInvoice.Text;
                 backgroundWorker_ExportExcel.RunWorkerAsync(10);
             }
@@ -364,7 +366,9 @@ namespace DownloadCALVENIXInvoices
             }
             else
             {
-                if (_check)
+                if (e.Error != null)
+                    MessageBox.Show(e.Error.Message);
+                else if (_check)
                 {
                     MessageBox.Show(_message);
                 }

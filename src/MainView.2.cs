@@ -245,9 +245,7 @@ namespace DownloadCALVENIXInvoices
                     #endregion
 
                     #region xrlbEmail
-                    // An || of two != tests is always true, so the label is set even when the
-                    // field is null or empty.
-                    if (_InvoiceInfo.sellerEmail != "" || _InvoiceInfo.sellerEmail != null)
+                    if (_InvoiceInfo.sellerEmail != "" && _InvoiceInfo.sellerEmail != null)
                     {
                         var xrlbEmail = (XRLabel)report.FindControl("xrlbEmail", true);
                         if (xrlbEmail != null)
@@ -258,7 +256,7 @@ namespace DownloadCALVENIXInvoices
                     #endregion
 
                     #region xrlbCompanyPhoneValue
-                    if (_InvoiceInfo.sellerPhoneNumber != "" || _InvoiceInfo.sellerPhoneNumber != null)
+                    if (_InvoiceInfo.sellerPhoneNumber != "" && _InvoiceInfo.sellerPhoneNumber != null)
                     {
                         var xrlbCompanyPhoneValue = (XRLabel)report.FindControl("xrlbCompanyPhoneValue", true);
                         if (xrlbCompanyPhoneValue != null)
@@ -269,7 +267,7 @@ namespace DownloadCALVENIXInvoices
                     #endregion
 
                     #region xrlbCompanyFaxValue
-                    if (_InvoiceInfo.sellerFax != "" || _InvoiceInfo.sellerFax != null)
+                    if (_InvoiceInfo.sellerFax != "" && _InvoiceInfo.sellerFax != null)
                     {
                         var xrlbCompanyFaxValue = (XRLabel)report.FindControl("xrlbCompanyFaxValue", true);
                         if (xrlbCompanyFaxValue != null)
@@ -280,7 +278,7 @@ namespace DownloadCALVENIXInvoices
                     #endregion
 
                     #region xrlbWebsite
-                    if (_InvoiceInfo.sellerWebsite != "" || _InvoiceInfo.sellerWebsite != null)
+                    if (_InvoiceInfo.sellerWebsite != "" && _InvoiceInfo.sellerWebsite != null)
                     {
                         var xrlbWebsite = (XRLabel)report.FindControl("xrlbWebsite", true);
                         if (xrlbWebsite != null)
@@ -292,7 +290,7 @@ namespace DownloadCALVENIXInvoices
                     #endregion
 
                     #region CompanyAccountValue
-                    if (_InvoiceInfo.sellerBankAccount != null || _InvoiceInfo.sellerBankAccount != null)
+                    if (_InvoiceInfo.sellerBankAccount != null || _InvoiceInfo.sellerBankName != null)
                     {
                         var xrlbCompanyAccountValue = (XRLabel)report.FindControl("xrlbCompanyAccountValue", true);
                         if (xrlbCompanyAccountValue != null)
@@ -557,7 +555,7 @@ namespace DownloadCALVENIXInvoices
                         {
                             if (_usersCRMOption != null)
                             {
-                                Qrcode.Text = "MST Người bán  : " + _InvoiceInfo.sellerTaxCode + ";" + "Mẫu số : " + _InvoiceInfo.templateCode + ";" + "Ký hiệu : " + _InvoiceInfo.invoiceSeries + ";" + "Số : " + _invoiceGTGTOne.InvoiceNumber.Value.ToString("D7") + ";" + "Tổng tiền TT : " + String.Format(culture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(_usersCRMOption.DecimalTaxGTGT)), _InvoiceInfo.totalPay) + ";" + "Số tiền thuế : " + String.Format(culture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(_usersCRMOption.DecimalTaxGTGT)), _InvoiceInfo.totalAmountVAT) + ";" + "Ngày : " + _invoiceGTGTOne.InvoiceIssuedDate.Value.ToString("dd/MM/yyyy") + "|Mã tra cứu : " + _invoiceGTGTOne.InvoiceGTGTOneId.ToString("N").ToUpper();
+                                Qrcode.Text = "MST Người bán  : " + _InvoiceInfo.sellerTaxCode + ";" + "Mẫu số : " + _InvoiceInfo.templateCode + ";" + "Ký hiệu : " + _InvoiceInfo.invoiceSeries + ";" + "Số : " + _invoiceGTGTOne.InvoiceNumber.Value.ToString("D7") + ";" + "Tổng tiền TT : " + String.Format(culture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(_usersCRMOption.DecmalTotalPay)), _InvoiceInfo.totalPay) + ";" + "Số tiền thuế : " + String.Format(culture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(_usersCRMOption.DecimalTaxGTGT)), _InvoiceInfo.totalAmountVAT) + ";" + "Ngày : " + _invoiceGTGTOne.InvoiceIssuedDate.Value.ToString("dd/MM/yyyy") + "|Mã tra cứu : " + _invoiceGTGTOne.InvoiceGTGTOneId.ToString("N").ToUpper();
                             }
                             else
                             {
@@ -1507,10 +1505,7 @@ namespace DownloadCALVENIXInvoices
                                 xrlCNDigitalSigntures.TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleCenter;
                             }
                             XRLabel DateSign = (XRLabel)report.FindControl("DateSign", true);
-                            // The null check is made on xrlsignbyen, not on DateSign. A template
-                            // that has signbyen but no DateSign label throws
-                            // NullReferenceException here.
-                            if (xrlsignbyen != null)
+                            if (DateSign != null)
                             {
                                 if (_ListInvoiceGTGTOneXML.InvoiceXMLSign != null)
                                 {
@@ -1578,7 +1573,7 @@ namespace DownloadCALVENIXInvoices
                                 xrlCNDigitalSigntures.TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleCenter;
                             }
                             XRLabel _DateSign = (XRLabel)report.FindControl("DateSignCQT", true);
-                            if (xrlsignbyen != null)
+                            if (_DateSign != null)
                             {
 
                                 DateTime _DatecxmlSign = ControlerMessageRead.ReadMessagedInvoiceDateTimeSignCQT(_ListInvoiceGTGTOneXML.InvoiceXMLSignCQT);
@@ -1607,9 +1602,7 @@ namespace DownloadCALVENIXInvoices
                     var InvoiceDesc = (XRLabel)report.FindControl("InvoiceDesc", true);
                     if (InvoiceDesc != null)
                     {
-                        // This condition is true for every value, because no value equals both 1
-                        // and 0. The else branch is never reached.
-                        if (_invoiceGTGTOne.AdjustmentType != 1 || _invoiceGTGTOne.AdjustmentType != 0)
+                        if (_invoiceGTGTOne.AdjustmentType != 1 && _invoiceGTGTOne.AdjustmentType != 0)
                         {
                             InvoiceDesc.Text = _invoiceGTGTOne.additionalReferenceDesc;
                             if (_invoiceGTGTOne.AdjustmentType == 3)

@@ -238,31 +238,31 @@ namespace DownloadCALVENIXInvoices
 
                         // The email, phone, fax and website labels are filled whenever the control
                         // exists, and null values pass straight into Text.
-                        if (_invoiceInfo.sellerEmail != "" || _invoiceInfo.sellerEmail != null)
+                        if (_invoiceInfo.sellerEmail != "" && _invoiceInfo.sellerEmail != null)
                         {
                             XRLabel xrlbEmail = (XRLabel)report.FindControl("xrlbEmail", true);
                             if (xrlbEmail != null) { xrlbEmail.Text = _invoiceInfo.sellerEmail; }
                         }
 
-                        if (_invoiceInfo.sellerPhoneNumber != "" || _invoiceInfo.sellerPhoneNumber != null)
+                        if (_invoiceInfo.sellerPhoneNumber != "" && _invoiceInfo.sellerPhoneNumber != null)
                         {
                             XRLabel xrlbCompanyPhoneValue = (XRLabel)report.FindControl("xrlbCompanyPhoneValue", true);
                             if (xrlbCompanyPhoneValue != null) { xrlbCompanyPhoneValue.Text = _invoiceInfo.sellerPhoneNumber; }
                         }
 
-                        if (_invoiceInfo.sellerFax != "" || _invoiceInfo.sellerFax != null)
+                        if (_invoiceInfo.sellerFax != "" && _invoiceInfo.sellerFax != null)
                         {
                             XRLabel xrlbCompanyFaxValue = (XRLabel)report.FindControl("xrlbCompanyFaxValue", true);
                             if (xrlbCompanyFaxValue != null) { xrlbCompanyFaxValue.Text = _invoiceInfo.sellerFax; }
                         }
 
-                        if (_invoiceInfo.sellerWebsite != "" || _invoiceInfo.sellerWebsite != null)
+                        if (_invoiceInfo.sellerWebsite != "" && _invoiceInfo.sellerWebsite != null)
                         {
                             XRLabel xrlbWebsite = (XRLabel)report.FindControl("xrlbWebsite", true);
                             if (xrlbWebsite != null) { xrlbWebsite.Text = _invoiceInfo.sellerWebsite; }
                         }
 
-                        if (_invoiceInfo.sellerBankAccount != null || _invoiceInfo.sellerBankAccount != null)
+                        if (_invoiceInfo.sellerBankAccount != null || _invoiceInfo.sellerBankName != null)
                         {
                             XRLabel xrlbCompanyAccountValue = (XRLabel)report.FindControl("xrlbCompanyAccountValue", true);
                             if (xrlbCompanyAccountValue != null)
@@ -442,7 +442,7 @@ namespace DownloadCALVENIXInvoices
                                     // DecimalTaxGTGT, while the unsigned branch uses
                                     // DecmalTotalPay. The payload text therefore depends on which
                                     // option is read.
-                                    xrbcFormat.Text = "MST Người bán  : " + _invoiceInfo.sellerTaxCode + ";Mẫu số : " + _invoiceInfo.templateCode + ";Ký hiệu : " + _invoiceInfo.invoiceSeries + ";Số : " + _invoiceGTGTOne.InvoiceNumber.Value.ToString("D7") + ";Tổng tiền TT : " + string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(usersCRMOption.DecimalTaxGTGT)), _invoiceInfo.totalPay) + ";Số tiền thuế : " + string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(usersCRMOption.DecimalTaxGTGT)), _invoiceInfo.totalAmountVAT) + ";Ngày : " + _invoiceGTGTOne.InvoiceIssuedDate.Value.ToString("dd/MM/yyyy") + "|Mã tra cứu : " + _invoiceGTGTOne.InvoiceGTGTOneId.ToString("N").ToUpper();
+                                    xrbcFormat.Text = "MST Người bán  : " + _invoiceInfo.sellerTaxCode + ";Mẫu số : " + _invoiceInfo.templateCode + ";Ký hiệu : " + _invoiceInfo.invoiceSeries + ";Số : " + _invoiceGTGTOne.InvoiceNumber.Value.ToString("D7") + ";Tổng tiền TT : " + string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(usersCRMOption.DecmalTotalPay)), _invoiceInfo.totalPay) + ";Số tiền thuế : " + string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(usersCRMOption.DecimalTaxGTGT)), _invoiceInfo.totalAmountVAT) + ";Ngày : " + _invoiceGTGTOne.InvoiceIssuedDate.Value.ToString("dd/MM/yyyy") + "|Mã tra cứu : " + _invoiceGTGTOne.InvoiceGTGTOneId.ToString("N").ToUpper();
                                 }
                                 else
                                 {

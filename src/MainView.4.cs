@@ -254,7 +254,7 @@ namespace DownloadCALVENIXInvoices
                     {
                         xrlbCompanyAddressValue.Text = invoiceInfo.sellerAddressLine;
                     }
-                    if (invoiceInfo.sellerEmail != "" || invoiceInfo.sellerEmail != null)
+                    if (invoiceInfo.sellerEmail != "" && invoiceInfo.sellerEmail != null)
                     {
                         var xrlbEmail = (DevExpress.XtraReports.UI.XRLabel)report.FindControl("xrlbEmail", true);
                         if (xrlbEmail != null)
@@ -262,7 +262,7 @@ namespace DownloadCALVENIXInvoices
                             xrlbEmail.Text = invoiceInfo.sellerEmail;
                         }
                     }
-                    if (invoiceInfo.sellerPhoneNumber != "" || invoiceInfo.sellerPhoneNumber != null)
+                    if (invoiceInfo.sellerPhoneNumber != "" && invoiceInfo.sellerPhoneNumber != null)
                     {
                         var xrlbCompanyPhoneValue = (DevExpress.XtraReports.UI.XRLabel)report.FindControl("xrlbCompanyPhoneValue", true);
                         if (xrlbCompanyPhoneValue != null)
@@ -270,7 +270,7 @@ namespace DownloadCALVENIXInvoices
                             xrlbCompanyPhoneValue.Text = invoiceInfo.sellerPhoneNumber;
                         }
                     }
-                    if (invoiceInfo.sellerFax != "" || invoiceInfo.sellerFax != null)
+                    if (invoiceInfo.sellerFax != "" && invoiceInfo.sellerFax != null)
                     {
                         var xrlbCompanyFaxValue = (DevExpress.XtraReports.UI.XRLabel)report.FindControl("xrlbCompanyFaxValue", true);
                         if (xrlbCompanyFaxValue != null)
@@ -278,7 +278,7 @@ namespace DownloadCALVENIXInvoices
                             xrlbCompanyFaxValue.Text = invoiceInfo.sellerFax;
                         }
                     }
-                    if (invoiceInfo.sellerWebsite != "" || invoiceInfo.sellerWebsite != null)
+                    if (invoiceInfo.sellerWebsite != "" && invoiceInfo.sellerWebsite != null)
                     {
                         var xrlbWebsite = (DevExpress.XtraReports.UI.XRLabel)report.FindControl("xrlbWebsite", true);
                         if (xrlbWebsite != null)
@@ -286,7 +286,7 @@ namespace DownloadCALVENIXInvoices
                             xrlbWebsite.Text = invoiceInfo.sellerWebsite;
                         }
                     }
-                    if (invoiceInfo.sellerBankAccount != null || invoiceInfo.sellerBankAccount != null)
+                    if (invoiceInfo.sellerBankAccount != null || invoiceInfo.sellerBankName != null)
                     {
                         var xrlbCompanyAccountValue = (DevExpress.XtraReports.UI.XRLabel)report.FindControl("xrlbCompanyAccountValue", true);
                         if (xrlbCompanyAccountValue != null)
@@ -1504,7 +1504,7 @@ namespace DownloadCALVENIXInvoices
                     var xrlbHDietTu = (DevExpress.XtraReports.UI.XRLabel)report.FindControl("InvoiceDesc", true);
                     if (xrlbHDietTu != null)
                     {
-                        if (_invoiceGTGTOne.AdjustmentType != 1 || _invoiceGTGTOne.AdjustmentType != 0)
+                        if (_invoiceGTGTOne.AdjustmentType != 1 && _invoiceGTGTOne.AdjustmentType != 0)
                         {
                             xrlbHDietTu.Text = _invoiceGTGTOne.additionalReferenceDesc;
                             if (_invoiceGTGTOne.AdjustmentType == 3)

@@ -259,7 +259,7 @@ namespace DownloadCALVENIXInvoices
                         _xrlbCompanyAddressValue.Text = _InvoiceInfo.sellerAddressLine;
                     }
 
-                    if (_InvoiceInfo.sellerEmail != "" || _InvoiceInfo.sellerEmail != null)
+                    if (_InvoiceInfo.sellerEmail != "" && _InvoiceInfo.sellerEmail != null)
                     {
                         XRLabel _xrlbEmail = report.FindControl("xrlbEmail", true) as XRLabel;
                         if (_xrlbEmail != null)
@@ -268,7 +268,7 @@ namespace DownloadCALVENIXInvoices
                         }
                     }
 
-                    if (_InvoiceInfo.sellerPhoneNumber != "" || _InvoiceInfo.sellerPhoneNumber != null)
+                    if (_InvoiceInfo.sellerPhoneNumber != "" && _InvoiceInfo.sellerPhoneNumber != null)
                     {
                         XRLabel _xrlbCompanyPhoneValue = report.FindControl("xrlbCompanyPhoneValue", true) as XRLabel;
                         if (_xrlbCompanyPhoneValue != null)
@@ -277,7 +277,7 @@ namespace DownloadCALVENIXInvoices
                         }
                     }
 
-                    if (_InvoiceInfo.sellerFax != "" || _InvoiceInfo.sellerFax != null)
+                    if (_InvoiceInfo.sellerFax != "" && _InvoiceInfo.sellerFax != null)
                     {
                         XRLabel _xrlbCompanyFaxValue = report.FindControl("xrlbCompanyFaxValue", true) as XRLabel;
                         if (_xrlbCompanyFaxValue != null)
@@ -286,7 +286,7 @@ namespace DownloadCALVENIXInvoices
                         }
                     }
 
-                    if (_InvoiceInfo.sellerWebsite != "" || _InvoiceInfo.sellerWebsite != null)
+                    if (_InvoiceInfo.sellerWebsite != "" && _InvoiceInfo.sellerWebsite != null)
                     {
                         XRLabel _xrlbWebsite = report.FindControl("xrlbWebsite", true) as XRLabel;
                         if (_xrlbWebsite != null)
@@ -295,7 +295,7 @@ namespace DownloadCALVENIXInvoices
                         }
                     }
 
-                    if (_InvoiceInfo.sellerBankAccount != null || _InvoiceInfo.sellerBankAccount != null)
+                    if (_InvoiceInfo.sellerBankAccount != null || _InvoiceInfo.sellerBankName != null)
                     {
                         XRLabel _xrlbCompanyAccountValue = report.FindControl("xrlbCompanyAccountValue", true) as XRLabel;
                         if (_xrlbCompanyAccountValue != null)
@@ -546,7 +546,7 @@ namespace DownloadCALVENIXInvoices
                             if (_usersCRMOption != null)
                             {
                                 _QrCode.Text = "MST Người bán  : " + _InvoiceInfo.sellerTaxCode + ";Mẫu số : " + _InvoiceInfo.templateCode + ";Ký hiệu : " + _InvoiceInfo.invoiceSeries + ";Số : " + _invoiceGTGTOne.InvoiceNumber.Value.ToString("D7") + ";Tổng tiền TT : " +
-                                                string.Format(culture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(_usersCRMOption.DecimalTaxGTGT)), _InvoiceInfo.totalPay)
+                                                string.Format(culture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(_usersCRMOption.DecmalTotalPay)), _InvoiceInfo.totalPay)
                                                 + ";Số tiền thuế : " + string.Format(culture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(_usersCRMOption.DecimalTaxGTGT)), _InvoiceInfo.totalAmountVAT) + ";Ngày : " + _invoiceGTGTOne.InvoiceIssuedDate.Value.ToString("dd/MM/yyyy") + "|Mã tra cứu : " + _invoiceGTGTOne.InvoiceGTGTOneId.ToString("N").ToUpper();
                             }
                             else
@@ -1553,7 +1553,7 @@ namespace DownloadCALVENIXInvoices
 
 
                             XRLabel _xrlbDateSign = report.FindControl("DateSign", true) as XRLabel;
-                            if (_xrlbsignbyen != null)
+                            if (_xrlbDateSign != null)
                             {
                                 if (_ListInvoiceGTGTOne1.InvoiceXMLSign != null)
                                 {
@@ -1631,7 +1631,7 @@ namespace DownloadCALVENIXInvoices
                             }
 
                             XRLabel _xrlbDateSignCQT = report.FindControl("DateSignCQT", true) as XRLabel;
-                            if (_xrlbsignbyenCQT != null)
+                            if (_xrlbDateSignCQT != null)
                             {
                                 DateTime dateTime_sign = ControlerMessageRead.ReadMessagedInvoiceDateTimeSignCQT(_ListInvoiceGTGTOne1.InvoiceXMLSignCQT);
                                 if (dateTime_sign >= DateTime.Parse("2022-07-11 00:00:00"))
@@ -1652,7 +1652,7 @@ namespace DownloadCALVENIXInvoices
                     XRLabel _xrlInvoiceDesc = report.FindControl("InvoiceDesc", true) as XRLabel;
                     if (_xrlInvoiceDesc != null)
                     {
-                        if (_invoiceGTGTOne.AdjustmentType != 1 || (_invoiceGTGTOne.AdjustmentType != 0))
+                        if (_invoiceGTGTOne.AdjustmentType != 1 && (_invoiceGTGTOne.AdjustmentType != 0))
                         {
                             _xrlInvoiceDesc.Text = _invoiceGTGTOne.additionalReferenceDesc;
       

@@ -306,7 +306,7 @@ namespace DownloadCALVENIXInvoices
                         xrlbCompanyAddress.Text = invoiceInfo.sellerAddressLine;
                     }
 
-                    if (invoiceInfo.sellerEmail != "" || invoiceInfo.sellerEmail != null)
+                    if (invoiceInfo.sellerEmail != "" && invoiceInfo.sellerEmail != null)
                     {
                         XRLabel xrlbEmail = (XRLabel)report.FindControl("xrlbEmail", true);
                         if (xrlbEmail != null)
@@ -314,7 +314,7 @@ namespace DownloadCALVENIXInvoices
                             xrlbEmail.Text = invoiceInfo.sellerEmail;
                         }
                     }
-                    if (invoiceInfo.sellerPhoneNumber != "" || invoiceInfo.sellerPhoneNumber != null)
+                    if (invoiceInfo.sellerPhoneNumber != "" && invoiceInfo.sellerPhoneNumber != null)
                     {
                         XRLabel xrlbCompanyPhone = (XRLabel)report.FindControl("xrlbCompanyPhoneValue", true);
                         if (xrlbCompanyPhone != null)
@@ -322,7 +322,7 @@ namespace DownloadCALVENIXInvoices
                             xrlbCompanyPhone.Text = invoiceInfo.sellerPhoneNumber;
                         }
                     }
-                    if (invoiceInfo.sellerFax != "" || invoiceInfo.sellerFax != null)
+                    if (invoiceInfo.sellerFax != "" && invoiceInfo.sellerFax != null)
                     {
                         XRLabel xrlbCompanyFax = (XRLabel)report.FindControl("xrlbCompanyFaxValue", true);
                         if (xrlbCompanyFax != null)
@@ -330,7 +330,7 @@ namespace DownloadCALVENIXInvoices
                             xrlbCompanyFax.Text = invoiceInfo.sellerFax;
                         }
                     }
-                    if (invoiceInfo.sellerWebsite != "" || invoiceInfo.sellerWebsite != null)
+                    if (invoiceInfo.sellerWebsite != "" && invoiceInfo.sellerWebsite != null)
                     {
                         XRLabel xrlbWebsite = (XRLabel)report.FindControl("xrlbWebsite", true);
                         if (xrlbWebsite != null)
@@ -554,7 +554,7 @@ namespace DownloadCALVENIXInvoices
                             if (UsersCRM != null)
                             {
                                 barCode.Text = $@"MST Người bán  : " + invoiceInfo.sellerTaxCode + ";Mẫu số : " + invoiceInfo.templateCode +
-                                    ";Ký hiệu : " + invoiceInfo.invoiceSeries + ";Số : " + _invoiceGTGTs.InvoiceNumber.Value.ToString("D7") + ";Tổng tiền TT : " + string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTaxGTGT)), invoiceInfo.totalPay) +
+                                    ";Ký hiệu : " + invoiceInfo.invoiceSeries + ";Số : " + _invoiceGTGTs.InvoiceNumber.Value.ToString("D7") + ";Tổng tiền TT : " + string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecmalTotalPay)), invoiceInfo.totalPay) +
                                     ";Số tiền thuế : " + string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTaxGTGT)), invoiceInfo.totalAmountVAT) + ";Ngày : " + _invoiceGTGTs.InvoiceIssuedDate.Value.ToString("dd/MM/yyyy") + "|Mã tra cứu : " + _invoiceGTGTs.InvoiceGTGTId.ToString("N").ToUpper();
                             }
                             else
@@ -657,7 +657,8 @@ namespace DownloadCALVENIXInvoices
                     {
                         // Without a discount column, the total discount goes either to the footer
                         // label "totalDiscount" or, when the template has no such label, to an
-                        // extra row. A zero discount adds no row.
+                        // extra row. A zero discount adds no row, nor does one whose row was
+                        // already added above.
                         if (invoiceInfo.totalDiscount != null)
                         {
                             InvoiceItemInfo DiscountAmountRow = new InvoiceItemInfo();
@@ -686,7 +687,7 @@ namespace DownloadCALVENIXInvoices
                             }
                             else
                             {
-                                if (invoiceInfo.totalDiscount != 0)
+                                if (invoiceInfo.totalDiscount != 0 && !(invoiceInfo.totalDiscount > 0 && !invoiceItemInfos.Where(i => Convert.ToDecimal(i.discountAmount) > 0).Any()))
                                 {
                                     if (invoiceInfo.DiscountNote != "" && invoiceInfo.DiscountNote != null)
                                     {
@@ -732,7 +733,8 @@ namespace DownloadCALVENIXInvoices
                         }
                     }
                     XRTableCell totalAmountAfterTax = (XRTableCell)report.FindControl("xrTableCellAmountAfterTax", true);
-                    if (totalAmountAfterTax != null)
+                    // With a discount column the pre-VAT amount is already discounted above.
+                    if (totalAmountAfterTax != null && discountAmount == null)
                     {
                         foreach (var invoices in invoiceItemInfos)
                         {
@@ -2153,7 +2155,7 @@ namespace DownloadCALVENIXInvoices
                                 xrLabelsinger.TextAlignment = TextAlignment.MiddleCenter;
                             }
                             XRLabel xrLabelsignbyDate = (XRLabel)report.FindControl("DateSign", true);
-                            if (xrLabelsignbyen != null)
+                            if (xrLabelsignbyDate != null)
                             {
                                 if (listInvoice.InvoiceXMLSign != null)
                                 {
@@ -2226,7 +2228,7 @@ namespace DownloadCALVENIXInvoices
                                 xrLabelsinger.TextAlignment = TextAlignment.MiddleCenter;
                             }
                             XRLabel xrLabelsignbyDate = (XRLabel)report.FindControl("DateSignCQT", true);
-                            if (xrLabelsignbyen != null)
+                            if (xrLabelsignbyDate != null)
                             {
                                 DateTime PluginSignTime = ControlerMessageRead.ReadMessagedInvoiceDateTimeSignCQT(listInvoice.InvoiceXMLSignCQT);
                                 if (PluginSignTime >= DateTime.Parse("2022-07-11 00:00:00"))
@@ -2247,7 +2249,7 @@ namespace DownloadCALVENIXInvoices
                     XRLabel xrlbDesc = (XRLabel)report.FindControl("InvoiceDesc", true);
                     if (xrlbDesc != null)
                     {
-                        if (_invoiceGTGTs.AdjustmentType != 1 || _invoiceGTGTs.AdjustmentType != 0)
+                        if (_invoiceGTGTs.AdjustmentType != 1 && _invoiceGTGTs.AdjustmentType != 0)
                         {
                             xrlbDesc.Text = _invoiceGTGTs.additionalReferenceDesc;
                             if (_invoiceGTGTs.AdjustmentType == 3)

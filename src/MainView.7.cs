@@ -281,7 +281,7 @@ namespace DownloadCALVENIXInvoices
                     }
                     #endregion
                     #region Phoneṇumber
-                    if (_invoiceInfo.sellerPhoneNumber != "" || _invoiceInfo.sellerPhoneNumber != null)
+                    if (_invoiceInfo.sellerPhoneNumber != "" && _invoiceInfo.sellerPhoneNumber != null)
                     {
                         XRLabel _xrlbCompanyPhone = (XRLabel)this.report.FindControl("xrlbCompanyPhoneValue", true);
                         if (_xrlbCompanyPhone != null)
@@ -291,7 +291,7 @@ namespace DownloadCALVENIXInvoices
                     }
                     #endregion
                     #region Fax
-                    if (_invoiceInfo.sellerFax != "" || _invoiceInfo.sellerFax != null)
+                    if (_invoiceInfo.sellerFax != "" && _invoiceInfo.sellerFax != null)
                     {
                         XRLabel _xrlbCompanyFax = (XRLabel)this.report.FindControl("xrlbCompanyFaxValue", true);
                         if (_xrlbCompanyFax != null)
@@ -301,7 +301,7 @@ namespace DownloadCALVENIXInvoices
                     }
                     #endregion
                     #region Tab Thong tin website
-                    if (_invoiceInfo.sellerWebsite != "" || _invoiceInfo.sellerWebsite != null)
+                    if (_invoiceInfo.sellerWebsite != "" && _invoiceInfo.sellerWebsite != null)
                     {
                         XRLabel _xrlbCompanyWebsite = (XRLabel)this.report.FindControl("xrlbWebsite", true);
                         if (_xrlbCompanyWebsite != null)
@@ -311,7 +311,7 @@ namespace DownloadCALVENIXInvoices
                     }
                     #endregion
                     #region Tab Thong tin so tai khoan
-                    if (_invoiceInfo.sellerBankAccount != null || _invoiceInfo.sellerBankAccount != null)
+                    if (_invoiceInfo.sellerBankAccount != null || _invoiceInfo.sellerBankName != null)
                     {
                         XRLabel _xrlbCompanyAccount = (XRLabel)this.report.FindControl("xrlbCompanyAccountValue", true);
                         if (_xrlbCompanyAccount != null)
@@ -577,7 +577,7 @@ namespace DownloadCALVENIXInvoices
                                 // unsigned branch.
                                 _xrQrCode.Text = "MST Người bán  : " + _invoiceInfo.sellerTaxCode + ";Mẫu số : " + _invoiceInfo.templateCode + ";Ký hiệu : " + _invoiceInfo.invoiceSeries
                                 + ";Số : " + _invoiceSales.InvoiceNumber.Value.ToString("D7")
-                                + ";Tổng tiền TT : " + String.Format(System.Globalization.CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(CRMOptions.DecimalTaxGTGT)), _invoiceInfo.totalPay) + ";Số tiền thuế : " + String.Format(System.Globalization.CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(CRMOptions.DecimalTaxGTGT)), _invoiceInfo.totalAmountVAT)
+                                + ";Tổng tiền TT : " + String.Format(System.Globalization.CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(CRMOptions.DecmalTotalPay)), _invoiceInfo.totalPay) + ";Số tiền thuế : " + String.Format(System.Globalization.CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(CRMOptions.DecimalTaxGTGT)), _invoiceInfo.totalAmountVAT)
                                 + ";Ngày : " + _invoiceSales.InvoiceIssuedDate.Value.ToString("dd/MM/yyyy")
                                 + "|Mã tra cứu : " + _invoiceSales.InvoiceSaleId.ToString("N").ToUpper();
                             }

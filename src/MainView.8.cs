@@ -58,14 +58,12 @@ namespace DownloadCALVENIXInvoices
                                 text = text + textDemSoLuong;
                                 // Width is re-measured on the growing text after each character,
                                 // so the cost grows with the square of the text length. On
-                                // overflow the counter resets to empty, which drops the character
-                                // that caused the overflow instead of carrying it onto the next
-                                // line.
+                                // overflow the character that caused it starts the next line.
                                 var widthText = GetWidthCell(text);
                                 if (widthText > itemRow.Cells["xrTableCellProduction"].WidthF)
                                 {
                                     sumPage += 1;
-                                    text = "";
+                                    text = textDemSoLuong;
                                 }
                             }
                         }
@@ -125,8 +123,7 @@ namespace DownloadCALVENIXInvoices
 
         /// <summary>
         /// Returns the rendered width of the text in the production cell's font, even though the
-        /// local is named height. A fresh bitmap, graphics and font are built for every call; the
-        /// font object is never disposed.
+        /// local is named height. A fresh bitmap, graphics and font are built for every call.
         /// </summary>
         private float GetWidthCell(string textDoDai)
         {
@@ -137,7 +134,9 @@ namespace DownloadCALVENIXInvoices
             Graphics objGraphics = null;
             objBitmap = new Bitmap(500, 200);
             objGraphics = Graphics.FromImage(objBitmap);
-            SizeF objSize = objGraphics.MeasureString(textDoDai, new Font(FontName, FontSize));
+            Font objFont = new Font(FontName, FontSize);
+            SizeF objSize = objGraphics.MeasureString(textDoDai, objFont);
+            objFont.Dispose();
             objBitmap.Dispose();
             objGraphics.Dispose();
             float height = objSize.Width;
@@ -334,11 +333,13 @@ namespace DownloadCALVENIXInvoices
         private void backgroundWorker_Check_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             progressBarControl_Handeling.Properties.Maximum = 100;
-            // Cancelled covers both empty fields and rejected accounts. Focus moves to the first
-            // empty field.
-            if (e.Cancelled)
+            // Cancelled covers both empty fields and rejected accounts; an error in the check is
+            // shown and refused the same way. Focus moves to the first empty field.
+            if (e.Cancelled || e.Error != null)
             {
-                if (_check == false)
+                if (e.Error != null)
+                    System.Windows.Forms.MessageBox.Show(e.Error.Message);
+                else if (_check == false)
                     System.Windows.Forms.MessageBox.Show(_message);
                 if (textEdit_MST.Text == string.Empty)
                     textEdit_MST.Focus();

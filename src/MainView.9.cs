@@ -286,8 +286,8 @@ namespace DownloadCALVENIXInvoices
                         {
                             // The from-bound drops the time of day, and the to-bound moves to
                             // 23:59:59 of its own day, so whole days are covered. For example, a
-                            // to-date picked at 08:15 on day D becomes D 23:59:59. A record
-                            // stamped at 23:59:59.400 on D is still later than that bound.
+                            // to-date picked at 08:15 on day D becomes D 23:59:59. The queries
+                            // compare dates only, so a record stamped at 23:59:59.400 on D is in.
                             _datedateEdit_FromDate = dateEdit_FromDate.DateTime.Date;
                             _datedateEdit_ToDate = dateEdit_ToDate.DateTime.Date.AddHours(23).AddMinutes(59).AddSeconds(59);
 

@@ -280,9 +280,9 @@ namespace DownloadCALVENIXInvoices
                 this.simpleButton_CancelAction.Text = "Hủy tải hóa đơn";
 
                 // The series id and text are captured on the UI thread for the download worker,
-                // like the server id in the check handler. A null selection makes the Guid cast
-                // throw.
-                _comboxServiceSelectValue = (Guid)comboBox_ListSeriInvoice.SelectedValue;
+                // like the server id in the check handler. No selection gives the empty Guid, whose
+                // service the worker does not find.
+                _comboxServiceSelectValue = (Guid?)comboBox_ListSeriInvoice.SelectedValue ?? Guid.Empty;
                 _comboxServiceSelectText = comboBox_ListSeriInvoice.Text;
                 // Only one download runs at a time. The cancel button is made visible here, and
                 // the action tab stays disabled until something re-enables it.

@@ -141,8 +141,8 @@ namespace DownloadCALVENIXInvoices.Controller
         }
 
         /// <summary>
-        /// Failed-send invoices, searched year by year from the current year down to 2021. Only an
-        /// exception moves the search to an earlier year.
+        /// Failed-send invoices, searched year by year from the current year down to 2021. It
+        /// stops at the first year with rows; a year whose query throws counts as empty.
         /// </summary>
         public static List<ListInvoiceGTGTOne> GetListInvoiceOneToDateCreaterLoiAtServerDestination(Guid CRMServerId, DateTime _datetimefom, DateTime _datetimeto, string InvoiceSeries, string sellerTaxCode)
         {

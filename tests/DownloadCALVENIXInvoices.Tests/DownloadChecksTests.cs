@@ -85,6 +85,17 @@ namespace DownloadCALVENIXInvoices.Tests
                     "Phiếu xuất kho đại lý đang cập nhật sau. Liên hệ 19001234 để được hỗ trợ" }, window.Messages);
                 Assert.Empty(Directory.GetFiles(path.Text));
             }
+            // A seller without any series: the download tells the error and gives the buttons back.
+            Insert("crm", new CRMCustomer { CRMCustomerId = Guid.NewGuid(), TaxCode = "0606060606", DownloadPermision = true, DownloadAmount = 50 });
+            Insert(Invoices, new UsersCRMCustomer { UserCustomerId = Guid.NewGuid(), UserName = "0606060606", NameCustomer = "Công ty F", Password = HashPassword(SignInTests.Password), Active = true });
+            using (var window = new Window())
+            {
+                window.SignIn("0606060606", SignInTests.Password);
+                window.Get<ButtonEdit>("buttonEdit_Path").Text = InvoiceRows.NewFolder();
+                window.Click("simpleButton_DownloadInvoice");
+                Assert.Equal(new[] { "Tài khoản hợp lệ", "Object reference not set to an instance of an object" }, window.Messages);
+                Assert.True(window.Get<Control>("xtraTabControl_Action").Enabled);
+            }
         }
 
         [Fact]

@@ -23,30 +23,31 @@ namespace DownloadCALVENIXInvoices.Tests
         public static readonly Guid Sales = new Guid("FCD1C345-335D-405D-9F16-BC787FEEF02A");
         public const string Series = "1C26TAA";
 
-        /// <summary>The seller of SignInTests with the template of its family, plus a seller info 3 label, on series 1C26TAA.</summary>
-        public static Guid AddSeller(Guid type)
+        /// <summary>The seller of SignInTests with the template of its family, plus seller info 3 and signed-by labels and the cells, on series 1C26TAA.</summary>
+        public static Guid AddSeller(Guid type, string cells = "")
         {
             SignInTests.AddSeller(type);
             Guid service = ControllerInvoice.GetListCRMService(ServerId, SignInTests.Seller).Single(s => s.invoiceSeries == Series).CRMServiceId;
             string template = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", type == Nts ? "NTS.xml" : "Sales.xml");
-            Insert(Invoices, new CRMITemplateFile { CRMTemplateFileId = service, TemplateFile = Encoding.UTF8.GetBytes(File.ReadAllText(template).Replace("<band kind=\"ReportHeader\">", "<band kind=\"ReportHeader\"><label name=\"xrlbSellerInfoOther3\"/>")), Logo = true, Blurred = true });
+            Insert(Invoices, new CRMITemplateFile { CRMTemplateFileId = service, TemplateFile = Encoding.UTF8.GetBytes(File.ReadAllText(template).Replace("<band kind=\"ReportHeader\">", "<band kind=\"ReportHeader\"><label name=\"xrlbSellerInfoOther3\"/><label name=\"signbyen\"/><label name=\"signbyenCQT\"/>")
+                .Replace("</row>", cells + "</row>")), Logo = true, Blurred = true });
             return service;
         }
 
-        /// <summary>An invoice of the family with one line "Bàn gỗ" 2 x 550.000, seller info 3, its JSON and its XML.</summary>
-        public static void Add(Guid type, Guid service, int number, DateTime date, int flag = 3, int? adjustment = null, decimal? totalService = null)
+        /// <summary>An invoice of the family with one line "Bàn gỗ" 2 x 550.000, seller info 3, its JSON and its XML, signed by the seller and the tax authority.</summary>
+        public static void Add(Guid type, Guid service, int number, DateTime date, int flag = 3, int? adjustment = null, decimal? totalService = null, decimal? totalDiscount = null, decimal? discount = null)
         {
             Guid id = Guid.NewGuid();
-            string info = JsonConvert.SerializeObject(new InvoiceInfo { invoiceSeries = Series, sellerLegalName = "Công ty A", buyerLegalName = "Công ty B" + number, sellerInfoOther3 = "Thông tin ba", totalService = totalService, totalPay = 1210000 });
-            string items = JsonConvert.SerializeObject(new[] { new InvoiceItemInfo { lineNumber = 1, itemName = "Bàn gỗ", unitName = "Cái", Quantities = 2, unitPrice = 550000, TotalAmountWithoutVat = 1100000, TotalAmount = 1100000, vatcode = "10", vatAmount = 110000 } });
+            string info = JsonConvert.SerializeObject(new InvoiceInfo { invoiceSeries = Series, sellerLegalName = "Công ty A", buyerLegalName = "Công ty B" + number, sellerInfoOther3 = "Thông tin ba", totalService = totalService, totalDiscount = totalDiscount, totalPay = 1210000 });
+            string items = JsonConvert.SerializeObject(new[] { new InvoiceItemInfo { lineNumber = 1, itemName = "Bàn gỗ", unitName = "Cái", Quantities = 2, unitPrice = 550000, TotalAmountWithoutVat = 1100000, TotalAmount = 1100000, vatcode = "10", vatAmount = 110000, discountAmount = discount } });
             string xml = "<HDon><SHDon>" + number + "</SHDon></HDon>";
             Guid parent = ControllerCRM.CRMCustomer(SignInTests.Seller).CRMCustomerId;
             if (type == Nts)
-                Insert(Invoices, new ListInvoiceGTGT { InvoiceGTGTId = id, ParentCustomerId = parent, CRMServiceId = service, sellerTaxCode = SignInTests.Seller, InvoiceSeries = Series, InvoiceNumber = number, InvoiceIssuedDate = date, DateCreate = date, isSign = true, Flag = flag, AdjustmentType = adjustment },
-                    new ListInvoiceGTGTsXML { InvoiceGTGTId = id, InvoiceXML = xml, InvoiceInfo = info, InvoiceItemInfo = items });
+                Insert(Invoices, new ListInvoiceGTGT { InvoiceGTGTId = id, ParentCustomerId = parent, CRMServiceId = service, sellerTaxCode = SignInTests.Seller, InvoiceSeries = Series, InvoiceNumber = number, InvoiceIssuedDate = date, DateCreate = date, isSign = true, Flag = flag, FlagStatus = "Hoàn tất", MCCQT = "M" + number, AdjustmentType = adjustment },
+                    new ListInvoiceGTGTsXML { InvoiceGTGTId = id, InvoiceXML = xml, InvoiceXMLSign = xml, InvoiceXMLSignCQT = xml, InvoiceInfo = info, InvoiceItemInfo = items });
             else
-                Insert(Invoices, new ListInvoiceSale { InvoiceSaleId = id, ParentCustomerId = parent, CRMServiceId = service, sellerTaxCode = SignInTests.Seller, InvoiceSeries = Series, InvoiceNumber = number, InvoiceIssuedDate = date, DateCreate = date, isSign = true, Flag = flag, AdjustmentType = adjustment },
-                    new ListInvoiceSalesXML { InvoiceSaleId = id, InvoiceXML = xml, InvoiceInfo = info, InvoiceItemInfo = items });
+                Insert(Invoices, new ListInvoiceSale { InvoiceSaleId = id, ParentCustomerId = parent, CRMServiceId = service, sellerTaxCode = SignInTests.Seller, InvoiceSeries = Series, InvoiceNumber = number, InvoiceIssuedDate = date, DateCreate = date, isSign = true, Flag = flag, FlagStatus = "Hoàn tất", MCCQT = "M" + number, AdjustmentType = adjustment },
+                    new ListInvoiceSalesXML { InvoiceSaleId = id, InvoiceXML = xml, InvoiceXMLSign = xml, InvoiceXMLSignCQT = xml, InvoiceInfo = info, InvoiceItemInfo = items });
         }
 
         /// <summary>Signs in, picks series 1C26TAA and sets the number range, or the creation-date range when from/to are dates.</summary>
@@ -103,8 +104,8 @@ namespace DownloadCALVENIXInvoices.Tests
         [Fact]
         public void NtsNumberRangeGivesPdfAndXmlWithCancelledWatermark()
         {
-            Guid service = InvoiceRows.AddSeller(InvoiceRows.Nts);
-            InvoiceRows.Add(InvoiceRows.Nts, service, 1, new DateTime(2026, 3, 10));
+            Guid service = InvoiceRows.AddSeller(InvoiceRows.Nts, "<cell name=\"tableCellDiscountAmount\"/><cell name=\"xrTableCellAmountAfterTax\"/>");
+            InvoiceRows.Add(InvoiceRows.Nts, service, 1, new DateTime(2026, 3, 10), discount: 100000);
             InvoiceRows.Add(InvoiceRows.Nts, service, 2, new DateTime(2026, 3, 11), adjustment: 7);
             InvoiceRows.Add(InvoiceRows.Nts, service, 3, new DateTime(2026, 3, 12), adjustment: 5, totalService: -50000);
             InvoiceRows.Add(InvoiceRows.Nts, service, 4, new DateTime(2026, 3, 12));
@@ -117,7 +118,7 @@ namespace DownloadCALVENIXInvoices.Tests
                     Assert.Equal("Đã tải xong hóa đơn", window.Messages.Last());
                 }
                 string first = InvoiceRows.PdfText(Path.Combine(folder, "HoaDon-0101010101-1C26TAA-0000001.pdf"));
-                foreach (var expected in new[] { "1C26TAA", "0000001", "Ngay 10 Thang 03 Nam 2026", "Cong ty B1", "1 | Ban go | Cai | 2 | 550.000 | 10 | 1.100.000", "1.210.000", "Thong tin ba" })
+                foreach (var expected in new[] { "1C26TAA", "0000001", "Ngay 10 Thang 03 Nam 2026", "Cong ty B1", "1 | Ban go | Cai | 2 | 550.000 | 10 | 1.000.000 | 100.000 | 1.110.000", "1.210.000", "Thong tin ba", "(Signed digitally by)" })
                     Assert.Contains(expected, first);
                 Assert.DoesNotContain("DA HUY", first);
                 Assert.Contains("DA HUY", InvoiceRows.PdfText(Path.Combine(folder, "HoaDon-0101010101-1C26TAA-0000002.pdf")));

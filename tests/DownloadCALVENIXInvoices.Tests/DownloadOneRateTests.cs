@@ -48,7 +48,7 @@ namespace DownloadCALVENIXInvoices.Tests
             string buyer = "Khách " + buyerTaxCode;
             Insert(database, new ListInvoiceGTGTOne { InvoiceGTGTOneId = id, CRMServiceId = service, sellerTaxCode = Seller, InvoiceSeries = Series,
                 TemplateCode = "1", InvoiceNumber = number, DateCreate = created, InvoiceIssuedDate = issued, IsHoldDate = true, BuyerTaxCode = buyerTaxCode,
-                isSign = true, Flag = flag, FlagStatus = flagStatus, AdjustmentType = adjustmentType });
+                isSign = true, Flag = flag, FlagStatus = flagStatus, MCCQT = cqt ? "M" + number : null, AdjustmentType = adjustmentType });
             var info = new InvoiceInfo { templateCode = "1", invoiceSeries = Series, sellerLegalName = "Công ty A", sellerTaxCode = Seller,
                 buyerLegalName = buyer, buyerTaxCode = buyerTaxCode, OneVATTaxCode = "10", totalAmountWithoutVATDiscount = 1000000m,
                 totalAmountWithoutVAT = 1000000m, totalAmountVAT = 100000m, totalPlanes = 800000m, totalPay = 1100000m, totalAmountWithVATInWords = "Một triệu một trăm nghìn đồng." };
@@ -123,9 +123,9 @@ namespace DownloadCALVENIXInvoices.Tests
         [Fact]
         public void OneByNumberRangeDownloadsCompletedWithDetailRowsAndPaddingAndCancelledWithWatermark()
         {
-            var service = Setup(One, "One.xml", "<label name=\"xrlbSoDong\" visible=\"false\">8</label>",
+            var service = Setup(One, "One.xml", "<label name=\"xrlbSoDong\" visible=\"false\">8</label><label name=\"signbyen\"/><label name=\"signbyenCQT\"/>",
                 "<cell name=\"xrTableCellSMay\"/><cell name=\"xrTableCellTNGHang\"/><cell name=\"xrTableCellMSTNGHang\"/>");
-            AddInvoice(Invoices, service, 3, Day, Day, "0202020202", details: new[] { new InvoiceItemHHDTrung { TTruong = "SKhung", DLieu = "RLHJF1234" },
+            AddInvoice(Invoices, service, 3, Day, Day, "0202020202", cqt: true, details: new[] { new InvoiceItemHHDTrung { TTruong = "SKhung", DLieu = "RLHJF1234" },
                 new InvoiceItemHHDTrung { TTruong = "SMay", DLieu = "JF12E5678" }, new InvoiceItemHHDTrung { TTruong = "TNGHang", DLieu = "Nguyễn Văn Gửi" },
                 new InvoiceItemHHDTrung { TTruong = "MSTNGHang", DLieu = "0909090909" } });
             AddInvoice(Invoices, service, 4, Day, Day, "0202020202", adjustmentType: 7);
@@ -139,6 +139,7 @@ namespace DownloadCALVENIXInvoices.Tests
             AssertInvoicePdf(completed, 3, Day, "0202020202");
             AssertInvoicePdf(cancelled, 4, Day, "0202020202");
             Assert.DoesNotContain("DA HUY", completed);
+            Assert.Contains("(Signed digitally by)", completed);
             Assert.Contains("DA HUY", cancelled);
             var lines = completed.Split('\n').Select(l => l.Trim()).ToList();
             int item = lines.IndexOf("1 | Hang so 3 | Cai | 2 | 500.000 | 1.000.000 | JF12E5678 | Nguyen Van Gui | 0909090909");
@@ -193,7 +194,7 @@ namespace DownloadCALVENIXInvoices.Tests
         [Fact]
         public void FCRByNumberRangeDownloadsCancelledWithUnsignedXmlAndErrorWithoutTaxAuthorityCode()
         {
-            var service = Setup(FCR, "FCR.xml");
+            var service = Setup(FCR, "FCR.xml", "<label name=\"signbyen\"/>");
             AddInvoice(Invoices, service, 8, Day, Day, "0202020202", adjustmentType: 7, signed: false);
             AddInvoice(Invoices, service, 9, Day, Day, "0202020202", flag: 2, flagStatus: "Lỗi gửi");
 
@@ -206,6 +207,7 @@ namespace DownloadCALVENIXInvoices.Tests
             AssertInvoiceXml(Xml(folder, 8), 8, Day, "0202020202", "chưa");
             string error = Pdf(folder, 9);
             Assert.Contains("HOA DON LOI", error);
+            Assert.Contains("(Signed digitally by)", error);
             Assert.Matches("(?m)^\\s*Ma tra cuu: [0-9A-F]{32}\\s*$", error);
         }
 

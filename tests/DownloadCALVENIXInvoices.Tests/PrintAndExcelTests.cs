@@ -24,7 +24,7 @@ namespace DownloadCALVENIXInvoices.Tests
             Guid family = new Guid(type);
             Guid service = InvoiceRows.AddSeller(family);
             for (int number = 1; number <= 3; number++)
-                InvoiceRows.Add(family, service, number, new DateTime(2026, 3, 10));
+                InvoiceRows.Add(family, service, number, new DateTime(2026, 3, 10), totalDiscount: 100000);
             string printer = InvoiceRows.NewFolder();
             Environment.SetEnvironmentVariable("DEVEXPRESS_PRINT_DIR", printer);
             try
@@ -35,6 +35,7 @@ namespace DownloadCALVENIXInvoices.Tests
                 var printed = Directory.GetFiles(printer, "*.pdf").OrderBy(f => f).ToArray();
                 Assert.Equal(new[] { "0001-HoaDon-0101010101-1C26TAA-0000001.pdf", "0002-HoaDon-0101010101-1C26TAA-0000002.pdf" }, printed.Select(Path.GetFileName));
                 Assert.Contains("Cong ty B2", InvoiceRows.PdfText(printed[1]));
+                Assert.Single(InvoiceRows.PdfText(printed[1]).Split('\n'), line => line.Contains("Chiet khau"));
             }
             finally
             {
@@ -54,7 +55,7 @@ namespace DownloadCALVENIXInvoices.Tests
                     currencyCode = "VND", OneVATTaxCode = "10", totalAmountWithoutVAT = 1000000, totalAmountVAT = 100000, totalPay = 1100000 }), InvoiceItemInfo = "[]" });
             string folder = InvoiceRows.NewFolder();
             string current = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            Environment.CurrentDirectory = folder;
             try
             {
                 using (var window = new Window())
@@ -63,7 +64,12 @@ namespace DownloadCALVENIXInvoices.Tests
                     window.Get<System.Windows.Forms.ComboBox>("comboBox_ListSeriInvoice").SelectedIndex = 0;
                     window.Get<ButtonEdit>("buttonEdit_Path").Text = folder;
                     // The button is hidden by the designer, so its handler is called as the click would.
-                    typeof(MainView).GetMethod("simpleButtonExportExcel_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window.View, new object[] { null, EventArgs.Empty });
+                    var export = typeof(MainView).GetMethod("simpleButtonExportExcel_Click", BindingFlags.Instance | BindingFlags.NonPublic);
+                    export.Invoke(window.View, new object[] { null, EventArgs.Empty });
+                    window.Pump();
+                    Assert.Equal("Could not find document", window.Messages.Last());
+                    Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+                    export.Invoke(window.View, new object[] { null, EventArgs.Empty });
                     window.Pump();
                     Assert.Equal("Đã xuất xong file excel", window.Messages.Last());
                 }

@@ -29,6 +29,7 @@ namespace DownloadCALVENIXInvoices.Tests
                 new UsersCRMCustomer { UserCustomerId = Guid.NewGuid(), UserName = Seller, NameCustomer = "Công ty A", Password = HashPassword(Password), Active = true },
                 new UsersCRMCustomer { UserCustomerId = Guid.NewGuid(), UserName = "0303030303", Password = HashPassword(Password), Active = true, IsLockedOut = true },
                 new UsersCRMCustomer { UserCustomerId = Guid.NewGuid(), UserName = "0404040404", Password = HashPassword(Password), Active = true },
+                new UsersCRMCustomer { UserCustomerId = Guid.NewGuid(), UserName = "0505050505", Password = HashPassword(Password), Active = true },
                 new CRMIService { CRMServiceId = Guid.NewGuid(), InvoiceTypeId = invoiceTypeId, sellerTaxCode = Seller, sellerLegalName = "Công ty A", invoiceSeries = "2C26TBB" },
                 new CRMIService { CRMServiceId = Guid.NewGuid(), InvoiceTypeId = invoiceTypeId, sellerTaxCode = Seller, sellerLegalName = "Công ty A", invoiceSeries = "1C26TAA" });
         }
@@ -56,12 +57,12 @@ namespace DownloadCALVENIXInvoices.Tests
             AddSeller(Guid.NewGuid());
             using (var window = new Window())
             {
-                foreach (var (taxCode, password) in new[] { ("", Password), (Seller, ""), ("0909090909", Password), (Seller, "sai"), ("0303030303", Password), ("0404040404", Password) })
+                foreach (var (taxCode, password) in new[] { ("", Password), (Seller, ""), ("0909090909", Password), (Seller, "sai"), ("0303030303", Password), ("0404040404", Password), ("0505050505", Password) })
                     window.SignIn(taxCode, password);
 
                 Assert.Equal(new[] { "Vui lòng nhập Mã số thuế", "Vui lòng nhập mật khẩu", "Không có tài khoản này",
                     "Tài khoản hoặc mật khẩu đăng nhập chưa chính xác, bạn vui lòng kiểm tra lại",
-                    "Tài khoản bị khóa vui lòng liên hệ nhà cung cấp", "Tài khoản chưa được phân quyền tải hóa đơn hàng loạt" }, window.Messages);
+                    "Tài khoản bị khóa vui lòng liên hệ nhà cung cấp", "Tài khoản chưa được phân quyền tải hóa đơn hàng loạt", "Object reference not set to an instance of an object" }, window.Messages);
                 Assert.False(window.Get<Control>("xtraTabControl_Action").Enabled);
             }
         }
