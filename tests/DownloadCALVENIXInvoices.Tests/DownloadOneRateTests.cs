@@ -194,11 +194,12 @@ namespace DownloadCALVENIXInvoices.Tests
         [Fact]
         public void FCRByNumberRangeDownloadsCancelledWithUnsignedXmlAndErrorWithoutTaxAuthorityCode()
         {
-            var service = Setup(FCR, "FCR.xml", "<label name=\"signbyen\"/>");
+            var service = Setup(FCR, "FCR.xml", "<label name=\"signbyen\"/><label name=\"signbyenCQT\"/>");
             AddInvoice(Invoices, service, 8, Day, Day, "0202020202", adjustmentType: 7, signed: false);
             AddInvoice(Invoices, service, 9, Day, Day, "0202020202", flag: 2, flagStatus: "Lỗi gửi");
+            AddInvoice(Invoices, service, 10, Day, Day, "0202020202", cqt: true);
 
-            using (var window = Download(folder, w => { Numbers(w, 8, 9); Check(w, "checkEdit_HDDaHuy", "checkEdit_HDLoi", "checkEdit_DownloadPdf", "checkEdit_DownloadXML"); }))
+            using (var window = Download(folder, w => { Numbers(w, 8, 10); Check(w, "checkEdit_HDHoanTat", "checkEdit_HDDaHuy", "checkEdit_HDLoi", "checkEdit_DownloadPdf", "checkEdit_DownloadXML"); }))
                 Assert.Equal(new[] { "Đã tải xong hóa đơn" }, window.Messages);
 
             string text = Pdf(folder, 8);
@@ -208,6 +209,7 @@ namespace DownloadCALVENIXInvoices.Tests
             string error = Pdf(folder, 9);
             Assert.Contains("HOA DON LOI", error);
             Assert.Contains("(Signed digitally by)", error);
+            Assert.Contains("(Signed digitally by)", Pdf(folder, 10));
             Assert.Matches("(?m)^\\s*Ma tra cuu: [0-9A-F]{32}\\s*$", error);
         }
 
