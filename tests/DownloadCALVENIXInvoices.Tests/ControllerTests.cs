@@ -72,15 +72,22 @@ namespace DownloadCALVENIXInvoices.Tests
         public void MultiRateAndSalesFamiliesFilterBySellerAndParent()
         {
             Guid parent = Guid.NewGuid();
+            DateTime day = new DateTime(2026, 3, 10);
             Insert(Invoices,
-                new ListInvoiceGTGT { InvoiceGTGTId = Guid.NewGuid(), sellerTaxCode = Seller, InvoiceSeries = Series, InvoiceNumber = 7, isSign = true, Flag = 3 },
+                new ListInvoiceGTGT { InvoiceGTGTId = Guid.NewGuid(), sellerTaxCode = Seller, InvoiceSeries = Series, InvoiceNumber = 7, InvoiceIssuedDate = day, BuyerTaxCode = "B", isSign = true, Flag = 3 },
                 new ListInvoiceGTGT { InvoiceGTGTId = Guid.NewGuid(), sellerTaxCode = "other", InvoiceSeries = Series, InvoiceNumber = 8, isSign = true, Flag = 3 },
-                new ListInvoiceSale { InvoiceSaleId = Guid.NewGuid(), ParentCustomerId = parent, sellerTaxCode = "other", InvoiceSeries = Series, InvoiceNumber = 1, isSign = true, Flag = 3 },
-                new ListInvoiceSale { InvoiceSaleId = Guid.NewGuid(), ParentCustomerId = Guid.NewGuid(), sellerTaxCode = Seller, InvoiceSeries = Series, InvoiceNumber = 2, isSign = true, Flag = 3 });
+                new ListInvoiceGTGT { InvoiceGTGTId = Guid.NewGuid(), sellerTaxCode = Seller, InvoiceSeries = "2C26TBB", InvoiceNumber = 9, InvoiceIssuedDate = day, BuyerTaxCode = "B", isSign = true, Flag = 3 },
+                new ListInvoiceSale { InvoiceSaleId = Guid.NewGuid(), ParentCustomerId = parent, sellerTaxCode = "other", InvoiceSeries = Series, InvoiceNumber = 1, InvoiceIssuedDate = day, BuyerTaxCode = "B", isSign = true, Flag = 3 },
+                new ListInvoiceSale { InvoiceSaleId = Guid.NewGuid(), ParentCustomerId = Guid.NewGuid(), sellerTaxCode = Seller, InvoiceSeries = Series, InvoiceNumber = 2, InvoiceIssuedDate = day, BuyerTaxCode = "B", isSign = true, Flag = 3 },
+                new ListInvoiceSale { InvoiceSaleId = Guid.NewGuid(), ParentCustomerId = parent, sellerTaxCode = Seller, InvoiceSeries = "2C26TBB", InvoiceNumber = 3, InvoiceIssuedDate = day, BuyerTaxCode = "B", isSign = true, Flag = 3 });
 
             Assert.Equal(7, ControllerInvoice.GetListInvoiceNTSToNumberHoanTat(ServerId, 1, 10, Series, Seller).Single().InvoiceNumber);
             Assert.Equal(2, ControllerInvoice.GetListInvoiceSaleToNumberHoanTat(ServerId, 1, 10, Series, Seller).Single().InvoiceNumber);
             Assert.Equal(1, ControllerInvoice.GetListInvoiceSaleToNumberHoanTatParentId(ServerId, 1, 10, Series, parent).Single().InvoiceNumber);
+            // The issued-date lookups of one buyer keep to the series asked for.
+            Assert.Equal(7, ControllerInvoice.GetListInvoiceNTSToDateExportBuyerTaxCodeHoanTat(ServerId, day, day, Series, Seller, "B").Single().InvoiceNumber);
+            Assert.Equal(2, ControllerInvoice.GetListInvoiceSaleToDateExportBuyerTaxCodeHoanTat(ServerId, day, day, Series, Seller, "B").Single().InvoiceNumber);
+            Assert.Equal(1, ControllerInvoice.GetListInvoiceSaleToDateExportBuyerTaxCodeHoanTatParentId(ServerId, day, day, Series, parent, "B").Single().InvoiceNumber);
         }
 
         [Fact]
