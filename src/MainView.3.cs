@@ -236,8 +236,7 @@ namespace DownloadCALVENIXInvoices
                         XRLabel xrlbCompanyAddressValue = (XRLabel)report.FindControl("xrlbCompanyAddressValue", true);
                         if (xrlbCompanyAddressValue != null) { xrlbCompanyAddressValue.Text = _invoiceInfo.sellerAddressLine; }
 
-                        // The email, phone, fax and website labels are filled whenever the control
-                        // exists, and null values pass straight into Text.
+                        // The email, phone, fax and website labels are filled only when the value is set.
                         if (_invoiceInfo.sellerEmail != "" && _invoiceInfo.sellerEmail != null)
                         {
                             XRLabel xrlbEmail = (XRLabel)report.FindControl("xrlbEmail", true);
@@ -438,10 +437,6 @@ namespace DownloadCALVENIXInvoices
                             {
                                 if (usersCRMOption != null)
                                 {
-                                    // The signed branch formats the total to pay with
-                                    // DecimalTaxGTGT, while the unsigned branch uses
-                                    // DecmalTotalPay. The payload text therefore depends on which
-                                    // option is read.
                                     xrbcFormat.Text = "MST Người bán  : " + _invoiceInfo.sellerTaxCode + ";Mẫu số : " + _invoiceInfo.templateCode + ";Ký hiệu : " + _invoiceInfo.invoiceSeries + ";Số : " + _invoiceGTGTOne.InvoiceNumber.Value.ToString("D7") + ";Tổng tiền TT : " + string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(usersCRMOption.DecmalTotalPay)), _invoiceInfo.totalPay) + ";Số tiền thuế : " + string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(usersCRMOption.DecimalTaxGTGT)), _invoiceInfo.totalAmountVAT) + ";Ngày : " + _invoiceGTGTOne.InvoiceIssuedDate.Value.ToString("dd/MM/yyyy") + "|Mã tra cứu : " + _invoiceGTGTOne.InvoiceGTGTOneId.ToString("N").ToUpper();
                                 }
                                 else

@@ -269,9 +269,7 @@ namespace DownloadCALVENIXInvoices
                     }
                     #endregion
                     #region Email
-                    // Because the two tests are joined with OR, this condition is true for every
-                    // value, so the label is always set when present, including to null or empty.
-                    if (_invoiceInfo.sellerEmail!="" || _invoiceInfo.sellerEmail != null)
+                    if (_invoiceInfo.sellerEmail!="" && _invoiceInfo.sellerEmail != null)
                     {
                         XRLabel _xrlbEmail = (XRLabel)this.report.FindControl("xrlbEmail", true);
                         if (_xrlbEmail != null)
@@ -572,9 +570,6 @@ namespace DownloadCALVENIXInvoices
                         {
                             if (CRMOptions!=null)
                             {
-                                // In the signed branch total pay is formatted with the VAT decimal
-                                // count rather than the total-pay decimal count used in the
-                                // unsigned branch.
                                 _xrQrCode.Text = "MST Người bán  : " + _invoiceInfo.sellerTaxCode + ";Mẫu số : " + _invoiceInfo.templateCode + ";Ký hiệu : " + _invoiceInfo.invoiceSeries
                                 + ";Số : " + _invoiceSales.InvoiceNumber.Value.ToString("D7")
                                 + ";Tổng tiền TT : " + String.Format(System.Globalization.CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(CRMOptions.DecmalTotalPay)), _invoiceInfo.totalPay) + ";Số tiền thuế : " + String.Format(System.Globalization.CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(CRMOptions.DecimalTaxGTGT)), _invoiceInfo.totalAmountVAT)
