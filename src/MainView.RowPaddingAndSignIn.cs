@@ -28,7 +28,6 @@ namespace DownloadCALVENIXInvoices
 
 
             var xrTable = ((XRTable) sender);
-            var sumCountRow = xrTable.Rows.Count;
             var sumPageAll = (XRLabel)report.FindControl("xrlbSoDong", true);
             if (sumPageAll != null)
             {
@@ -77,10 +76,10 @@ namespace DownloadCALVENIXInvoices
                 // inserted below the last row.
                 if (demSoDong == CountItem)
                 {
-                    var a = Int32.Parse(sumPageAll.Text) - linenumber;
-                    if (a > 0)
+                    var missingLines = Int32.Parse(sumPageAll.Text) - linenumber;
+                    if (missingLines > 0)
                     {
-                        for (int line = 0; line < a; line++)
+                        for (int line = 0; line < missingLines; line++)
                         {
                             //add line to table
                             xrTable.InsertRowBelow(xrTable.Rows[xrTable.Rows.Count - 1]);
@@ -122,8 +121,8 @@ namespace DownloadCALVENIXInvoices
         }
 
         /// <summary>
-        /// Returns the rendered width of the text in the production cell's font, even though the
-        /// local is named height. A fresh bitmap, graphics and font are built for every call.
+        /// Returns the rendered width of the text in the production cell's font. A fresh bitmap,
+        /// graphics and font are built for every call.
         /// </summary>
         private float GetWidthCell(string textDoDai)
         {
@@ -139,8 +138,7 @@ namespace DownloadCALVENIXInvoices
             objFont.Dispose();
             objBitmap.Dispose();
             objGraphics.Dispose();
-            float height = objSize.Width;
-            return height;
+            return objSize.Width;
         }
         #region các hàm sự kiện 
         /// <summary>
