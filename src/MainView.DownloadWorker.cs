@@ -31,22 +31,21 @@ namespace DownloadCALVENIXInvoices
         /// </summary>
         private void backgroundWorker_Download_DoWork(object sender, DoWorkEventArgs e)
         {
-            System.Globalization.CultureInfo IND = new System.Globalization.CultureInfo("vi-VN");
             // Built from the culture name instead of taking CurrentCulture itself, so the instance
             // is writable. The culture object the thread already holds may be read-only, and then
             // the separator changes below would throw InvalidOperationException.
-            System.Globalization.CultureInfo CUS = new System.Globalization.CultureInfo(System.Threading.Thread.CurrentThread.CurrentCulture.Name);
+            System.Globalization.CultureInfo culture = new System.Globalization.CultureInfo(System.Threading.Thread.CurrentThread.CurrentCulture.Name);
 
             // With these separators, numbers formatted or parsed on this thread use a comma for
             // decimals and a dot for grouping. For example, 1234567.89 formatted with "N2" becomes
             // "1.234.567,89", and "1,5" parses as 1.5.
-            CUS.NumberFormat.NumberDecimalSeparator = ",";
-            CUS.NumberFormat.NumberGroupSeparator = ".";
+            culture.NumberFormat.NumberDecimalSeparator = ",";
+            culture.NumberFormat.NumberGroupSeparator = ".";
 
             // Only the worker thread's culture changes. The UI thread keeps its own, and
             // CurrentUICulture is untouched. This must stay ahead of everything below that formats
             // or parses numbers or renders a report on this thread.
-            System.Threading.Thread.CurrentThread.CurrentCulture = CUS;
+            System.Threading.Thread.CurrentThread.CurrentCulture = culture;
 
 
             // A cancel requested before the worker got going is honoured here, before any

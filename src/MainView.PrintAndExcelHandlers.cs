@@ -177,14 +177,13 @@ namespace DownloadCALVENIXInvoices
         /// </summary>
         private void backgroundWorker_ExportExcel_DoWork(object sender, DoWorkEventArgs e)
         {
-            CultureInfo culture = new CultureInfo("vi-VN");
             // This copies the thread culture with comma as the decimal separator and dot as the
             // group separator, then applies it to the thread and the workbook. This affects how
             // the number formats below render.
-            CultureInfo culture1 = new CultureInfo(Thread.CurrentThread.CurrentCulture.Name);
-            culture1.NumberFormat.NumberDecimalSeparator = ",";
-            culture1.NumberFormat.NumberGroupSeparator = ".";
-            System.Threading.Thread.CurrentThread.CurrentCulture = culture1;
+            CultureInfo culture = new CultureInfo(Thread.CurrentThread.CurrentCulture.Name);
+            culture.NumberFormat.NumberDecimalSeparator = ",";
+            culture.NumberFormat.NumberGroupSeparator = ".";
+            System.Threading.Thread.CurrentThread.CurrentCulture = culture;
             if (backgroundWorker_ExportExcel.CancellationPending)
             {
                 e.Cancel = true;
@@ -243,7 +242,7 @@ namespace DownloadCALVENIXInvoices
                 string _SourceInvoice = Path.Combine(Directory.GetCurrentDirectory(), "File\\DanhSachHoaDon.xlsx");
                 Workbook _workbookExport = new Workbook();
                 _workbookExport.LoadDocument(_SourceInvoice);
-                _workbookExport.Options.Culture = culture1;
+                _workbookExport.Options.Culture = culture;
                 Worksheet _worksheetExport = _workbookExport.Worksheets[0];
                 _checkUpProcess = true;
                 // Seller details go in C2 to C5. Invoice rows start at row 7, below the template

@@ -32,8 +32,6 @@ namespace DownloadCALVENIXInvoices
         /// </summary>
         private void backgroundWorker_Print_DoWork(object sender, DoWorkEventArgs e)
         {
-            // This vi-VN culture is built but not read anywhere below.
-            CultureInfo culture = new CultureInfo("vi-VN");
             // Clones the current culture by name and swaps only the number separators. Dates keep
             // the user's format, but numbers become "1.234,5". The clone is needed because the
             // current culture object can be read-only.

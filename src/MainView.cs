@@ -132,17 +132,15 @@ namespace DownloadCALVENIXInvoices
         public MainView()
         {
             InitializeComponent();
-            // culture is built but never assigned. Only culture2 is installed on the UI thread.
-            var culture = new System.Globalization.CultureInfo("vi-VN");
             // This is a writable copy of the current culture, so the separators can be overridden
             // without touching the shared read-only instance.
-            var culture2 = new System.Globalization.CultureInfo(System.Threading.Thread.CurrentThread.CurrentCulture.Name);
+            var culture = new System.Globalization.CultureInfo(System.Threading.Thread.CurrentThread.CurrentCulture.Name);
             // Numbers are forced to comma decimals and dot grouping whatever the machine's locale
             // is, so 1234.5 is shown as "1.234,5". This applies only to the thread that builds the
             // form.
-            culture2.NumberFormat.NumberDecimalSeparator = ",";
-            culture2.NumberFormat.NumberGroupSeparator = ".";
-            System.Threading.Thread.CurrentThread.CurrentCulture = culture2;
+            culture.NumberFormat.NumberDecimalSeparator = ",";
+            culture.NumberFormat.NumberGroupSeparator = ".";
+            System.Threading.Thread.CurrentThread.CurrentCulture = culture;
         }
 
         private void InitializeBindings()
