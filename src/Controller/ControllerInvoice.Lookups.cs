@@ -106,11 +106,11 @@ namespace DownloadCALVENIXInvoices.Controller
 
                     // The archive name is the base catalog with the year appended. For example,
                     // catalog "Invoices" with year 2023 gives "Invoices2023".
-                    string host = sqlBuilder.InitialCatalog + year;
+                    string user = sqlBuilder.InitialCatalog + year;
                     string db = sqlBuilder.InitialCatalog + year;
                     string password = sqlBuilder.Password;
 
-                    InvoicesEntities _db = new InvoicesEntities(host, db, password);
+                    InvoicesEntities _db = new InvoicesEntities(user, db, password);
                     ketqua = _db.ListInvoiceGTGTOneXMLs.FirstOrDefault(c => c.InvoiceGTGTOneId == _GTGTXMLOne_id);
                 }
                 catch { }

@@ -113,10 +113,10 @@ namespace DownloadCALVENIXInvoices.Controller
                     SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder(connectString);
                     // The archive name is the base catalog with the year appended, e.g. "Invoices"
                     // and 2023 give "Invoices2023".
-                    var serverName = builder.InitialCatalog + y;
+                    var userId = builder.InitialCatalog + y;
                     var databaseName = builder.InitialCatalog + y;
                     var password = builder.Password;
-                    InvoicesEntities context = new InvoicesEntities(serverName, databaseName, password);
+                    InvoicesEntities context = new InvoicesEntities(userId, databaseName, password);
 
                     list = context.ListInvoiceGTGTOnes.Where(i => i.isSign == true && i.sellerTaxCode == sellerTaxCode && i.InvoiceSeries == invoiceSeries).OrderBy(i => i.InvoiceNumber).ToList();
                 }
@@ -150,10 +150,10 @@ namespace DownloadCALVENIXInvoices.Controller
                         connectString = efBuilder.ProviderConnectionString;
                     }
                     SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder(connectString);
-                    var serverName = builder.InitialCatalog + y;
+                    var userId = builder.InitialCatalog + y;
                     var databaseName = builder.InitialCatalog + y;
                     var password = builder.Password;
-                    InvoicesEntities context = new InvoicesEntities(serverName, databaseName, password);
+                    InvoicesEntities context = new InvoicesEntities(userId, databaseName, password);
 
                     var list1 = context.ListInvoiceGTGTOnes.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode
                     && i.BuyerTaxCode == buyerTaxCode && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && i.Flag == 3 && i.AdjustmentType != 7).OrderBy(i => i.InvoiceNumber).ToList();
@@ -191,10 +191,10 @@ namespace DownloadCALVENIXInvoices.Controller
                         connectString = efBuilder.ProviderConnectionString;
                     }
                     SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder(connectString);
-                    var serverName = builder.InitialCatalog + y;
+                    var userId = builder.InitialCatalog + y;
                     var databaseName = builder.InitialCatalog + y;
                     var password = builder.Password;
-                    InvoicesEntities context = new InvoicesEntities(serverName, databaseName, password);
+                    InvoicesEntities context = new InvoicesEntities(userId, databaseName, password);
 
                     var list1 = context.ListInvoiceGTGTOnes.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode
                     && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && i.Flag == 3 && i.AdjustmentType != 7).OrderBy(i => i.InvoiceNumber).ToList();
@@ -244,10 +244,10 @@ namespace DownloadCALVENIXInvoices.Controller
                         connectString = efBuilder.ProviderConnectionString;
                     }
                     SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder(connectString);
-                    var serverName = builder.InitialCatalog + y;
+                    var userId = builder.InitialCatalog + y;
                     var databaseName = builder.InitialCatalog + y;
                     var password = builder.Password;
-                    InvoicesEntities context = new InvoicesEntities(serverName, databaseName, password);
+                    InvoicesEntities context = new InvoicesEntities(userId, databaseName, password);
 
                     list = context.ListInvoiceGTGTOnes.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode
                     && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && ((i.AdjustmentType == 7) || (i.AdjustmentType == 3 && i.PassiveInvoice == true))).OrderBy(i => i.InvoiceNumber).ToList();
