@@ -26,16 +26,16 @@ namespace DownloadCALVENIXInvoices.Controller
                 {
                     // A null connection string throws at ToLower, and that is handled like any
                     // other failure: the loop tries the previous year.
-                    var text = InvoicesEntities.ConnectionString(CRMServerId);
+                    var connectionString = InvoicesEntities.ConnectionString(CRMServerId);
                     // An Entity Framework connection string wraps the SQL one after "metadata=".
                     // It is unwrapped so that SqlConnectionStringBuilder can read the catalog and
                     // password.
-                    if (text.ToLower().StartsWith("metadata="))
+                    if (connectionString.ToLower().StartsWith("metadata="))
                     {
-                        var entityConnectionStringBuilder = new EntityConnectionStringBuilder(text);
-                        text = entityConnectionStringBuilder.ProviderConnectionString;
+                        var entityConnectionStringBuilder = new EntityConnectionStringBuilder(connectionString);
+                        connectionString = entityConnectionStringBuilder.ProviderConnectionString;
                     }
-                    var sqlConnectionStringBuilder = new SqlConnectionStringBuilder(text);
+                    var sqlConnectionStringBuilder = new SqlConnectionStringBuilder(connectionString);
                     // The yearly database is named by appending the year to the configured
                     // catalog, for example catalog "Inv" and year 2024 give "Inv2024". Both names
                     // point at the same yearly database.
@@ -95,13 +95,13 @@ namespace DownloadCALVENIXInvoices.Controller
                 {
                     // A null connection string throws here and sends the search to the previous
                     // year.
-                    var text = InvoicesEntities.ConnectionString(CRMServerId);
-                    if (text.ToLower().StartsWith("metadata="))
+                    var connectionString = InvoicesEntities.ConnectionString(CRMServerId);
+                    if (connectionString.ToLower().StartsWith("metadata="))
                     {
-                        var entityConnectionStringBuilder = new EntityConnectionStringBuilder(text);
-                        text = entityConnectionStringBuilder.ProviderConnectionString;
+                        var entityConnectionStringBuilder = new EntityConnectionStringBuilder(connectionString);
+                        connectionString = entityConnectionStringBuilder.ProviderConnectionString;
                     }
-                    var sqlConnectionStringBuilder = new SqlConnectionStringBuilder(text);
+                    var sqlConnectionStringBuilder = new SqlConnectionStringBuilder(connectionString);
                     // Catalog name plus year, for example "Inv" and 2023 give "Inv2023".
                     var constr = $"{sqlConnectionStringBuilder.InitialCatalog}{currentYear}";
                     var constrPortal = $"{sqlConnectionStringBuilder.InitialCatalog}{currentYear}";
@@ -152,13 +152,13 @@ namespace DownloadCALVENIXInvoices.Controller
             {
                 try
                 {
-                    var text = InvoicesEntities.ConnectionString(CRMServerId);
-                    if (text.ToLower().StartsWith("metadata="))
+                    var connectionString = InvoicesEntities.ConnectionString(CRMServerId);
+                    if (connectionString.ToLower().StartsWith("metadata="))
                     {
-                        var entityConnectionStringBuilder = new EntityConnectionStringBuilder(text);
-                        text = entityConnectionStringBuilder.ProviderConnectionString;
+                        var entityConnectionStringBuilder = new EntityConnectionStringBuilder(connectionString);
+                        connectionString = entityConnectionStringBuilder.ProviderConnectionString;
                     }
-                    var sqlConnectionStringBuilder = new SqlConnectionStringBuilder(text);
+                    var sqlConnectionStringBuilder = new SqlConnectionStringBuilder(connectionString);
                     // Appends the year to the catalog, for example "Inv" and 2022 give "Inv2022".
                     var constr = $"{sqlConnectionStringBuilder.InitialCatalog}{currentYear}";
                     var constrPortal = $"{sqlConnectionStringBuilder.InitialCatalog}{currentYear}";
@@ -208,13 +208,13 @@ namespace DownloadCALVENIXInvoices.Controller
             {
                 try
                 {
-                    var text = InvoicesEntities.ConnectionString(CRMServerId);
-                    if (text.ToLower().StartsWith("metadata="))
+                    var connectionString = InvoicesEntities.ConnectionString(CRMServerId);
+                    if (connectionString.ToLower().StartsWith("metadata="))
                     {
-                        var entityConnectionStringBuilder = new EntityConnectionStringBuilder(text);
-                        text = entityConnectionStringBuilder.ProviderConnectionString;
+                        var entityConnectionStringBuilder = new EntityConnectionStringBuilder(connectionString);
+                        connectionString = entityConnectionStringBuilder.ProviderConnectionString;
                     }
-                    var sqlConnectionStringBuilder = new SqlConnectionStringBuilder(text);
+                    var sqlConnectionStringBuilder = new SqlConnectionStringBuilder(connectionString);
                     var constr = $"{sqlConnectionStringBuilder.InitialCatalog}{currentYear}";
                     var constrPortal = $"{sqlConnectionStringBuilder.InitialCatalog}{currentYear}";
                     var pass = sqlConnectionStringBuilder.Password;
@@ -268,13 +268,13 @@ namespace DownloadCALVENIXInvoices.Controller
             {
                 try
                 {
-                    var text = InvoicesEntities.ConnectionString(CRMServerId);
-                    if (text.ToLower().StartsWith("metadata="))
+                    var connectionString = InvoicesEntities.ConnectionString(CRMServerId);
+                    if (connectionString.ToLower().StartsWith("metadata="))
                     {
-                        var entityConnectionStringBuilder = new EntityConnectionStringBuilder(text);
-                        text = entityConnectionStringBuilder.ProviderConnectionString;
+                        var entityConnectionStringBuilder = new EntityConnectionStringBuilder(connectionString);
+                        connectionString = entityConnectionStringBuilder.ProviderConnectionString;
                     }
-                    var sqlConnectionStringBuilder = new SqlConnectionStringBuilder(text);
+                    var sqlConnectionStringBuilder = new SqlConnectionStringBuilder(connectionString);
                     // Catalog plus year, for example "Inv" and 2025 give "Inv2025".
                     var constr = $"{sqlConnectionStringBuilder.InitialCatalog}{currentYear}";
                     var constrPortal = $"{sqlConnectionStringBuilder.InitialCatalog}{currentYear}";
