@@ -190,11 +190,11 @@ namespace DownloadCALVENIXInvoices
                 Thread.Sleep(10);
                 return;
             }
-            var formThread = (BackgroundWorker)sender;
+            var worker = (BackgroundWorker)sender;
             _checkUpProcess = false;
             // e.Argument is the 10 passed to RunWorkerAsync and is only forwarded as the
             // percentage. The bar's position comes from PerformStep.
-            formThread.ReportProgress((int)e.Argument, "Đang kiểm tra thông tin....");
+            worker.ReportProgress((int)e.Argument, "Đang kiểm tra thông tin....");
             Thread.Sleep(5);
             // This reads the control from the worker thread. An empty path cancels before any data
             // is loaded.
@@ -207,7 +207,7 @@ namespace DownloadCALVENIXInvoices
             }
 
             _checkUpProcess = true;
-            formThread.ReportProgress((int)e.Argument, "Đang load dữ liệu....");
+            worker.ReportProgress((int)e.Argument, "Đang load dữ liệu....");
             Thread.Sleep(5);
             Guid _cbSelectedValue = _comboxSelectValue;
             Guid _cbService = _comboxServiceSelectValue;
@@ -251,16 +251,16 @@ namespace DownloadCALVENIXInvoices
                 _workbookExport.Range["C3"].Value = cRMCustomer.NameCustomer;
                 _workbookExport.Range["C4"].Value = cRMCustomer.LegalRepresentative;
                 _workbookExport.Range["C5"].Value = cRMCustomer.AddressTax;
-                formThread.ReportProgress((int)e.Argument, "Bắt đầu xuất file excel....");
+                worker.ReportProgress((int)e.Argument, "Bắt đầu xuất file excel....");
                 Thread.Sleep(5);
                 try
                 {
-                    int p1 = 7;
+                    int row = 7;
                     foreach (ListInvoiceGTGTOne objItem in _ListInvoiceOneHoanTat)
                     {
                         // Cancellation is checked once per invoice. A cancelled run returns before
                         // saving, so no partial file is written.
-                        if (formThread.CancellationPending)
+                        if (worker.CancellationPending)
                         {
                             e.Cancel = true;
                             _check = false;
@@ -272,7 +272,7 @@ namespace DownloadCALVENIXInvoices
                         if (objItem.CRMOptions != null)
                             usersCRMOption = ControllerInvoice.StringtoCRMOptions(objItem.CRMOptions);
                         _checkUpProcess = false;
-                        formThread.ReportProgress((int)e.Argument, "Đang thêm HoaDon-" + objItem.sellerTaxCode.ToString() + "-" + objItem.TemplateCode.Replace("/", "-") + "-" + objItem.InvoiceSeries.Replace("/", "-") + "-" + objItem.InvoiceNumber.Value.ToString("D7"));
+                        worker.ReportProgress((int)e.Argument, "Đang thêm HoaDon-" + objItem.sellerTaxCode.ToString() + "-" + objItem.TemplateCode.Replace("/", "-") + "-" + objItem.InvoiceSeries.Replace("/", "-") + "-" + objItem.InvoiceNumber.Value.ToString("D7"));
                         Thread.Sleep(5);
                         ListInvoiceGTGTOneXML _listInvoiceGTGT = ControllerInvoice.GetListInvoiceGTGTOneXML(_cbSelectedValue, objItem.InvoiceGTGTOneId);
                         // When the first source has no XML, the second source is tried. If it also
@@ -287,39 +287,39 @@ namespace DownloadCALVENIXInvoices
                         // The series is split into its first character (column A) and the rest
                         // (column B). For example, "1C23TAA" becomes "1" and "C23TAA". An empty
                         // series throws here.
-                        _workbookExport.Range["A" + p1].Value = _invoiceInfo.invoiceSeries.Trim().Substring(0, 1);
-                        _workbookExport.Range["B" + p1].Value = _invoiceInfo.invoiceSeries.Trim().Remove(0, 1);
+                        _workbookExport.Range["A" + row].Value = _invoiceInfo.invoiceSeries.Trim().Substring(0, 1);
+                        _workbookExport.Range["B" + row].Value = _invoiceInfo.invoiceSeries.Trim().Remove(0, 1);
                         // Invoice numbers are zero-padded to 7 digits. For example, 123 becomes
                         // "0000123".
-                        _workbookExport.Range["C" + p1].Value = Convert.ToInt32(objItem.InvoiceNumber).ToString("D7");
-                        _workbookExport.Range["D" + p1].Value = Convert.ToDateTime(objItem.InvoiceIssuedDate).ToString("dd/MM/yyyy");
+                        _workbookExport.Range["C" + row].Value = Convert.ToInt32(objItem.InvoiceNumber).ToString("D7");
+                        _workbookExport.Range["D" + row].Value = Convert.ToDateTime(objItem.InvoiceIssuedDate).ToString("dd/MM/yyyy");
                         // The buyer's legal name is used when present, otherwise the contact
                         // person from the XML.
-                        _workbookExport.Range["E" + p1].Value = objItem.BuyerLegalName != null ? objItem.BuyerLegalName : _invoiceInfo.buyerContactPersonName;
-                        _workbookExport.Range["F" + p1].Value = objItem.BuyerTaxCode;
-                        _workbookExport.Range["G" + p1].Value = _invoiceInfo.buyerAddressLine;
-                        _workbookExport.Range["H" + p1].Value = _invoiceInfo.paymentMethodName;
-                        _workbookExport.Range["I" + p1].Value = _invoiceInfo.currencyCode;
-                        _workbookExport.Range["J" + p1].Value = Math.Round(Convert.ToDecimal(_invoiceInfo.totalAmountWithoutVAT), Convert.ToInt32(usersCRMOption?.DecimalTotalAmount));
+                        _workbookExport.Range["E" + row].Value = objItem.BuyerLegalName != null ? objItem.BuyerLegalName : _invoiceInfo.buyerContactPersonName;
+                        _workbookExport.Range["F" + row].Value = objItem.BuyerTaxCode;
+                        _workbookExport.Range["G" + row].Value = _invoiceInfo.buyerAddressLine;
+                        _workbookExport.Range["H" + row].Value = _invoiceInfo.paymentMethodName;
+                        _workbookExport.Range["I" + row].Value = _invoiceInfo.currencyCode;
+                        _workbookExport.Range["J" + row].Value = Math.Round(Convert.ToDecimal(_invoiceInfo.totalAmountWithoutVAT), Convert.ToInt32(usersCRMOption?.DecimalTotalAmount));
                         // The format shows group separators and up to six decimals without
                         // trailing zeros, so the rounding above decides how many decimals are
                         // visible.
-                        _workbookExport.Range["J" + p1].NumberFormat = "#,##0.######";
+                        _workbookExport.Range["J" + row].NumberFormat = "#,##0.######";
                         // "/" maps to "KCT" and "X" maps to "KKKNT". Any other code gets a "%"
                         // suffix, and Replace removes a doubled sign when the code already ends in
                         // "%". For example, "10%" stays "10%" and "10" becomes "10%".
-                        _workbookExport.Range["K" + p1].Value = _invoiceInfo.OneVATTaxCode == "/" ? "KCT" : _invoiceInfo.OneVATTaxCode == "X" ? "KKKNT" : (_invoiceInfo.OneVATTaxCode + "%").Replace("%%","%");
-                        _workbookExport.Range["L" + p1].Value = Math.Round(Convert.ToDecimal(_invoiceInfo.totalAmountVAT), Convert.ToInt32(usersCRMOption?.DecimalTaxGTGT));
-                        _workbookExport.Range["L" + p1].NumberFormat = "#,##0.######";
-                        _workbookExport.Range["M" + p1].Value = Math.Round(Convert.ToDecimal(_invoiceInfo.totalPay), Convert.ToInt32(usersCRMOption?.DecmalTotalPay));
-                        _workbookExport.Range["M" + p1].NumberFormat = "#,##0.######";
-                        _workbookExport.Range["N" + p1].Value = objItem.Status;
+                        _workbookExport.Range["K" + row].Value = _invoiceInfo.OneVATTaxCode == "/" ? "KCT" : _invoiceInfo.OneVATTaxCode == "X" ? "KKKNT" : (_invoiceInfo.OneVATTaxCode + "%").Replace("%%","%");
+                        _workbookExport.Range["L" + row].Value = Math.Round(Convert.ToDecimal(_invoiceInfo.totalAmountVAT), Convert.ToInt32(usersCRMOption?.DecimalTaxGTGT));
+                        _workbookExport.Range["L" + row].NumberFormat = "#,##0.######";
+                        _workbookExport.Range["M" + row].Value = Math.Round(Convert.ToDecimal(_invoiceInfo.totalPay), Convert.ToInt32(usersCRMOption?.DecmalTotalPay));
+                        _workbookExport.Range["M" + row].NumberFormat = "#,##0.######";
+                        _workbookExport.Range["N" + row].Value = objItem.Status;
                         _checkUpProcess = true;
-                        formThread.ReportProgress((int)e.Argument, "Thêm xong HoaDon-" + objItem.sellerTaxCode.ToString() + "-" + objItem.TemplateCode.Replace("/", "-") + "-" + objItem.InvoiceSeries.Replace("/", "-") + "-" + objItem.InvoiceNumber.Value.ToString("D7"));
+                        worker.ReportProgress((int)e.Argument, "Thêm xong HoaDon-" + objItem.sellerTaxCode.ToString() + "-" + objItem.TemplateCode.Replace("/", "-") + "-" + objItem.InvoiceSeries.Replace("/", "-") + "-" + objItem.InvoiceNumber.Value.ToString("D7"));
                         Thread.Sleep(5);
                         // The row advances only after a row is fully written, so rows stay
                         // contiguous from row 7.
-                        p1 += 1;
+                        row += 1;
                     }
                     // The file name includes the tax code and the customer name. Characters in the
                     // name that Windows does not allow in file names make SaveDocument throw,
