@@ -257,8 +257,7 @@ namespace DownloadCALVENIXInvoices.Controller
 
                     // The in-memory filter drops passive AdjustmentType 3 invoices, which the
                     // query alone still includes.
-                    var allList = autalLists.Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
-                    autalLists = allList;
+                    autalLists = autalLists.Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
                 }
                 catch
                 { }
@@ -332,8 +331,7 @@ namespace DownloadCALVENIXInvoices.Controller
 
                     // Removes passive AdjustmentType 3 invoices, which the query cannot exclude
                     // through its AdjustmentType 7 test.
-                    var allList = autalLists.Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
-                    autalLists = allList;
+                    autalLists = autalLists.Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
                 }
                 catch
                 { }
