@@ -113,13 +113,13 @@ namespace DownloadCALVENIXInvoices
 
             // The combo values are copied from fields that the UI thread set earlier. This thread
             // does not read the combo boxes themselves.
-            var companyselect = _comboxSelectValue;
+            var serverselect = _comboxSelectValue;
             var servicesselect = _comboxServiceSelectValue;
 
-            // The service record for the company and series decides which invoice family is
+            // The service record for the server and series decides which invoice family is
             // queried and which report is filled. InvoiceTypeId must have a value, or .Value
             // throws before any branch is chosen.
-            var crmservice = ControllerInvoice.GetCRMService(companyselect, servicesselect);
+            var crmservice = ControllerInvoice.GetCRMService(serverselect, servicesselect);
             // These four type ids share the "One" invoice lists. The print loop below picks a
             // different report filler for each of them.
             if ((crmservice.InvoiceTypeId.Value == Guid.Parse("53E98E5C-6428-4EAE-8293-077FCA83D935")) || (crmservice.InvoiceTypeId.Value == Guid.Parse("4C4AD69A-EC44-4060-97DC-081EB903F3CD")) || (crmservice.InvoiceTypeId.Value == Guid.Parse("521D0336-1C64-4EE4-B0B3-01138B6E1FF8")) || (crmservice.InvoiceTypeId.Value == Guid.Parse("521D0336-1C67-4EE4-B0B3-01138B6E1FF8")))
@@ -408,19 +408,19 @@ namespace DownloadCALVENIXInvoices
                             // item. Print then sends whatever report holds.
                             if (crmservice.InvoiceTypeId.Value == Guid.Parse("53E98E5C-6428-4EAE-8293-077FCA83D935"))
                             {
-                                GetDataInvoiceOne(item, companyselect, crmservice);
+                                GetDataInvoiceOne(item, serverselect, crmservice);
                             }
                             else if (crmservice.InvoiceTypeId.Value == Guid.Parse("4C4AD69A-EC44-4060-97DC-081EB903F3CD"))
                             {
-                                GetDataInvoiceOneDuoc(item, companyselect, crmservice);
+                                GetDataInvoiceOneDuoc(item, serverselect, crmservice);
                             }
                             else if (crmservice.InvoiceTypeId.Value == Guid.Parse("521D0336-1C64-4EE4-B0B3-01138B6E1FF8"))
                             {
-                                GetDataInvoiceOneMayBay(item, companyselect, crmservice);
+                                GetDataInvoiceOneMayBay(item, serverselect, crmservice);
                             }
                             else if (crmservice.InvoiceTypeId.Value == Guid.Parse("521D0336-1C67-4EE4-B0B3-01138B6E1FF8"))
                             {
-                                GetDataInvoiceOneFCR(item, companyselect, crmservice);
+                                GetDataInvoiceOneFCR(item, serverselect, crmservice);
                             }
                             // The report name is the print job's document name. The converted copy
                             // adds the suffix "-ChuyenDoi" so the two jobs for one invoice can be
@@ -440,19 +440,19 @@ namespace DownloadCALVENIXInvoices
                             // object from the original print.
                             if (crmservice.InvoiceTypeId.Value == Guid.Parse("53E98E5C-6428-4EAE-8293-077FCA83D935"))
                             {
-                                GetDataInvoiceOne(item, companyselect, crmservice);
+                                GetDataInvoiceOne(item, serverselect, crmservice);
                             }
                             else if (crmservice.InvoiceTypeId.Value == Guid.Parse("4C4AD69A-EC44-4060-97DC-081EB903F3CD"))
                             {
-                                GetDataInvoiceOneDuoc(item, companyselect, crmservice);
+                                GetDataInvoiceOneDuoc(item, serverselect, crmservice);
                             }
                             else if (crmservice.InvoiceTypeId.Value == Guid.Parse("521D0336-1C64-4EE4-B0B3-01138B6E1FF8"))
                             {
-                                GetDataInvoiceOneMayBay(item, companyselect, crmservice);
+                                GetDataInvoiceOneMayBay(item, serverselect, crmservice);
                             }
                             else if (crmservice.InvoiceTypeId.Value == Guid.Parse("521D0336-1C67-4EE4-B0B3-01138B6E1FF8"))
                             {
-                                GetDataInvoiceOneFCR(item, companyselect, crmservice);
+                                GetDataInvoiceOneFCR(item, serverselect, crmservice);
                             }
                             report.Name = "HoaDon-" + item.sellerTaxCode.ToString() + "-" + item.InvoiceSeries + "-" + item.InvoiceNumber.Value.ToString("D7") + "-ChuyenDoi";
                             report.PrintingSystem.StartPrint += new DevExpress.XtraPrinting.PrintDocumentEventHandler(PrintingSystem_StartPrint);
@@ -482,19 +482,19 @@ namespace DownloadCALVENIXInvoices
                         {
                             if (crmservice.InvoiceTypeId.Value == Guid.Parse("53E98E5C-6428-4EAE-8293-077FCA83D935"))
                             {
-                                GetDataInvoiceOne(item, companyselect, crmservice);
+                                GetDataInvoiceOne(item, serverselect, crmservice);
                             }
                             else if (crmservice.InvoiceTypeId.Value == Guid.Parse("4C4AD69A-EC44-4060-97DC-081EB903F3CD"))
                             {
-                                GetDataInvoiceOneDuoc(item, companyselect, crmservice);
+                                GetDataInvoiceOneDuoc(item, serverselect, crmservice);
                             }
                             else if (crmservice.InvoiceTypeId.Value == Guid.Parse("521D0336-1C64-4EE4-B0B3-01138B6E1FF8"))
                             {
-                                GetDataInvoiceOneMayBay(item, companyselect, crmservice);
+                                GetDataInvoiceOneMayBay(item, serverselect, crmservice);
                             }
                             else if (crmservice.InvoiceTypeId.Value == Guid.Parse("521D0336-1C67-4EE4-B0B3-01138B6E1FF8"))
                             {
-                                GetDataInvoiceOneFCR(item, companyselect, crmservice);
+                                GetDataInvoiceOneFCR(item, serverselect, crmservice);
                             }
                             report.Name = "HoaDon-" + item.sellerTaxCode.ToString() + "-" + item.InvoiceSeries + "-" + item.InvoiceNumber.Value.ToString("D7");
                             report.PrintingSystem.StartPrint += new DevExpress.XtraPrinting.PrintDocumentEventHandler(PrintingSystem_StartPrint);
@@ -505,19 +505,19 @@ namespace DownloadCALVENIXInvoices
                         {
                             if (crmservice.InvoiceTypeId.Value == Guid.Parse("53E98E5C-6428-4EAE-8293-077FCA83D935"))
                             {
-                                GetDataInvoiceOne(item, companyselect, crmservice);
+                                GetDataInvoiceOne(item, serverselect, crmservice);
                             }
                             else if (crmservice.InvoiceTypeId.Value == Guid.Parse("4C4AD69A-EC44-4060-97DC-081EB903F3CD"))
                             {
-                                GetDataInvoiceOneDuoc(item, companyselect, crmservice);
+                                GetDataInvoiceOneDuoc(item, serverselect, crmservice);
                             }
                             else if (crmservice.InvoiceTypeId.Value == Guid.Parse("521D0336-1C64-4EE4-B0B3-01138B6E1FF8"))
                             {
-                                GetDataInvoiceOneMayBay(item, companyselect, crmservice);
+                                GetDataInvoiceOneMayBay(item, serverselect, crmservice);
                             }
                             else if (crmservice.InvoiceTypeId.Value == Guid.Parse("521D0336-1C67-4EE4-B0B3-01138B6E1FF8"))
                             {
-                                GetDataInvoiceOneFCR(item, companyselect, crmservice);
+                                GetDataInvoiceOneFCR(item, serverselect, crmservice);
                             }
                             report.Name = "HoaDon-" + item.sellerTaxCode.ToString() + "-" + item.InvoiceSeries + "-" + item.InvoiceNumber.Value.ToString("D7") + "-ChuyenDoi";
                             report.PrintingSystem.StartPrint += new DevExpress.XtraPrinting.PrintDocumentEventHandler(PrintingSystem_StartPrint);
@@ -547,19 +547,19 @@ namespace DownloadCALVENIXInvoices
                         {
                             if (crmservice.InvoiceTypeId.Value == Guid.Parse("53E98E5C-6428-4EAE-8293-077FCA83D935"))
                             {
-                                GetDataInvoiceOne(item, companyselect, crmservice);
+                                GetDataInvoiceOne(item, serverselect, crmservice);
                             }
                             else if (crmservice.InvoiceTypeId.Value == Guid.Parse("4C4AD69A-EC44-4060-97DC-081EB903F3CD"))
                             {
-                                GetDataInvoiceOneDuoc(item, companyselect, crmservice);
+                                GetDataInvoiceOneDuoc(item, serverselect, crmservice);
                             }
                             else if (crmservice.InvoiceTypeId.Value == Guid.Parse("521D0336-1C64-4EE4-B0B3-01138B6E1FF8"))
                             {
-                                GetDataInvoiceOneMayBay(item, companyselect, crmservice);
+                                GetDataInvoiceOneMayBay(item, serverselect, crmservice);
                             }
                             else if (crmservice.InvoiceTypeId.Value == Guid.Parse("521D0336-1C67-4EE4-B0B3-01138B6E1FF8"))
                             {
-                                GetDataInvoiceOneFCR(item, companyselect, crmservice);
+                                GetDataInvoiceOneFCR(item, serverselect, crmservice);
                             }
                             report.Name = "HoaDon-" + item.sellerTaxCode.ToString() + "-" + item.InvoiceSeries + "-" + item.InvoiceNumber.Value.ToString("D7");
                             report.PrintingSystem.StartPrint += new DevExpress.XtraPrinting.PrintDocumentEventHandler(PrintingSystem_StartPrint);
@@ -570,19 +570,19 @@ namespace DownloadCALVENIXInvoices
                         {
                             if (crmservice.InvoiceTypeId.Value == Guid.Parse("53E98E5C-6428-4EAE-8293-077FCA83D935"))
                             {
-                                GetDataInvoiceOne(item, companyselect, crmservice);
+                                GetDataInvoiceOne(item, serverselect, crmservice);
                             }
                             else if (crmservice.InvoiceTypeId.Value == Guid.Parse("4C4AD69A-EC44-4060-97DC-081EB903F3CD"))
                             {
-                                GetDataInvoiceOneDuoc(item, companyselect, crmservice);
+                                GetDataInvoiceOneDuoc(item, serverselect, crmservice);
                             }
                             else if (crmservice.InvoiceTypeId.Value == Guid.Parse("521D0336-1C64-4EE4-B0B3-01138B6E1FF8"))
                             {
-                                GetDataInvoiceOneMayBay(item, companyselect, crmservice);
+                                GetDataInvoiceOneMayBay(item, serverselect, crmservice);
                             }
                             else if (crmservice.InvoiceTypeId.Value == Guid.Parse("521D0336-1C67-4EE4-B0B3-01138B6E1FF8"))
                             {
-                                GetDataInvoiceOneFCR(item, companyselect, crmservice);
+                                GetDataInvoiceOneFCR(item, serverselect, crmservice);
                             }
                             report.Name = "HoaDon-" + item.sellerTaxCode.ToString() + "-" + item.InvoiceSeries + "-" + item.InvoiceNumber.Value.ToString("D7") + "-ChuyenDoi";
                             report.PrintingSystem.StartPrint += new DevExpress.XtraPrinting.PrintDocumentEventHandler(PrintingSystem_StartPrint);
@@ -796,7 +796,7 @@ namespace DownloadCALVENIXInvoices
                             // This condition repeats the test of the enclosing branch, so
                             // GetDataInvoiceNTS always runs here.
                             if ((crmservice.InvoiceTypeId.Value == Guid.Parse("A25276FF-A474-4072-AAB3-0AE1F800B3C9")) || (crmservice.InvoiceTypeId.Value == Guid.Parse("D00F7725-8550-4765-9143-00EF9BEC020D")) || (crmservice.InvoiceTypeId.Value == Guid.Parse("A25276FE-A474-4076-AAB3-0AE1F800B3C9")))
-                                GetDataInvoiceNTS(item, companyselect, crmservice);
+                                GetDataInvoiceNTS(item, serverselect, crmservice);
                             report.Name = "HoaDon-" + item.sellerTaxCode.ToString() + "-" + item.InvoiceSeries + "-" + item.InvoiceNumber.Value.ToString("D7");
                             report.PrintingSystem.StartPrint += new DevExpress.XtraPrinting.PrintDocumentEventHandler(PrintingSystem_StartPrint);
                             report.Print();
@@ -805,7 +805,7 @@ namespace DownloadCALVENIXInvoices
                         if (checkEdit_DownloadPdfConvert.Checked)
                         {
                             if ((crmservice.InvoiceTypeId.Value == Guid.Parse("A25276FF-A474-4072-AAB3-0AE1F800B3C9")) || (crmservice.InvoiceTypeId.Value == Guid.Parse("D00F7725-8550-4765-9143-00EF9BEC020D")) || (crmservice.InvoiceTypeId.Value == Guid.Parse("A25276FE-A474-4076-AAB3-0AE1F800B3C9")))
-                                GetDataInvoiceNTS(item, companyselect, crmservice);
+                                GetDataInvoiceNTS(item, serverselect, crmservice);
                             report.Name = "HoaDon-" + item.sellerTaxCode.ToString() + "-" + item.InvoiceSeries + "-" + item.InvoiceNumber.Value.ToString("D7") + "-ChuyenDoi";
                             report.PrintingSystem.StartPrint += new DevExpress.XtraPrinting.PrintDocumentEventHandler(PrintingSystem_StartPrint);
                             report.Print();
@@ -833,7 +833,7 @@ namespace DownloadCALVENIXInvoices
                         if (checkEdit_DownloadPdf.Checked)
                         {
                             if ((crmservice.InvoiceTypeId.Value == Guid.Parse("A25276FF-A474-4072-AAB3-0AE1F800B3C9")) || (crmservice.InvoiceTypeId.Value == Guid.Parse("D00F7725-8550-4765-9143-00EF9BEC020D")) || (crmservice.InvoiceTypeId.Value == Guid.Parse("A25276FE-A474-4076-AAB3-0AE1F800B3C9")))
-                                GetDataInvoiceNTS(item, companyselect, crmservice);
+                                GetDataInvoiceNTS(item, serverselect, crmservice);
                             report.Name = "HoaDon-" + item.sellerTaxCode.ToString() + "-" + item.InvoiceSeries + "-" + item.InvoiceNumber.Value.ToString("D7");
                             report.PrintingSystem.StartPrint += new DevExpress.XtraPrinting.PrintDocumentEventHandler(PrintingSystem_StartPrint);
                             report.Print();
@@ -842,7 +842,7 @@ namespace DownloadCALVENIXInvoices
                         if (checkEdit_DownloadPdfConvert.Checked)
                         {
                             if ((crmservice.InvoiceTypeId.Value == Guid.Parse("A25276FF-A474-4072-AAB3-0AE1F800B3C9")) || (crmservice.InvoiceTypeId.Value == Guid.Parse("D00F7725-8550-4765-9143-00EF9BEC020D")) || (crmservice.InvoiceTypeId.Value == Guid.Parse("A25276FE-A474-4076-AAB3-0AE1F800B3C9")))
-                                GetDataInvoiceNTS(item, companyselect, crmservice);
+                                GetDataInvoiceNTS(item, serverselect, crmservice);
                             report.Name = "HoaDon-" + item.sellerTaxCode.ToString() + "-" + item.InvoiceSeries + "-" + item.InvoiceNumber.Value.ToString("D7") + "-ChuyenDoi";
                             report.PrintingSystem.StartPrint += new DevExpress.XtraPrinting.PrintDocumentEventHandler(PrintingSystem_StartPrint);
                             report.Print();
@@ -869,7 +869,7 @@ namespace DownloadCALVENIXInvoices
                         if (checkEdit_DownloadPdf.Checked)
                         {
                             if ((crmservice.InvoiceTypeId.Value == Guid.Parse("A25276FF-A474-4072-AAB3-0AE1F800B3C9")) || (crmservice.InvoiceTypeId.Value == Guid.Parse("D00F7725-8550-4765-9143-00EF9BEC020D")) || (crmservice.InvoiceTypeId.Value == Guid.Parse("A25276FE-A474-4076-AAB3-0AE1F800B3C9")))
-                                GetDataInvoiceNTS(item, companyselect, crmservice);
+                                GetDataInvoiceNTS(item, serverselect, crmservice);
                             report.Name = "HoaDon-" + item.sellerTaxCode.ToString() + "-" + item.InvoiceSeries + "-" + item.InvoiceNumber.Value.ToString("D7");
                             report.PrintingSystem.StartPrint += new DevExpress.XtraPrinting.PrintDocumentEventHandler(PrintingSystem_StartPrint);
                             report.Print();
@@ -878,7 +878,7 @@ namespace DownloadCALVENIXInvoices
                         if (checkEdit_DownloadPdfConvert.Checked)
                         {
                             if ((crmservice.InvoiceTypeId.Value == Guid.Parse("A25276FF-A474-4072-AAB3-0AE1F800B3C9")) || (crmservice.InvoiceTypeId.Value == Guid.Parse("D00F7725-8550-4765-9143-00EF9BEC020D")) || (crmservice.InvoiceTypeId.Value == Guid.Parse("A25276FE-A474-4076-AAB3-0AE1F800B3C9")))
-                                GetDataInvoiceNTS(item, companyselect, crmservice);
+                                GetDataInvoiceNTS(item, serverselect, crmservice);
                             report.Name = "HoaDon-" + item.sellerTaxCode.ToString() + "-" + item.InvoiceSeries + "-" + item.InvoiceNumber.Value.ToString("D7") + "-ChuyenDoi";
                             report.PrintingSystem.StartPrint += new DevExpress.XtraPrinting.PrintDocumentEventHandler(PrintingSystem_StartPrint);
                             report.Print();
@@ -1082,7 +1082,7 @@ namespace DownloadCALVENIXInvoices
                         if (checkEdit_DownloadPdf.Checked)
                         {
                             if ((crmservice.InvoiceTypeId.Value == Guid.Parse("FCD1C345-335D-405D-9F16-BC787FEEF02A")) || (crmservice.InvoiceTypeId.Value == Guid.Parse("FCD1C347-335D-405D-9F16-BC787EEEF02A")))
-                                GetDataInvoiceSales(item, companyselect, crmservice);
+                                GetDataInvoiceSales(item, serverselect, crmservice);
                             report.Name = "HoaDon-" + item.sellerTaxCode.ToString() + "-" + item.InvoiceSeries + "-" + item.InvoiceNumber.Value.ToString("D7");
                             report.PrintingSystem.StartPrint += new DevExpress.XtraPrinting.PrintDocumentEventHandler(PrintingSystem_StartPrint);
                             report.Print();
@@ -1091,7 +1091,7 @@ namespace DownloadCALVENIXInvoices
                         if (checkEdit_DownloadPdfConvert.Checked)
                         {
                             if ((crmservice.InvoiceTypeId.Value == Guid.Parse("FCD1C345-335D-405D-9F16-BC787FEEF02A")) || (crmservice.InvoiceTypeId.Value == Guid.Parse("FCD1C347-335D-405D-9F16-BC787EEEF02A")))
-                                GetDataInvoiceSales(item, companyselect, crmservice);
+                                GetDataInvoiceSales(item, serverselect, crmservice);
                             report.Name = "HoaDon-" + item.sellerTaxCode.ToString() + "-" + item.InvoiceSeries + "-" + item.InvoiceNumber.Value.ToString("D7") + "-ChuyenDoi";
                             report.PrintingSystem.StartPrint += new DevExpress.XtraPrinting.PrintDocumentEventHandler(PrintingSystem_StartPrint);
                             report.Print();
@@ -1119,7 +1119,7 @@ namespace DownloadCALVENIXInvoices
                         if (checkEdit_DownloadPdf.Checked)
                         {
                             if ((crmservice.InvoiceTypeId.Value == Guid.Parse("FCD1C345-335D-405D-9F16-BC787FEEF02A")) || (crmservice.InvoiceTypeId.Value == Guid.Parse("FCD1C347-335D-405D-9F16-BC787EEEF02A")))
-                                GetDataInvoiceSales(item, companyselect, crmservice);
+                                GetDataInvoiceSales(item, serverselect, crmservice);
                             report.Name = "HoaDon-" + item.sellerTaxCode.ToString() + "-" + item.InvoiceSeries + "-" + item.InvoiceNumber.Value.ToString("D7");
                             report.PrintingSystem.StartPrint += new DevExpress.XtraPrinting.PrintDocumentEventHandler(PrintingSystem_StartPrint);
                             report.Print();
@@ -1128,7 +1128,7 @@ namespace DownloadCALVENIXInvoices
                         if (checkEdit_DownloadPdfConvert.Checked)
                         {
                             if ((crmservice.InvoiceTypeId.Value == Guid.Parse("FCD1C345-335D-405D-9F16-BC787FEEF02A")) || (crmservice.InvoiceTypeId.Value == Guid.Parse("FCD1C347-335D-405D-9F16-BC787EEEF02A")))
-                                GetDataInvoiceSales(item, companyselect, crmservice);
+                                GetDataInvoiceSales(item, serverselect, crmservice);
                             report.Name = "HoaDon-" + item.sellerTaxCode.ToString() + "-" + item.InvoiceSeries + "-" + item.InvoiceNumber.Value.ToString("D7") + "-ChuyenDoi";
                             report.PrintingSystem.StartPrint += new DevExpress.XtraPrinting.PrintDocumentEventHandler(PrintingSystem_StartPrint);
                             report.Print();
@@ -1155,7 +1155,7 @@ namespace DownloadCALVENIXInvoices
                         if (checkEdit_DownloadPdf.Checked)
                         {
                             if ((crmservice.InvoiceTypeId.Value == Guid.Parse("FCD1C345-335D-405D-9F16-BC787FEEF02A")) || (crmservice.InvoiceTypeId.Value == Guid.Parse("FCD1C347-335D-405D-9F16-BC787EEEF02A")))
-                                GetDataInvoiceSales(item, companyselect, crmservice);
+                                GetDataInvoiceSales(item, serverselect, crmservice);
                             report.Name = "HoaDon-" + item.sellerTaxCode.ToString() + "-" + item.InvoiceSeries + "-" + item.InvoiceNumber.Value.ToString("D7");
                             report.PrintingSystem.StartPrint += new DevExpress.XtraPrinting.PrintDocumentEventHandler(PrintingSystem_StartPrint);
                             report.Print();
@@ -1164,7 +1164,7 @@ namespace DownloadCALVENIXInvoices
                         if (checkEdit_DownloadPdfConvert.Checked)
                         {
                             if ((crmservice.InvoiceTypeId.Value == Guid.Parse("FCD1C345-335D-405D-9F16-BC787FEEF02A")) || (crmservice.InvoiceTypeId.Value == Guid.Parse("FCD1C347-335D-405D-9F16-BC787EEEF02A")))
-                                GetDataInvoiceSales(item, companyselect, crmservice);
+                                GetDataInvoiceSales(item, serverselect, crmservice);
                             report.Name = "HoaDon-" + item.sellerTaxCode.ToString() + "-" + item.InvoiceSeries + "-" + item.InvoiceNumber.Value.ToString("D7") + "-ChuyenDoi";
                             report.PrintingSystem.StartPrint += new DevExpress.XtraPrinting.PrintDocumentEventHandler(PrintingSystem_StartPrint);
                             report.Print();

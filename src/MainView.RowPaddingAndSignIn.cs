@@ -259,12 +259,12 @@ namespace DownloadCALVENIXInvoices
                 {
                     Thread.Sleep(5);
                     worker.ReportProgress((int)e.Argument, "Đang kiểm tra thông tin tài khoản");
-                    var companyId = _comboxSelectValue;
+                    var serverId = _comboxSelectValue;
                     var kq_check = "Fail";
                     // kq_check starts as "Fail" and is overwritten through the out parameter.
                     // Unknown result codes are reported as a missing account in the final else
                     // branch.
-                    var usernameparent = SecurityMembership.ValidateUser(companyId, textEdit_MST.Text.Trim(), textEdit_Password.Text, out kq_check);
+                    var usernameparent = SecurityMembership.ValidateUser(serverId, textEdit_MST.Text.Trim(), textEdit_Password.Text, out kq_check);
                     _usernameparent = usernameparent;
                     if (kq_check == "OK")
                     {
