@@ -125,8 +125,8 @@ namespace DownloadCALVENIXInvoices
        
         private void textEdit_Password_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // Enter (character 13) in the password box runs the same check as clicking the button.
-            if (e.KeyChar == (char)13)
+            // Enter in the password box runs the same check as clicking the button.
+            if (e.KeyChar == (char)Keys.Enter)
             {
                 this.simpleButton_Check_Click(sender, e);
             }

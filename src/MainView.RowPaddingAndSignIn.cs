@@ -264,8 +264,7 @@ namespace DownloadCALVENIXInvoices
                     // kq_check starts as "Fail" and is overwritten through the out parameter.
                     // Unknown result codes are reported as a missing account in the final else
                     // branch.
-                    var usernameparent = SecurityMembership.ValidateUser(serverId, textEdit_MST.Text.Trim(), textEdit_Password.Text, out kq_check);
-                    _usernameparent = usernameparent;
+                    _usernameparent = SecurityMembership.ValidateUser(serverId, textEdit_MST.Text.Trim(), textEdit_Password.Text, out kq_check);
                     if (kq_check == "OK")
                     {
                         var crmcustomer= ControllerCRM.CRMCustomer(textEdit_MST.Text.Trim());
