@@ -17,7 +17,7 @@ namespace DownloadCALVENIXInvoices.Entity
         public Nullable<int> DecimalTaxGTGT { get; set; }
         public Nullable<int> DecimalService { get; set; }
         /// <summary>
-        /// The Decmal spelling must match the mapped column names, so renaming breaks the mapping.
+        /// The Decmal spelling must match the names in the stored CRMOptions JSON, so renaming loses the values.
         /// </summary>
         public Nullable<int> DecmalOther { get; set; }
         public Nullable<int> DecmalPlanes { get; set; }
