@@ -20,7 +20,7 @@ namespace DownloadCALVENIXInvoices.Controller
             {
                 // TruncateTime drops the time of day on both sides of each comparison, so an
                 // invoice issued late on the end date is still included.
-                return _db.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode == buyerTaxCode && System.Data.Entity.DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom) && System.Data.Entity.DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto) && (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")).OrderBy(i => i.InvoiceNumber).ToList();
+                return _db.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode == buyerTaxCode && System.Data.Entity.DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom) && System.Data.Entity.DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto) && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
 
@@ -32,7 +32,7 @@ namespace DownloadCALVENIXInvoices.Controller
         {
             using (InvoicesEntities _db = new InvoicesEntities(CRMServerId))
             {
-                return _db.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.ParentCustomerId == ParentId && i.BuyerTaxCode == buyerTaxCode && System.Data.Entity.DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom) && System.Data.Entity.DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto) && (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")).OrderBy(i => i.InvoiceNumber).ToList();
+                return _db.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.ParentCustomerId == ParentId && i.BuyerTaxCode == buyerTaxCode && System.Data.Entity.DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom) && System.Data.Entity.DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto) && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
         // Li&#234;n qu&#227;n
@@ -199,7 +199,7 @@ namespace DownloadCALVENIXInvoices.Controller
         {
             using (InvoicesEntities _db = new InvoicesEntities(CRMServerId))
             {
-                return _db.ListInvoiceGTGTOnes.FirstOrDefault(c => c.OriginalInvoiceId == OriginalInvoiceId && c.isSign == true && c.PassiveInvoice == true && c.AdjustmentType == 3);
+                return _db.ListInvoiceGTGTOnes.FirstOrDefault(c => c.OriginalInvoiceId == OriginalInvoiceId && c.isSign == true && c.PassiveInvoice == true && c.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE);
             }
         }
 
@@ -222,7 +222,7 @@ namespace DownloadCALVENIXInvoices.Controller
         {
             using (InvoicesEntities _db = new InvoicesEntities(CRMServerId))
             {
-                return _db.ListInvoiceGTGTs.FirstOrDefault(c => c.OriginalInvoiceId == OriginalInvoiceId && c.isSign == true && c.PassiveInvoice == true && c.AdjustmentType == 3);
+                return _db.ListInvoiceGTGTs.FirstOrDefault(c => c.OriginalInvoiceId == OriginalInvoiceId && c.isSign == true && c.PassiveInvoice == true && c.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE);
             }
         }
 
@@ -241,7 +241,7 @@ namespace DownloadCALVENIXInvoices.Controller
         {
             using (InvoicesEntities _db = new InvoicesEntities(CRMServerId))
             {
-                return _db.ListInvoiceSales.FirstOrDefault(c => c.OriginalInvoiceId == OriginalInvoiceId && c.isSign == true && c.PassiveInvoice == true && c.AdjustmentType == 3);
+                return _db.ListInvoiceSales.FirstOrDefault(c => c.OriginalInvoiceId == OriginalInvoiceId && c.isSign == true && c.PassiveInvoice == true && c.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE);
             }
         }
 

@@ -31,9 +31,9 @@ namespace DownloadCALVENIXInvoices.Controller
                                                                   i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode == buyerTaxCode &&
                                                                   DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom)
                                                                   &&
-                                                                  DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == 3
+                                                                  DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == (int)flagTracuuAdmin.cqtdagui
 
-                                                                    && i.AdjustmentType != 7
+                                                                    && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY
 
                                                       ).OrderBy(i => i.InvoiceNumber).ToList();
 
@@ -41,7 +41,7 @@ namespace DownloadCALVENIXInvoices.Controller
                 // is true, because the Huy queries pick up exactly those rows. A null
                 // PassiveInvoice does not equal true, so such a row stays here. The result is
                 // ordered by InvoiceNumber again after filtering.
-                return temp.Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
+                return temp.Where(i => !(i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
 
@@ -62,7 +62,7 @@ namespace DownloadCALVENIXInvoices.Controller
                                                                          DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom)
                                                                          &&
                                                                          DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto)
-                                                                         && (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true))
+                                                                         && (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))
                                                              ).OrderBy(i => i.InvoiceNumber).ToList();
                 return temp;
             }
@@ -81,7 +81,7 @@ namespace DownloadCALVENIXInvoices.Controller
                                                             DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom)
                                                             &&
                                                             DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto)
-                                                             && (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true))
+                                                             && (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))
                                           ).OrderBy(i => i.InvoiceNumber).ToList();
                 return temp;
             }
@@ -106,7 +106,7 @@ namespace DownloadCALVENIXInvoices.Controller
                                                                          &&
                                                                          DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto)
 
-                                                                          && (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
+                                                                          && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
                                                       ).OrderBy(i => i.InvoiceNumber).ToList();
 
                 return temp;
@@ -127,7 +127,7 @@ namespace DownloadCALVENIXInvoices.Controller
                                                             &&
                                                             DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto)
 
-                                                             && (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
+                                                             && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
                                           ).OrderBy(i => i.InvoiceNumber).ToList();
                 return temp;
             }
@@ -153,15 +153,15 @@ namespace DownloadCALVENIXInvoices.Controller
                                                                   i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode &&
                                                                   i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber
                                                                   &&
-                                                                   i.Flag == 3
+                                                                   i.Flag == (int)flagTracuuAdmin.cqtdagui
 
-                                                                    && i.AdjustmentType != 7
+                                                                    && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY
 
                                                       ).OrderBy(i => i.InvoiceNumber).ToList();
 
                 // Removes the same passive AdjustmentType 3 rows that the number-based Huy query
                 // returns, so the completed and Huy lists stay disjoint.
-                return temp.Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
+                return temp.Where(i => !(i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
 
@@ -178,15 +178,15 @@ namespace DownloadCALVENIXInvoices.Controller
                                                                   i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.ParentCustomerId == ParentId &&
                                                                   i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber
                                                                   &&
-                                                                   i.Flag == 3
+                                                                   i.Flag == (int)flagTracuuAdmin.cqtdagui
 
-                                                                    && i.AdjustmentType != 7
+                                                                    && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY
 
                                                       ).OrderBy(i => i.InvoiceNumber).ToList();
 
                 // The passive-row exclusion is the same as in the seller variant. The completed
                 // and Huy lists for a parent stay disjoint.
-                return temp.Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
+                return temp.Where(i => !(i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
 
@@ -202,7 +202,7 @@ namespace DownloadCALVENIXInvoices.Controller
                                                                    i =>
                                                                          i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode &&
                                                                   i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber
-                                                                         && (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true))
+                                                                         && (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))
                                                              ).OrderBy(i => i.InvoiceNumber).ToList();
                 return temp;
             }
@@ -220,7 +220,7 @@ namespace DownloadCALVENIXInvoices.Controller
                                                                    i =>
                                                                          i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.ParentCustomerId == ParentId &&
                                                                  i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber
-                                                                         && (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true))
+                                                                         && (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))
                                                              ).OrderBy(i => i.InvoiceNumber).ToList();
                 return temp;
             }
@@ -239,7 +239,7 @@ namespace DownloadCALVENIXInvoices.Controller
                                                                          i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode &&
                                                                   i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber
 
-                                                                          && (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
+                                                                          && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
                                                       ).OrderBy(i => i.InvoiceNumber).ToList();
 
                 return temp;
@@ -258,7 +258,7 @@ namespace DownloadCALVENIXInvoices.Controller
                                                                          i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.ParentCustomerId == ParentId &&
                                                                   i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber
 
-                                                                          && (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
+                                                                          && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
                                                       ).OrderBy(i => i.InvoiceNumber).ToList();
 
                 return temp;
@@ -286,13 +286,13 @@ namespace DownloadCALVENIXInvoices.Controller
                                                                   i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode &&
                                                                   DbFunctions.TruncateTime(i.DateCreate) >= DbFunctions.TruncateTime(_datetimefom)
                                                                   &&
-                                                                  DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == 3
+                                                                  DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == (int)flagTracuuAdmin.cqtdagui
 
-                                                                    && i.AdjustmentType != 7
+                                                                    && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY
 
                                                       ).OrderBy(i => i.InvoiceNumber).ToList();
 
-                return temp.Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
+                return temp.Where(i => !(i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
 
@@ -309,15 +309,15 @@ namespace DownloadCALVENIXInvoices.Controller
                                                                   i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.ParentCustomerId == ParentId &&
                                                                   DbFunctions.TruncateTime(i.DateCreate) >= DbFunctions.TruncateTime(_datetimefom)
                                                                   &&
-                                                                  DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == 3
+                                                                  DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == (int)flagTracuuAdmin.cqtdagui
 
-                                                                    && i.AdjustmentType != 7
+                                                                    && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY
 
                                                       ).OrderBy(i => i.InvoiceNumber).ToList();
 
                 // Applies the same passive AdjustmentType 3 exclusion as the other completed
                 // queries.
-                return temp.Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
+                return temp.Where(i => !(i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
 

@@ -19,11 +19,11 @@ namespace DownloadCALVENIXInvoices.Controller
                 // Both bounds are inclusive. If fromNumber is greater than toNumber, the result is
                 // an empty list and no error is raised. ToList must run inside the using block,
                 // because the context is disposed when the method returns.
-                var invoices = _context.ListInvoiceGTGTs.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && i.Flag == 3 && i.AdjustmentType!=7).OrderBy(i => i.InvoiceNumber).ToList();
+                var invoices = _context.ListInvoiceGTGTs.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType!=(int)E_INVOICEADJUSTMENTTYPE.HUY).OrderBy(i => i.InvoiceNumber).ToList();
                 // This second filter runs in memory on the loaded list, so a null PassiveInvoice
                 // counts as "not true" and the row is kept. Rows with AdjustmentType 3 and
                 // PassiveInvoice true are left out here because the cancelled queries return them.
-                return (invoices.Where(i => i.AdjustmentType != 3 || (i.AdjustmentType == 3 && i.PassiveInvoice != true))).OrderBy(i => i.InvoiceNumber).ToList();
+                return (invoices.Where(i => i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.THAYTHE || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice != true))).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
 
@@ -37,8 +37,8 @@ namespace DownloadCALVENIXInvoices.Controller
         {
             using (InvoicesEntities _context = new InvoicesEntities(CRMServerId))
             {
-                var invoices = _context.ListInvoiceGTGTs.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode == buyerTaxCode && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && i.Flag == 3 && i.AdjustmentType!=7).OrderBy(i => i.InvoiceNumber).ToList();
-                return (invoices.Where(i => i.AdjustmentType != 3 || (i.AdjustmentType == 3 && i.PassiveInvoice != true))).OrderBy(i => i.InvoiceNumber).ToList();
+                var invoices = _context.ListInvoiceGTGTs.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode == buyerTaxCode && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType!=(int)E_INVOICEADJUSTMENTTYPE.HUY).OrderBy(i => i.InvoiceNumber).ToList();
+                return (invoices.Where(i => i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.THAYTHE || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice != true))).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
 
@@ -54,7 +54,7 @@ namespace DownloadCALVENIXInvoices.Controller
                 // PassiveInvoice true, whatever the Flag. A row can therefore be listed here and
                 // also match the error queries.
                 var invoices = _context.ListInvoiceGTGTs
-                     .Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true)))
+                     .Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)))
                      .OrderBy(i => i.InvoiceNumber).ToList();
                 return invoices;
             }
@@ -65,7 +65,7 @@ namespace DownloadCALVENIXInvoices.Controller
             using (InvoicesEntities _context = new InvoicesEntities(CRMServerId))
             {
                 var invoices = _context.ListInvoiceGTGTs
-                     .Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode == buyerTaxCode && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true)))
+                     .Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode == buyerTaxCode && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)))
                      .OrderBy(i => i.InvoiceNumber).ToList();
                 return invoices;
             }
@@ -82,7 +82,7 @@ namespace DownloadCALVENIXInvoices.Controller
                 // A row is treated as an error when Flag is 2 or FlagStatus equals one of these
                 // two literals. The literals must match the stored text exactly, so a change in
                 // wording or accents drops those rows.
-                var invoices = _context.ListInvoiceGTGTs.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi"))
+                var invoices = _context.ListInvoiceGTGTs.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi"))
                     .OrderBy(i => i.InvoiceNumber).ToList();
                 return invoices;
             }
@@ -93,7 +93,7 @@ namespace DownloadCALVENIXInvoices.Controller
         {
             using (InvoicesEntities _context = new InvoicesEntities(CRMServerId))
             {
-                var invoices = _context.ListInvoiceGTGTs.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode == buyerTaxCode && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi"))
+                var invoices = _context.ListInvoiceGTGTs.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode == buyerTaxCode && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi"))
                     .OrderBy(i => i.InvoiceNumber).ToList();
                 return invoices;
             }
@@ -111,9 +111,9 @@ namespace DownloadCALVENIXInvoices.Controller
                 // TruncateTime removes the time part on both sides, so the whole of the last day
                 // is included. For example, the range 1 to 3 includes a row created on day 3 at
                 // 23:59. The result is still ordered by InvoiceNumber, not by date.
-                var invoices = _context.ListInvoiceGTGTs.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom) && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto) && i.Flag == 3 && i.AdjustmentType != 7)
+                var invoices = _context.ListInvoiceGTGTs.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom) && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto) && i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY)
                     .OrderBy(i => i.InvoiceNumber).ToList();
-                return (invoices.Where(i => i.AdjustmentType != 3 || (i.AdjustmentType == 3 && i.PassiveInvoice != true))).OrderBy(i => i.InvoiceNumber).ToList();
+                return (invoices.Where(i => i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.THAYTHE || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice != true))).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
 
@@ -124,9 +124,9 @@ namespace DownloadCALVENIXInvoices.Controller
         {
             using (InvoicesEntities _context = new InvoicesEntities(CRMServerId))
             {
-                var invoices = _context.ListInvoiceGTGTs.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode==buyerTaxCode && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom) && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto) && i.Flag == 3 && i.AdjustmentType != 7)
+                var invoices = _context.ListInvoiceGTGTs.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode==buyerTaxCode && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom) && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto) && i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY)
                     .OrderBy(i => i.InvoiceNumber).ToList();
-                return (invoices.Where(i => i.AdjustmentType != 3 || (i.AdjustmentType == 3 && i.PassiveInvoice != true))).OrderBy(i => i.InvoiceNumber).ToList();
+                return (invoices.Where(i => i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.THAYTHE || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice != true))).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
 
@@ -137,7 +137,7 @@ namespace DownloadCALVENIXInvoices.Controller
         {
             using (InvoicesEntities _context = new InvoicesEntities(CRMServerId))
             {
-                var invoices = _context.ListInvoiceGTGTs.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom) && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto) && (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true)))
+                var invoices = _context.ListInvoiceGTGTs.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom) && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto) && (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)))
                    .OrderBy(i => i.InvoiceNumber).ToList();
                 return invoices;
             }
@@ -150,7 +150,7 @@ namespace DownloadCALVENIXInvoices.Controller
         {
             using (InvoicesEntities _context = new InvoicesEntities(CRMServerId))
             {
-                var invoices = _context.ListInvoiceGTGTs.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode==buyerTaxCode && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom) && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto) && (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true)))
+                var invoices = _context.ListInvoiceGTGTs.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode==buyerTaxCode && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom) && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto) && (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)))
                    .OrderBy(i => i.InvoiceNumber).ToList();
                 return invoices;
             }
@@ -164,7 +164,7 @@ namespace DownloadCALVENIXInvoices.Controller
         {
             using (InvoicesEntities _context = new InvoicesEntities(CRMServerId))
             {
-                var invoices = _context.ListInvoiceGTGTs.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom) && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto) && (i.Flag==2||i.FlagStatus=="Lỗi gửi" || i.FlagStatus == "Đã có lỗi"))
+                var invoices = _context.ListInvoiceGTGTs.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom) && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto) && (i.Flag==(int)flagTracuuAdmin.loigui||i.FlagStatus=="Lỗi gửi" || i.FlagStatus == "Đã có lỗi"))
                   .OrderBy(i => i.InvoiceNumber).ToList();
                 return invoices;
             }
@@ -177,7 +177,7 @@ namespace DownloadCALVENIXInvoices.Controller
         {
             using (InvoicesEntities _context = new InvoicesEntities(CRMServerId))
             {
-                var invoices = _context.ListInvoiceGTGTs.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode==buyerTaxCode && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom) && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto) && (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi"))
+                var invoices = _context.ListInvoiceGTGTs.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode==buyerTaxCode && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom) && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto) && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi"))
                   .OrderBy(i => i.InvoiceNumber).ToList();
                 return invoices;
             }
@@ -193,9 +193,9 @@ namespace DownloadCALVENIXInvoices.Controller
             {
                 // Day-only inclusive comparison on the issue date. The same two-step status filter
                 // as the creation-date query follows.
-                var invoices = _context.ListInvoiceGTGTs.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && System.Data.Entity.DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom) && System.Data.Entity.DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto) && i.Flag == 3 && i.AdjustmentType!=7)
+                var invoices = _context.ListInvoiceGTGTs.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && System.Data.Entity.DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom) && System.Data.Entity.DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto) && i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType!=(int)E_INVOICEADJUSTMENTTYPE.HUY)
                     .OrderBy(i => i.InvoiceNumber).ToList();
-                return (invoices.Where(i => i.AdjustmentType != 3 || (i.AdjustmentType == 3 && i.PassiveInvoice != true))).OrderBy(i => i.InvoiceNumber).ToList();
+                return (invoices.Where(i => i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.THAYTHE || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice != true))).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
 

@@ -247,11 +247,11 @@ namespace DownloadCALVENIXInvoices.Controller
                 var lst1 = entities.ListInvoiceGTGTOnes
                     .Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode &&
                     ((DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto))) &&
-                    (i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType != 7))
+                    (i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY))
                     .OrderBy(i => i.InvoiceNumber).ToList();
                 // Runs in memory on rows already loaded. An AdjustmentType 3 row is dropped only
                 // when PassiveInvoice is true, so rows where it is false or null are kept.
-                var lst2 = lst1.Where(i => (i.AdjustmentType != 3) || (i.AdjustmentType == 3 && i.PassiveInvoice != true)).OrderBy(i => i.InvoiceNumber).ToList();
+                var lst2 = lst1.Where(i => (i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.THAYTHE) || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice != true)).OrderBy(i => i.InvoiceNumber).ToList();
                 return lst2;
             }
         }
@@ -289,12 +289,12 @@ namespace DownloadCALVENIXInvoices.Controller
                                       DbFunctions.TruncateTime(i.InvoiceIssuedDate) <=
                                       DbFunctions.TruncateTime(_datetimeto))) &&
                                     (i.Flag == (int)flagTracuuAdmin.cqtdagui &&
-                                     i.AdjustmentType != 7))
+                                     i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY))
                         .OrderBy(i => i.InvoiceNumber).ToList();
                     // Rows are already ordered, so this second OrderBy only keeps the order after
                     // the type 3 filter.
-                    latestListInvoice = lst1.Where(i => (i.AdjustmentType != 3) ||
-                                          (i.AdjustmentType == 3 && i.PassiveInvoice != true)).OrderBy(i => i.InvoiceNumber)
+                    latestListInvoice = lst1.Where(i => (i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.THAYTHE) ||
+                                          (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice != true)).OrderBy(i => i.InvoiceNumber)
                         .ToList();
                 }
                 catch

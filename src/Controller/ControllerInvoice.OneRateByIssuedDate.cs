@@ -29,8 +29,8 @@ namespace DownloadCALVENIXInvoices.Controller
                         && i.BuyerTaxCode == buyerTaxCode
                         && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom)
                         && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto)
-                        && i.Flag == 3
-                        && i.AdjustmentType != 7
+                        && i.Flag == (int)flagTracuuAdmin.cqtdagui
+                        && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY
                     )
                     .OrderBy(i => i.InvoiceNumber)
                     .ToList();
@@ -38,7 +38,7 @@ namespace DownloadCALVENIXInvoices.Controller
                 // the Huy result sets. This step runs in memory on the already loaded list.
                 var result2 = result
                     .Where(i =>
-                        !(i.AdjustmentType == 3 && i.PassiveInvoice == true)
+                        !(i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)
                 )
                 .OrderBy(i => (i.InvoiceNumber))
                 .ToList();
@@ -92,15 +92,15 @@ namespace DownloadCALVENIXInvoices.Controller
                             && i.BuyerTaxCode == buyerTaxCode
                             && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom)
                             && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto)
-                            && i.Flag == 3
-                            && i.AdjustmentType != 7
+                            && i.Flag == (int)flagTracuuAdmin.cqtdagui
+                            && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY
                         )
                         .OrderBy(i => i.InvoiceNumber)
                         .ToList();
                     // Assigning to result2 ends the loop on the next check when rows were found.
                     result2 = result
                         .Where(i =>
-                            !(i.AdjustmentType == 3 && i.PassiveInvoice == true)
+                            !(i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)
                     )
                     .OrderBy(i => (i.InvoiceNumber))
                     .ToList();
@@ -133,7 +133,7 @@ namespace DownloadCALVENIXInvoices.Controller
                         && i.sellerTaxCode == sellerTaxCode
                         && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom)
                         && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto)
-                        && (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true))
+                        && (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))
                     )
                     .OrderBy(i => i.InvoiceNumber)
                     .ToList();
@@ -171,7 +171,7 @@ namespace DownloadCALVENIXInvoices.Controller
                         && i.sellerTaxCode == sellerTaxCode
                         && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom)
                         && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto)
-                        && (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true))
+                        && (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))
                     )
                     .OrderBy(i => i.InvoiceNumber)
                     .ToList();
@@ -203,7 +203,7 @@ namespace DownloadCALVENIXInvoices.Controller
                         && i.BuyerTaxCode == buyerTaxCode
                         && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom)
                         && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto)
-                        && (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true))
+                        && (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))
                     )
                     .OrderBy(i => i.InvoiceNumber)
                     .ToList();
@@ -241,7 +241,7 @@ namespace DownloadCALVENIXInvoices.Controller
                         && i.BuyerTaxCode == buyerTaxCode
                         && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom)
                         && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto)
-                        && (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true))
+                        && (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))
                     )
                     .OrderBy(i => i.InvoiceNumber)
                     .ToList();
@@ -272,7 +272,7 @@ namespace DownloadCALVENIXInvoices.Controller
                         && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom)
                         && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto)
                         //lấy thêm trạng thái lỗi gửi.
-                        && (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
+                        && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
                     )
                     .OrderBy(i => i.InvoiceNumber)
                     .ToList();
@@ -313,7 +313,7 @@ namespace DownloadCALVENIXInvoices.Controller
                                 && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom)
                                 && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto)
                                 //lấy thêm trạng thái lỗi gửi.
-                                && (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
+                                && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
                             )
                             .OrderBy(i => i.InvoiceNumber)
                             .ToList();
@@ -344,7 +344,7 @@ namespace DownloadCALVENIXInvoices.Controller
                         && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom)
                         && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto)
                         //lấy thêm trạng thái lỗi gửi.
-                        && (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
+                        && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
                     )
                     .OrderBy(i => i.InvoiceNumber)
                     .ToList();
@@ -384,7 +384,7 @@ namespace DownloadCALVENIXInvoices.Controller
                                 && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom)
                                 && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto)
                                 //lấy thêm trạng thái lỗi gửi.
-                                && (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
+                                && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
                             )
                             .OrderBy(i => i.InvoiceNumber)
                             .ToList();

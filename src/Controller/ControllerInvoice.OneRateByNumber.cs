@@ -46,11 +46,11 @@ namespace DownloadCALVENIXInvoices.Controller
                 // The range is inclusive at both ends, and fromNumber greater than toNumber yields
                 // an empty list. ToList runs the query before the context is disposed.
                 var list = context.ListInvoiceGTGTOnes.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode
-                    && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && i.Flag == 3 && i.AdjustmentType != 7).OrderBy(i => i.InvoiceNumber).ToList();
+                    && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY).OrderBy(i => i.InvoiceNumber).ToList();
                 // This second filter runs in memory on rows already loaded. PassiveInvoice == true
                 // treats a null the same as false, so those rows are kept.
                 return list.Where(i => {
-                    if (i.AdjustmentType == 3 && i.PassiveInvoice == true) return false;
+                    if (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true) return false;
                     return true;
                 }).OrderBy(i => i.InvoiceNumber).ToList();
             }
@@ -64,9 +64,9 @@ namespace DownloadCALVENIXInvoices.Controller
             using (InvoicesEntities context = new InvoicesEntities(CRMServerId))
             {
                 var list = context.ListInvoiceGTGTOnes.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode
-                    && i.BuyerTaxCode == buyerTaxCode&& i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && i.Flag == 3 && i.AdjustmentType != 7).OrderBy(i => i.InvoiceNumber).ToList();
+                    && i.BuyerTaxCode == buyerTaxCode&& i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY).OrderBy(i => i.InvoiceNumber).ToList();
                 return list.Where(i => {
-                    if (i.AdjustmentType == 3 && i.PassiveInvoice == true) return false;
+                    if (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true) return false;
                     return true;
                 }).OrderBy(i => i.InvoiceNumber).ToList();
             }
@@ -156,10 +156,10 @@ namespace DownloadCALVENIXInvoices.Controller
                     InvoicesEntities context = new InvoicesEntities(userId, databaseName, password);
 
                     var list1 = context.ListInvoiceGTGTOnes.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode
-                    && i.BuyerTaxCode == buyerTaxCode && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && i.Flag == 3 && i.AdjustmentType != 7).OrderBy(i => i.InvoiceNumber).ToList();
+                    && i.BuyerTaxCode == buyerTaxCode && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY).OrderBy(i => i.InvoiceNumber).ToList();
                     list = list1.Where(i =>
                     {
-                        if (i.AdjustmentType == 3 && i.PassiveInvoice == true) return false;
+                        if (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true) return false;
                         return true;
                     }).OrderBy(i => i.InvoiceNumber).ToList();
                 }
@@ -197,9 +197,9 @@ namespace DownloadCALVENIXInvoices.Controller
                     InvoicesEntities context = new InvoicesEntities(userId, databaseName, password);
 
                     var list1 = context.ListInvoiceGTGTOnes.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode
-                    && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && i.Flag == 3 && i.AdjustmentType != 7).OrderBy(i => i.InvoiceNumber).ToList();
+                    && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY).OrderBy(i => i.InvoiceNumber).ToList();
                     list = list1.Where(i => {
-                        if (i.AdjustmentType == 3 && i.PassiveInvoice == true) return false;
+                        if (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true) return false;
                         return true;
                     }).OrderBy(i => i.InvoiceNumber).ToList();
                 }
@@ -221,7 +221,7 @@ namespace DownloadCALVENIXInvoices.Controller
             using (InvoicesEntities context = new InvoicesEntities(CRMServerId))
             {
                 var list = context.ListInvoiceGTGTOnes.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode
-                    && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && ((i.AdjustmentType == 7) || (i.AdjustmentType == 3 && i.PassiveInvoice == true))).OrderBy(i => i.InvoiceNumber).ToList();
+                    && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && ((i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY) || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))).OrderBy(i => i.InvoiceNumber).ToList();
                 return list.ToList();
             }
         }
@@ -250,7 +250,7 @@ namespace DownloadCALVENIXInvoices.Controller
                     InvoicesEntities context = new InvoicesEntities(userId, databaseName, password);
 
                     list = context.ListInvoiceGTGTOnes.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode
-                    && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && ((i.AdjustmentType == 7) || (i.AdjustmentType == 3 && i.PassiveInvoice == true))).OrderBy(i => i.InvoiceNumber).ToList();
+                    && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && ((i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY) || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))).OrderBy(i => i.InvoiceNumber).ToList();
                 }
                 catch
                 {
@@ -269,7 +269,7 @@ namespace DownloadCALVENIXInvoices.Controller
             using (InvoicesEntities context = new InvoicesEntities(CRMServerId))
             {
                 var list = context.ListInvoiceGTGTOnes.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode
-                    && i.BuyerTaxCode == buyerTaxCode && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && ((i.AdjustmentType == 7) || (i.AdjustmentType == 3 && i.PassiveInvoice == true))).OrderBy(i => i.InvoiceNumber).ToList();
+                    && i.BuyerTaxCode == buyerTaxCode && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && ((i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY) || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))).OrderBy(i => i.InvoiceNumber).ToList();
                 return list.ToList();
             }
         }

@@ -52,7 +52,7 @@ namespace DownloadCALVENIXInvoices.Controller
                     i.InvoiceSeries == InvoiceSeries &&
                     i.sellerTaxCode == sellerTaxCode &&
                        i.BuyerTaxCode == buyerTaxCode &&
-                    i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true))
+                    i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))
                     ).OrderBy(i => i.InvoiceNumber).ToList();
                 }
                 catch
@@ -81,7 +81,7 @@ namespace DownloadCALVENIXInvoices.Controller
                 // texts. The texts must match the stored values exactly, including diacritics.
                 var invoice = context.ListInvoiceGTGTOnes.Where(i =>
                 i.isSign == true && i.InvoiceSeries == InvoiceSeries &&
-                i.sellerTaxCode == sellerTaxCode && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
+                i.sellerTaxCode == sellerTaxCode && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
                 ).OrderBy(i => i.InvoiceNumber).ToList();
                 return invoice;
             }
@@ -119,7 +119,7 @@ namespace DownloadCALVENIXInvoices.Controller
                     i.isSign == true &&
                     i.InvoiceSeries == InvoiceSeries &&
                     i.sellerTaxCode == sellerTaxCode &&
-                    i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
+                    i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
                     ).OrderBy(i => i.InvoiceNumber).ToList();
                 }
                 catch
@@ -145,7 +145,7 @@ namespace DownloadCALVENIXInvoices.Controller
                 i.InvoiceSeries == InvoiceSeries &&
                 i.sellerTaxCode == sellerTaxCode &&
                    i.BuyerTaxCode == buyerTaxCode &&
-                i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
+                i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
                 ).OrderBy(i => i.InvoiceNumber).ToList();
                 return invoice;
             }
@@ -184,7 +184,7 @@ namespace DownloadCALVENIXInvoices.Controller
                     i.InvoiceSeries == InvoiceSeries &&
                     i.sellerTaxCode == sellerTaxCode &&
                        i.BuyerTaxCode == buyerTaxCode && 
-                    i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
+                    i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
                     ).OrderBy(i => i.InvoiceNumber).ToList();
                 }
                 catch
@@ -211,9 +211,9 @@ namespace DownloadCALVENIXInvoices.Controller
                  
                 && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom) &&
                 System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto)
-                && i.Flag == 3 && i.AdjustmentType != 7
+                && i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY
                 ).OrderBy(i => i.InvoiceNumber).ToList();
-                var allList = invoice.Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
+                var allList = invoice.Where(i => !(i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
                 return allList;
             }
         }
@@ -252,12 +252,12 @@ namespace DownloadCALVENIXInvoices.Controller
                     i.sellerTaxCode == sellerTaxCode
                     && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom) &&
                     System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto)
-                && i.Flag == 3 && i.AdjustmentType != 7
+                && i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY
                     ).OrderBy(i => i.InvoiceNumber).ToList();
 
                     // The in-memory filter drops passive AdjustmentType 3 invoices, which the
                     // query alone still includes.
-                    autalLists = autalLists.Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
+                    autalLists = autalLists.Where(i => !(i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
                 }
                 catch
                 { }
@@ -285,9 +285,9 @@ namespace DownloadCALVENIXInvoices.Controller
                  
                 && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom) &&
                 System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto)
-                && i.Flag == 3 && i.AdjustmentType != 7
+                && i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY
                 ).OrderBy(i => i.InvoiceNumber).ToList();
-                var allList = invoice.Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
+                var allList = invoice.Where(i => !(i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
                 return allList;
             }
         }
@@ -326,12 +326,12 @@ namespace DownloadCALVENIXInvoices.Controller
                      && i.BuyerTaxCode == buyerTaxCode
                      && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom)
                      && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto)
-                && i.Flag == 3 && i.AdjustmentType != 7
+                && i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY
                     ).OrderBy(i => i.InvoiceNumber).ToList();
 
                     // Removes passive AdjustmentType 3 invoices, which the query cannot exclude
                     // through its AdjustmentType 7 test.
-                    autalLists = autalLists.Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
+                    autalLists = autalLists.Where(i => !(i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
                 }
                 catch
                 { }
@@ -360,7 +360,7 @@ namespace DownloadCALVENIXInvoices.Controller
                 i.sellerTaxCode == sellerTaxCode
 
                 && System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) >= System.Data.Entity.DbFunctions.TruncateTime(_datetimefom) &&
-                System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto) && (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true))
+                System.Data.Entity.DbFunctions.TruncateTime(i.DateCreate) <= System.Data.Entity.DbFunctions.TruncateTime(_datetimeto) && (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))
                 ).OrderBy(i => i.InvoiceNumber).ToList();
                 return invoice;
             }

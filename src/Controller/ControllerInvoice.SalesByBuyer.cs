@@ -22,7 +22,7 @@ namespace DownloadCALVENIXInvoices.Controller
                 // PassiveInvoice does not match in SQL. The number range is inclusive at both
                 // ends, so fromNumber greater than toNumber returns an empty list.
                 return context.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.ParentCustomerId == ParentId && i.BuyerTaxCode == buyerTaxCode && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber &&
-                                               (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true))).OrderBy(i => i.InvoiceNumber).ToList();
+                                               (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
 
@@ -33,7 +33,7 @@ namespace DownloadCALVENIXInvoices.Controller
                 // Errors are matched by Flag 2 or by one of two exact FlagStatus texts. Any change
                 // to the stored wording drops those rows from the result.
                 return context.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode == buyerTaxCode && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber &&
-                                               (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")).OrderBy(i => i.InvoiceNumber).ToList();
+                                               (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
         public static List<ListInvoiceSale> GetListInvoiceSaleToNumberBuyerTaxCodeLoiParentId(Guid CRMServerId, int fromNumber, int toNumber, string InvoiceSeries, Guid ParentId, string buyerTaxCode)
@@ -43,7 +43,7 @@ namespace DownloadCALVENIXInvoices.Controller
                 // Same error rule as the seller version, but scoped to ParentCustomerId instead of
                 // the seller tax code.
                 return context.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.ParentCustomerId == ParentId && i.BuyerTaxCode == buyerTaxCode && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber &&
-                                               (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")).OrderBy(i => i.InvoiceNumber).ToList();
+                                               (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
 
@@ -56,8 +56,8 @@ namespace DownloadCALVENIXInvoices.Controller
                 // PassiveInvoice is exactly true, the rows the cancelled queries return. The list is
                 // ordered again after that filter so callers still get it by invoice number.
                 return context.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode == buyerTaxCode
-                && DbFunctions.TruncateTime(i.DateCreate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == 3 && i.AdjustmentType != 7)
-                    .OrderBy(i => i.InvoiceNumber).AsEnumerable().Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
+                && DbFunctions.TruncateTime(i.DateCreate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY)
+                    .OrderBy(i => i.InvoiceNumber).AsEnumerable().Where(i => !(i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
         public static List<ListInvoiceSale> GetListInvoiceSaleToDateCreaterBuyerTaxCodeHoanTatParentId(Guid CRMServerId, DateTime _datetimefom, DateTime _datetimeto, string InvoiceSeries, Guid ParentId, string buyerTaxCode)
@@ -68,8 +68,8 @@ namespace DownloadCALVENIXInvoices.Controller
                 // instead of the seller tax code. The in-memory step must stay after AsEnumerable,
                 // and the list must be built before the context is disposed.
                 return context.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.ParentCustomerId == ParentId && i.BuyerTaxCode == buyerTaxCode
-                && DbFunctions.TruncateTime(i.DateCreate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == 3 && i.AdjustmentType != 7)
-                    .OrderBy(i => i.InvoiceNumber).AsEnumerable().Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
+                && DbFunctions.TruncateTime(i.DateCreate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY)
+                    .OrderBy(i => i.InvoiceNumber).AsEnumerable().Where(i => !(i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
 
@@ -81,7 +81,7 @@ namespace DownloadCALVENIXInvoices.Controller
                 // rows match the same cancelled rule as the number-range lookup.
                 return context.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode == buyerTaxCode
                 && DbFunctions.TruncateTime(i.DateCreate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto) &&
-                                               (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true))).OrderBy(i => i.InvoiceNumber).ToList();
+                                               (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
 
@@ -92,7 +92,7 @@ namespace DownloadCALVENIXInvoices.Controller
                 // The parent-customer variant of the cancelled lookup by creation date, with the
                 // same inclusive whole-day bounds.
                 return context.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.ParentCustomerId == ParentId && i.BuyerTaxCode == buyerTaxCode && DbFunctions.TruncateTime(i.DateCreate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto) &&
-                                             (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true))).OrderBy(i => i.InvoiceNumber).ToList();
+                                             (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
 
@@ -104,7 +104,7 @@ namespace DownloadCALVENIXInvoices.Controller
                 // number-range lookups.
                 return context.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode == buyerTaxCode
                 && DbFunctions.TruncateTime(i.DateCreate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto) &&
-                                               (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")).OrderBy(i => i.InvoiceNumber).ToList();
+                                               (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
         public static List<ListInvoiceSale> GetListInvoiceSaleToDateCreaterBuyerTaxCodeLoiParentId(Guid CRMServerId, DateTime _datetimefom, DateTime _datetimeto, string InvoiceSeries, Guid ParentId, string buyerTaxCode)
@@ -113,7 +113,7 @@ namespace DownloadCALVENIXInvoices.Controller
             {
                 // The parent-customer variant of the error lookup by creation date.
                 return context.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.ParentCustomerId == ParentId && i.BuyerTaxCode == buyerTaxCode && DbFunctions.TruncateTime(i.DateCreate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto) &&
-                                               (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")).OrderBy(i => i.InvoiceNumber).ToList();
+                                               (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
         #endregion
@@ -126,8 +126,8 @@ namespace DownloadCALVENIXInvoices.Controller
                 // end day is included. For example, an end value of 10:00 on the 5th still matches
                 // an invoice issued at 23:30 on the 5th.
                 return context.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode == buyerTaxCode
-                && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == 3 && i.AdjustmentType != 7)
-                    .OrderBy(i => i.InvoiceNumber).AsEnumerable().Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
+                && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY)
+                    .OrderBy(i => i.InvoiceNumber).AsEnumerable().Where(i => !(i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
         public static List<ListInvoiceSale> GetListInvoiceSaleToDateExportBuyerTaxCodeHoanTatParentId(Guid CRMServerId, DateTime _datetimefom, DateTime _datetimeto, string InvoiceSeries, Guid ParentId, string buyerTaxCode)
@@ -137,8 +137,8 @@ namespace DownloadCALVENIXInvoices.Controller
                 // The day bounds are inclusive, and the rows are filtered in two stages: on the
                 // database first, then in memory.
                 return context.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.ParentCustomerId == ParentId && i.BuyerTaxCode == buyerTaxCode
-                && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == 3 && i.AdjustmentType != 7)
-                    .OrderBy(i => i.InvoiceNumber).AsEnumerable().Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
+                && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY)
+                    .OrderBy(i => i.InvoiceNumber).AsEnumerable().Where(i => !(i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
 
@@ -150,7 +150,7 @@ namespace DownloadCALVENIXInvoices.Controller
                 // InvoiceIssuedDate never matches the range.
                 return context.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode == buyerTaxCode
                 && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) &&
-                                               (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true))).OrderBy(i => i.InvoiceNumber).ToList();
+                                               (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
         public static List<ListInvoiceSale> GetListInvoiceSaleToDateExportBuyerTaxCodeHuyParentId(Guid CRMServerId, DateTime _datetimefom, DateTime _datetimeto, string InvoiceSeries, Guid ParentId, string buyerTaxCode)
@@ -159,7 +159,7 @@ namespace DownloadCALVENIXInvoices.Controller
             {
                 // The parent-customer variant of the cancelled lookup by issue date.
                 return context.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.ParentCustomerId == ParentId && i.BuyerTaxCode == buyerTaxCode && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom) && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) &&
-                                             (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true))).OrderBy(i => i.InvoiceNumber).ToList();
+                                             (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
     }

@@ -21,7 +21,7 @@ namespace DownloadCALVENIXInvoices.Controller
                 // the end day, the result is empty.
                 var _listInvoice = entities.ListInvoiceSales.Where(i=>i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode ==sellerTaxCode
                 && DbFunctions.TruncateTime(i.DateCreate) >= DbFunctions.TruncateTime(_datetimefom)
-                && DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto) && (i.AdjustmentType == 7 || ( i.AdjustmentType == 3 && i.PassiveInvoice == true))
+                && DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto) && (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || ( i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))
                 ).OrderBy(i => i.InvoiceNumber).ToList();
                 // The cancelled group is AdjustmentType 7, or AdjustmentType 3 with PassiveInvoice
                 // true. The completed methods exclude this same condition, so both must change
@@ -40,7 +40,7 @@ namespace DownloadCALVENIXInvoices.Controller
             {
                 var _listInvoice = entities.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.ParentCustomerId ==ParentId
                 && DbFunctions.TruncateTime(i.DateCreate) >= DbFunctions.TruncateTime(_datetimefom)
-                && DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto) && (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true))
+                && DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto) && (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))
                 ).OrderBy(i => i.InvoiceNumber).ToList();
                 return _listInvoice;
             }
@@ -56,7 +56,7 @@ namespace DownloadCALVENIXInvoices.Controller
             {
                 var _listInvoice = entities.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode
                 && DbFunctions.TruncateTime(i.DateCreate) >= DbFunctions.TruncateTime(_datetimefom)
-                && DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto) && (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
+                && DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto) && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
                 ).OrderBy(i => i.InvoiceNumber).ToList();
                 return _listInvoice;
             }
@@ -67,7 +67,7 @@ namespace DownloadCALVENIXInvoices.Controller
             {
                 var _listInvoice = entities.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.ParentCustomerId == ParentId
                 && DbFunctions.TruncateTime(i.DateCreate) >= DbFunctions.TruncateTime(_datetimefom)
-                && DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto) && (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
+                && DbFunctions.TruncateTime(i.DateCreate) <= DbFunctions.TruncateTime(_datetimeto) && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
                 ).OrderBy(i => i.InvoiceNumber).ToList();
                 return _listInvoice;
             }
@@ -81,7 +81,7 @@ namespace DownloadCALVENIXInvoices.Controller
                 // AdjustmentType 3 passive case is removed after loading.
                 var _listInvoice = entities.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode
                 && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom)
-                && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == 3 && i.AdjustmentType != 7
+                && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY
                 ).OrderBy(i => i.InvoiceNumber).ToList();
 
                 // This second filter runs in memory on the rows already loaded by ToList, not in
@@ -89,7 +89,7 @@ namespace DownloadCALVENIXInvoices.Controller
                 // rows make up the second branch of the cancelled filter, so this keeps the
                 // completed and cancelled lists from sharing rows. The list is sorted again by
                 // InvoiceNumber, giving the same order as the query.
-                return _listInvoice.Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
+                return _listInvoice.Where(i => !(i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
         public static List<ListInvoiceSale> GetListInvoiceSaleToDateExportHoanTatParentId(Guid CRMServerId, DateTime _datetimefom, DateTime _datetimeto, string InvoiceSeries, Guid ParentId)
@@ -98,12 +98,12 @@ namespace DownloadCALVENIXInvoices.Controller
             {
                 var _listInvoice = entities.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.ParentCustomerId == ParentId
                 && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom)
-                && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == 3 && i.AdjustmentType != 7
+                && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) && i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY
                 ).OrderBy(i => i.InvoiceNumber).ToList();
 
                 // As in the seller version, this in-memory filter keeps completed rows apart from
                 // the cancelled condition.
-                return _listInvoice.Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
+                return _listInvoice.Where(i => !(i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
         public static List<ListInvoiceSale> GetListInvoiceSaleToDateExportHuy(Guid CRMServerId, DateTime _datetimefom, DateTime _datetimeto, string InvoiceSeries, string sellerTaxCode)
@@ -112,7 +112,7 @@ namespace DownloadCALVENIXInvoices.Controller
             {
                 var _listInvoice = entities.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode
                 && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom)
-                && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) && (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true))
+                && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) && (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))
                 ).OrderBy(i => i.InvoiceNumber).ToList();
                 return _listInvoice;
             }
@@ -123,7 +123,7 @@ namespace DownloadCALVENIXInvoices.Controller
             {
                 var _listInvoice = entities.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.ParentCustomerId == ParentId
                 && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom)
-                && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) && (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true))
+                && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) && (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))
                 ).OrderBy(i => i.InvoiceNumber).ToList();
                 return _listInvoice;
             }
@@ -134,7 +134,7 @@ namespace DownloadCALVENIXInvoices.Controller
             {
                 var _listInvoice = entities.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode
                 && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom)
-                && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) && (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
+                && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
                 ).OrderBy(i => i.InvoiceNumber).ToList();
                 return _listInvoice;
             }
@@ -145,7 +145,7 @@ namespace DownloadCALVENIXInvoices.Controller
             {
                 var _listInvoice = entities.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.ParentCustomerId == ParentId
                 && DbFunctions.TruncateTime(i.InvoiceIssuedDate) >= DbFunctions.TruncateTime(_datetimefom)
-                && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) && (i.Flag == 2 || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
+                && DbFunctions.TruncateTime(i.InvoiceIssuedDate) <= DbFunctions.TruncateTime(_datetimeto) && (i.Flag == (int)flagTracuuAdmin.loigui || i.FlagStatus == "Lỗi gửi" || i.FlagStatus == "Đã có lỗi")
                 ).OrderBy(i => i.InvoiceNumber).ToList();
                 return _listInvoice;
             }
@@ -160,10 +160,10 @@ namespace DownloadCALVENIXInvoices.Controller
             using (InvoicesEntities entities = new InvoicesEntities(CRMServerId))
             {
                 var _listInvoice = entities.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode == buyerTaxCode
-                && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && i.Flag == 3 && i.AdjustmentType != 7).OrderBy(i => i.InvoiceNumber).ToList();
+                && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY).OrderBy(i => i.InvoiceNumber).ToList();
                 // This in-memory step removes the AdjustmentType 3 passive rows that belong to the
                 // cancelled list.
-                return _listInvoice.Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
+                return _listInvoice.Where(i => !(i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
         public static List<ListInvoiceSale> GetListInvoiceSaleToNumberBuyerTaxCodeHoanTatParentId(Guid CRMServerId, int fromNumber, int toNumber, string InvoiceSeries, Guid ParentId, string buyerTaxCode)
@@ -171,8 +171,8 @@ namespace DownloadCALVENIXInvoices.Controller
             using (InvoicesEntities entities = new InvoicesEntities(CRMServerId))
             {
                 var _listInvoice = entities.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.ParentCustomerId == ParentId && i.BuyerTaxCode == buyerTaxCode
-                && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && i.Flag == 3 && i.AdjustmentType != 7).OrderBy(i => i.InvoiceNumber).ToList();
-                return _listInvoice.Where(i => !(i.AdjustmentType == 3 && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
+                && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && i.Flag == (int)flagTracuuAdmin.cqtdagui && i.AdjustmentType != (int)E_INVOICEADJUSTMENTTYPE.HUY).OrderBy(i => i.InvoiceNumber).ToList();
+                return _listInvoice.Where(i => !(i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true)).OrderBy(i => i.InvoiceNumber).ToList();
             }
         }
         /// <summary>
@@ -185,7 +185,7 @@ namespace DownloadCALVENIXInvoices.Controller
             using (InvoicesEntities entities = new InvoicesEntities(CRMServerId))
             {
                 var _listInvoice = entities.ListInvoiceSales.Where(i => i.isSign == true && i.InvoiceSeries == InvoiceSeries && i.sellerTaxCode == sellerTaxCode && i.BuyerTaxCode == buyerTaxCode
-                && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && (i.AdjustmentType == 7 || (i.AdjustmentType == 3 && i.PassiveInvoice == true))).OrderBy(i => i.InvoiceNumber).ToList();
+                && i.InvoiceNumber >= fromNumber && i.InvoiceNumber <= toNumber && (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY || (i.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && i.PassiveInvoice == true))).OrderBy(i => i.InvoiceNumber).ToList();
                 return _listInvoice;
             }
         }
