@@ -1098,48 +1098,48 @@ namespace DownloadCALVENIXInvoices
                     _xrTableCellSTT.DataBindings.AddRange(new XRBinding[] { new XRBinding("Text", null, "lineNumber") });
 
                     XRTableCell _xrTableCellProduction = report.FindControl("xrTableCellProduction", true) as XRTableCell;
-                    ((XRLabel)_xrTableCellProduction).Multiline = true;
+                    _xrTableCellProduction.Multiline = true;
                     _xrTableCellProduction.DataBindings.AddRange(new XRBinding[] { new XRBinding("Text", null, "itemName") });
 
                     if (_xrTableCellBKSPTVChuyen != null)
                     {
-                        ((XRLabel)_xrTableCellBKSPTVChuyen).Multiline = true;
+                        _xrTableCellBKSPTVChuyen.Multiline = true;
                         _xrTableCellBKSPTVChuyen.DataBindings.AddRange(new XRBinding[] { new XRBinding("Text", null, "BKSPTVChuyen") });
                     }
 
                     if (_xrTableCellSKhung != null)
                     {
-                        ((XRLabel)_xrTableCellSKhung).Multiline = true;
+                        _xrTableCellSKhung.Multiline = true;
                         _xrTableCellSKhung.DataBindings.AddRange(new XRBinding[] { new XRBinding("Text", null, "SKhung") });
                     }
 
                     if (_xrTableCellSMay != null)
                     {
-                        ((XRLabel)_xrTableCellSMay).Multiline = true;
+                        _xrTableCellSMay.Multiline = true;
                         _xrTableCellSMay.DataBindings.AddRange(new XRBinding[] { new XRBinding("Text", null, "SMay") });
                     }
 
                     if (_xrTableCellTNGHang != null)
                     {
-                        ((XRLabel)_xrTableCellTNGHang).Multiline = true;
+                        _xrTableCellTNGHang.Multiline = true;
                         _xrTableCellTNGHang.DataBindings.AddRange(new XRBinding[] { new XRBinding("Text", null, "TNGHang") });
                     }
 
                     if (_xrTableCellDCNGHang != null)
                     {
-                        ((XRLabel)_xrTableCellDCNGHang).Multiline = true;
+                        _xrTableCellDCNGHang.Multiline = true;
                         _xrTableCellDCNGHang.DataBindings.AddRange(new XRBinding[] { new XRBinding("Text", null, "DCNGHang") });
                     }
 
                     if (_xrTableCellMSTNGHang != null)
                     {
-                        ((XRLabel)_xrTableCellMSTNGHang).Multiline = true;
+                        _xrTableCellMSTNGHang.Multiline = true;
                         _xrTableCellMSTNGHang.DataBindings.AddRange(new XRBinding[] { new XRBinding("Text", null, "MSTNGHang") });
                     }
 
                     if (_xrTableCellMDDNGHang != null)
                     {
-                        ((XRLabel)_xrTableCellMDDNGHang).Multiline = true;
+                        _xrTableCellMDDNGHang.Multiline = true;
                         _xrTableCellMDDNGHang.DataBindings.AddRange(new XRBinding[] { new XRBinding("Text", null, "MDDNGHang") });
                     }
 
@@ -1148,43 +1148,43 @@ namespace DownloadCALVENIXInvoices
 
                     if (_xrTableCellBKSPTVChuyen != null)
                     {
-                        ((XRLabel)_xrTableCellBKSPTVChuyen).Multiline = true;
+                        _xrTableCellBKSPTVChuyen.Multiline = true;
                         _xrTableCellBKSPTVChuyen.DataBindings.AddRange(new XRBinding[] { new XRBinding("Text", null, "BKSPTVChuyen") });
                     }
 
                     if (_xrTableCellSKhung != null)
                     {
-                        ((XRLabel)_xrTableCellSKhung).Multiline = true;
+                        _xrTableCellSKhung.Multiline = true;
                         _xrTableCellSKhung.DataBindings.AddRange(new XRBinding[] { new XRBinding("Text", null, "SKhung") });
                     }
 
                     if (_xrTableCellSMay != null)
                     {
-                        ((XRLabel)_xrTableCellSMay).Multiline = true;
+                        _xrTableCellSMay.Multiline = true;
                         _xrTableCellSMay.DataBindings.AddRange(new XRBinding[] { new XRBinding("Text", null, "SMay") });
                     }
 
                     if (_xrTableCellTNGHang != null)
                     {
-                        ((XRLabel)_xrTableCellTNGHang).Multiline = true;
+                        _xrTableCellTNGHang.Multiline = true;
                         _xrTableCellTNGHang.DataBindings.AddRange(new XRBinding[] { new XRBinding("Text", null, "TNGHang") });
                     }
 
                     if (_xrTableCellDCNGHang != null)
                     {
-                        ((XRLabel)_xrTableCellDCNGHang).Multiline = true;
+                        _xrTableCellDCNGHang.Multiline = true;
                         _xrTableCellDCNGHang.DataBindings.AddRange(new XRBinding[] { new XRBinding("Text", null, "DCNGHang") });
                     }
 
                     if (_xrTableCellMSTNGHang != null)
                     {
-                        ((XRLabel)_xrTableCellMSTNGHang).Multiline = true;
+                        _xrTableCellMSTNGHang.Multiline = true;
                         _xrTableCellMSTNGHang.DataBindings.AddRange(new XRBinding[] { new XRBinding("Text", null, "MSTNGHang") });
                     }
 
                     if (_xrTableCellMDDNGHang != null)
                     {
-                        ((XRLabel)_xrTableCellMDDNGHang).Multiline = true;
+                        _xrTableCellMDDNGHang.Multiline = true;
                         _xrTableCellMDDNGHang.DataBindings.AddRange(new XRBinding[] { new XRBinding("Text", null, "MDDNGHang") });
                     }
 
