@@ -44,19 +44,19 @@ namespace DownloadCALVENIXInvoices
 
             var _CRMITemplateFile = ControllerInvoice.GetCRMITemplateFile(_CRMServerId, _CRMServiceId);
 
-            Entity.ListInvoiceGTGTOneXML _ListInvoiceGTGTOne1;
-            _ListInvoiceGTGTOne1 = ControllerInvoice.GetListInvoiceGTGTOneXML(_CRMServerId, _invoiceGTGTOne.InvoiceGTGTOneId);
+            Entity.ListInvoiceGTGTOneXML _ListInvoiceGTGTOneXML;
+            _ListInvoiceGTGTOneXML = ControllerInvoice.GetListInvoiceGTGTOneXML(_CRMServerId, _invoiceGTGTOne.InvoiceGTGTOneId);
 
             // When the XML row is not found on the given server, the destination server is tried
             // next. If both return null, reading InvoiceInfo below throws.
-            if (_ListInvoiceGTGTOne1 == null)
+            if (_ListInvoiceGTGTOneXML == null)
             {
-                _ListInvoiceGTGTOne1 = ControllerInvoice.GetListInvoiceGTGTOneXMLAtServerDestination(_CRMServerId, _invoiceGTGTOne.InvoiceGTGTOneId);
+                _ListInvoiceGTGTOneXML = ControllerInvoice.GetListInvoiceGTGTOneXMLAtServerDestination(_CRMServerId, _invoiceGTGTOne.InvoiceGTGTOneId);
             }
 
-            Entity.InvoiceInfo _InvoiceInfo = ControllerInvoice.StringtoInvoiceInfo(_ListInvoiceGTGTOne1.InvoiceInfo);
+            Entity.InvoiceInfo _InvoiceInfo = ControllerInvoice.StringtoInvoiceInfo(_ListInvoiceGTGTOneXML.InvoiceInfo);
 
-            List<Entity.InvoiceItemInfo> _InvoiceItemInfo = ControllerInvoice.ListInvoiceItemInfoJsonToList(_ListInvoiceGTGTOne1.InvoiceItemInfo);
+            List<Entity.InvoiceItemInfo> _InvoiceItemInfo = ControllerInvoice.ListInvoiceItemInfoJsonToList(_ListInvoiceGTGTOneXML.InvoiceItemInfo);
             List<InvoiceItemInfoAdujst1> _InvoiceItemInfoAdjust1 = new List<InvoiceItemInfoAdujst1>();
             if (_CRMITemplateFile != null)
             {
@@ -564,12 +564,12 @@ namespace DownloadCALVENIXInvoices
                     {
                         _xrPageBreak.Visible = false;
                     }
-                    decimal _checkVAT = 0;
+                    decimal _zero = 0;
                     // Starts at zero so that the selling-amount subtraction below leaves the
                     // discounted total unchanged when no service line is found. Example:
                     // totalAmountWithoutVATDiscount 1.100.000 with a service line of 100.000
                     // prints 1.000.000; with no service line it prints 1.100.000.
-                    decimal? _totalservice = _checkVAT;
+                    decimal? _totalservice = _zero;
                     XRLabel _xrlbtotalServiceCoVAT = report.FindControl("totalServiceCoVAT", true) as XRLabel;
                     if (_xrlbtotalServiceCoVAT != null)
                     {
@@ -660,8 +660,8 @@ namespace DownloadCALVENIXInvoices
                     // is empty.
                     if (_InvoiceInfo.totalDiscount != null)
                     {
-                        Entity.InvoiceItemInfo _InvoiceItemInfoDiscount1 = new Entity.InvoiceItemInfo();
-                        _InvoiceItemInfoDiscount1.InvoiceItemId = Guid.NewGuid();
+                        Entity.InvoiceItemInfo _InvoiceItemInfoDiscount = new Entity.InvoiceItemInfo();
+                        _InvoiceItemInfoDiscount.InvoiceItemId = Guid.NewGuid();
                         XRLabel _xrlbtotalDiscount = report.FindControl("totalDiscount", true) as XRLabel;
                         if (_xrlbtotalDiscount != null)
                         {
@@ -684,19 +684,19 @@ namespace DownloadCALVENIXInvoices
                         }
                         else
                         {
-                            if ((_InvoiceInfo.totalDiscount == _checkVAT || _InvoiceInfo.totalDiscount == null) == false)
+                            if ((_InvoiceInfo.totalDiscount == _zero || _InvoiceInfo.totalDiscount == null) == false)
                             {
                                 if (_InvoiceInfo.DiscountNote != "" && _InvoiceInfo.DiscountNote != null)
                                 {
-                                    _InvoiceItemInfoDiscount1.itemName = _InvoiceInfo.DiscountNote;
-                                    _InvoiceItemInfoDiscount1.TotalAmountWithoutVat = _InvoiceInfo.totalDiscount;
+                                    _InvoiceItemInfoDiscount.itemName = _InvoiceInfo.DiscountNote;
+                                    _InvoiceItemInfoDiscount.TotalAmountWithoutVat = _InvoiceInfo.totalDiscount;
                                 }
                                 else
                                 {
-                                    _InvoiceItemInfoDiscount1.itemName = "Chiết khấu";
-                                    _InvoiceItemInfoDiscount1.TotalAmountWithoutVat = _InvoiceInfo.totalDiscount;
+                                    _InvoiceItemInfoDiscount.itemName = "Chiết khấu";
+                                    _InvoiceItemInfoDiscount.TotalAmountWithoutVat = _InvoiceInfo.totalDiscount;
                                 }
-                                _InvoiceItemInfo.Add(_InvoiceItemInfoDiscount1);
+                                _InvoiceItemInfo.Add(_InvoiceItemInfoDiscount);
                             }
                         }
                     }
@@ -717,13 +717,13 @@ namespace DownloadCALVENIXInvoices
                     }
                     // Other charges have no label of their own, so any non-zero amount always
                     // becomes an extra row named "Chi phí khác".
-                    if (_InvoiceInfo.totalOther != _checkVAT && _InvoiceInfo.totalOther != null)
+                    if (_InvoiceInfo.totalOther != _zero && _InvoiceInfo.totalOther != null)
                     {
-                        Entity.InvoiceItemInfo _InvoiceItemInfoOther3 = new Entity.InvoiceItemInfo();
-                        _InvoiceItemInfoOther3.InvoiceItemId = Guid.NewGuid();
-                        _InvoiceItemInfoOther3.itemName = "Chi phí khác";
-                        _InvoiceItemInfoOther3.TotalAmountWithoutVat = _InvoiceInfo.totalOther;
-                        _InvoiceItemInfo.Add(_InvoiceItemInfoOther3);
+                        Entity.InvoiceItemInfo _InvoiceItemInfoOther = new Entity.InvoiceItemInfo();
+                        _InvoiceItemInfoOther.InvoiceItemId = Guid.NewGuid();
+                        _InvoiceItemInfoOther.itemName = "Chi phí khác";
+                        _InvoiceItemInfoOther.TotalAmountWithoutVat = _InvoiceInfo.totalOther;
+                        _InvoiceItemInfo.Add(_InvoiceItemInfoOther);
                     }
 
                     // The service fee follows the same rule as the discount. It is shown in the
@@ -731,8 +731,8 @@ namespace DownloadCALVENIXInvoices
                     // becomes a "Phí dịch vụ" row.
                     if (_InvoiceInfo.totalService != null)
                     {
-                        Entity.InvoiceItemInfo _InvoiceItemInfoService2 = new Entity.InvoiceItemInfo();
-                        _InvoiceItemInfoService2.InvoiceItemId = Guid.NewGuid();
+                        Entity.InvoiceItemInfo _InvoiceItemInfoService = new Entity.InvoiceItemInfo();
+                        _InvoiceItemInfoService.InvoiceItemId = Guid.NewGuid();
                         XRLabel _xrlbtotalService = report.FindControl("totalService", true) as XRLabel;
                         if (_xrlbtotalService != null)
                         {
@@ -747,11 +747,11 @@ namespace DownloadCALVENIXInvoices
                         }
                         else
                         {
-                            if ((_InvoiceInfo.totalService == _checkVAT || _InvoiceInfo.totalService == null) == false)
+                            if ((_InvoiceInfo.totalService == _zero || _InvoiceInfo.totalService == null) == false)
                             {
-                                _InvoiceItemInfoService2.itemName = "Phí dịch vụ";
-                                _InvoiceItemInfoService2.TotalAmountWithoutVat = _InvoiceInfo.totalService;
-                                _InvoiceItemInfo.Add(_InvoiceItemInfoService2);
+                                _InvoiceItemInfoService.itemName = "Phí dịch vụ";
+                                _InvoiceItemInfoService.TotalAmountWithoutVat = _InvoiceInfo.totalService;
+                                _InvoiceItemInfo.Add(_InvoiceItemInfoService);
                             }
                         }
                     }
@@ -773,10 +773,10 @@ namespace DownloadCALVENIXInvoices
                     // "giao tại kho" prints "(giao tại kho)".
                     if (_InvoiceInfo.invoiceNote != "" && _InvoiceInfo.invoiceNote != null)
                     {
-                        Entity.InvoiceItemInfo _InvoiceItemInfoNote4 = new Entity.InvoiceItemInfo();
-                        _InvoiceItemInfoNote4.InvoiceItemId = Guid.NewGuid();
-                        _InvoiceItemInfoNote4.itemName = "(" + _InvoiceInfo.invoiceNote + ")";
-                        _InvoiceItemInfo.Add(_InvoiceItemInfoNote4);
+                        Entity.InvoiceItemInfo _InvoiceItemInfoNote = new Entity.InvoiceItemInfo();
+                        _InvoiceItemInfoNote.InvoiceItemId = Guid.NewGuid();
+                        _InvoiceItemInfoNote.itemName = "(" + _InvoiceInfo.invoiceNote + ")";
+                        _InvoiceItemInfo.Add(_InvoiceItemInfoNote);
                     }
 
                     // For adjustment invoices (type 5, StyleAdjust 1 or 2), every row is turned
@@ -978,10 +978,10 @@ namespace DownloadCALVENIXInvoices
                                 // after each insert, so several extra fields keep their order
                                 // under the parent item. Example: frame number, then engine
                                 // number, print as the two rows just below the item.
-                                int _inditemname = _InvoiceItemInfo.IndexOf(_InvoiceItemInfo[i]);
+                                int _index = _InvoiceItemInfo.IndexOf(_InvoiceItemInfo[i]);
                                 foreach (var item in _ListHHDTrung)
                                 {
-                                    Entity.InvoiceItemInfo _InvoiceItemInfo1 = new Entity.InvoiceItemInfo();
+                                    Entity.InvoiceItemInfo _InvoiceItemInfoAdd = new Entity.InvoiceItemInfo();
                                     string ItemName;
                                     switch (item.TTruong)
                                     {
@@ -993,9 +993,9 @@ namespace DownloadCALVENIXInvoices
                                             else
                                             {
                                                 ItemName = "Số khung";
-                                                _InvoiceItemInfo1.itemName = ItemName + ": " + item.DLieu;
-                                                _InvoiceItemInfo.Insert(_inditemname + 1, _InvoiceItemInfo1);
-                                                _inditemname += 1;
+                                                _InvoiceItemInfoAdd.itemName = ItemName + ": " + item.DLieu;
+                                                _InvoiceItemInfo.Insert(_index + 1, _InvoiceItemInfoAdd);
+                                                _index += 1;
                                             }
                                             break;
 
@@ -1007,9 +1007,9 @@ namespace DownloadCALVENIXInvoices
                                             else
                                             {
                                                 ItemName = "Số máy";
-                                                _InvoiceItemInfo1.itemName = ItemName + ": " + item.DLieu;
-                                                _InvoiceItemInfo.Insert(_inditemname + 1, _InvoiceItemInfo1);
-                                                _inditemname += 1;
+                                                _InvoiceItemInfoAdd.itemName = ItemName + ": " + item.DLieu;
+                                                _InvoiceItemInfo.Insert(_index + 1, _InvoiceItemInfoAdd);
+                                                _index += 1;
                                             }
                                             break;
 
@@ -1021,9 +1021,9 @@ namespace DownloadCALVENIXInvoices
                                             else
                                             {
                                                 ItemName = "Biển kiểm soát phương tiện vận chuyển";
-                                                _InvoiceItemInfo1.itemName = ItemName + ": " + item.DLieu;
-                                                _InvoiceItemInfo.Insert(_inditemname + 1, _InvoiceItemInfo1);
-                                                _inditemname += 1;
+                                                _InvoiceItemInfoAdd.itemName = ItemName + ": " + item.DLieu;
+                                                _InvoiceItemInfo.Insert(_index + 1, _InvoiceItemInfoAdd);
+                                                _index += 1;
                                             }
                                             break;
 
@@ -1035,9 +1035,9 @@ namespace DownloadCALVENIXInvoices
                                             else
                                             {
                                                 ItemName = "Tên người gửi hàng";
-                                                _InvoiceItemInfo1.itemName = ItemName + ": " + item.DLieu;
-                                                _InvoiceItemInfo.Insert(_inditemname + 1, _InvoiceItemInfo1);
-                                                _inditemname += 1;
+                                                _InvoiceItemInfoAdd.itemName = ItemName + ": " + item.DLieu;
+                                                _InvoiceItemInfo.Insert(_index + 1, _InvoiceItemInfoAdd);
+                                                _index += 1;
                                             }
                                             break;
 
@@ -1049,9 +1049,9 @@ namespace DownloadCALVENIXInvoices
                                             else
                                             {
                                                 ItemName = "Địa chỉ người gửi hàng";
-                                                _InvoiceItemInfo1.itemName = ItemName + ": " + item.DLieu;
-                                                _InvoiceItemInfo.Insert(_inditemname + 1, _InvoiceItemInfo1);
-                                                _inditemname += 1;
+                                                _InvoiceItemInfoAdd.itemName = ItemName + ": " + item.DLieu;
+                                                _InvoiceItemInfo.Insert(_index + 1, _InvoiceItemInfoAdd);
+                                                _index += 1;
                                             }
                                             break;
 
@@ -1063,9 +1063,9 @@ namespace DownloadCALVENIXInvoices
                                             else
                                             {
                                                 ItemName = "MST người gửi hàng";
-                                                _InvoiceItemInfo1.itemName = ItemName + ": " + item.DLieu;
-                                                _InvoiceItemInfo.Insert(_inditemname + 1, _InvoiceItemInfo1);
-                                                _inditemname += 1;
+                                                _InvoiceItemInfoAdd.itemName = ItemName + ": " + item.DLieu;
+                                                _InvoiceItemInfo.Insert(_index + 1, _InvoiceItemInfoAdd);
+                                                _index += 1;
                                             }
                                             break;
 
@@ -1077,9 +1077,9 @@ namespace DownloadCALVENIXInvoices
                                             else
                                             {
                                                 ItemName = "Mã định danh người gửi hàng";
-                                                _InvoiceItemInfo1.itemName = ItemName + ": " + item.DLieu;
-                                                _InvoiceItemInfo.Insert(_inditemname + 1, _InvoiceItemInfo1);
-                                                _inditemname += 1;
+                                                _InvoiceItemInfoAdd.itemName = ItemName + ": " + item.DLieu;
+                                                _InvoiceItemInfo.Insert(_index + 1, _InvoiceItemInfoAdd);
+                                                _index += 1;
                                             }
                                             break;
                                     }
@@ -1230,29 +1230,29 @@ namespace DownloadCALVENIXInvoices
                             {
                                 if (_InvoiceInfo.OneVATTaxCode == "/")
                                 {
-                                    XRLabel _xrLabel2 = report.FindControl("xrLabel1", true) as XRLabel;
-                                    XRLabel _xrLabelxrPhanTramTS = report.FindControl("xrPhanTramTS", true) as XRLabel;
-                                    if (_xrLabel2 != null)
+                                    XRLabel _xrLabel1 = report.FindControl("xrLabel1", true) as XRLabel;
+                                    XRLabel _xrPhanTramTS = report.FindControl("xrPhanTramTS", true) as XRLabel;
+                                    if (_xrLabel1 != null)
                                     {
-                                        _xrLabel2.Visible = false;
+                                        _xrLabel1.Visible = false;
                                     }
-                                    if (_xrLabelxrPhanTramTS != null)
+                                    if (_xrPhanTramTS != null)
                                     {
-                                        _xrLabelxrPhanTramTS.Visible = false;
+                                        _xrPhanTramTS.Visible = false;
                                     }
                                     _xrLabelxrTaxRateNameValue.Text = "KCT";
                                 }
                                 else if (_InvoiceInfo.OneVATTaxCode == "X")
                                 {
-                                    XRLabel _xrLabel3 = report.FindControl("xrLabel1", true) as XRLabel;
-                                    XRLabel _xrLabel4xrPhanTramTS = report.FindControl("xrPhanTramTS", true) as XRLabel;
-                                    if (_xrLabel3 != null)
+                                    XRLabel _xrLabel1 = report.FindControl("xrLabel1", true) as XRLabel;
+                                    XRLabel _xrPhanTramTS = report.FindControl("xrPhanTramTS", true) as XRLabel;
+                                    if (_xrLabel1 != null)
                                     {
-                                        _xrLabel3.Visible = false;
+                                        _xrLabel1.Visible = false;
                                     }
-                                    if (_xrLabel4xrPhanTramTS != null)
+                                    if (_xrPhanTramTS != null)
                                     {
-                                        _xrLabel4xrPhanTramTS.Visible = false;
+                                        _xrPhanTramTS.Visible = false;
                                     }
                                     _xrLabelxrTaxRateNameValue.Text = "KKKNT";
                                 }
@@ -1263,16 +1263,16 @@ namespace DownloadCALVENIXInvoices
                             }
                             else
                             {
-                                XRLabel _xrLabel5 = report.FindControl("xrLabel1", true) as XRLabel;
-                                XRLabel _xrLabel6xrPhanTramTS = report.FindControl("xrPhanTramTS", true) as XRLabel;
+                                XRLabel _xrLabel1 = report.FindControl("xrLabel1", true) as XRLabel;
+                                XRLabel _xrPhanTramTS = report.FindControl("xrPhanTramTS", true) as XRLabel;
                                 _xrLabelxrTaxRateNameValue.Text = "";
-                                if (_xrLabel5 != null)
+                                if (_xrLabel1 != null)
                                 {
-                                    _xrLabel5.Visible = false;
+                                    _xrLabel1.Visible = false;
                                 }
-                                if (_xrLabel6xrPhanTramTS != null)
+                                if (_xrPhanTramTS != null)
                                 {
-                                    _xrLabel6xrPhanTramTS.Visible = false;
+                                    _xrPhanTramTS.Visible = false;
                                 }
                             }
                         }
@@ -1497,7 +1497,7 @@ namespace DownloadCALVENIXInvoices
                         System.Drawing.Color color = System.Drawing.Color.FromArgb(ec.A, ec.R, ec.G, ec.B);
                         // Seller signature marks are drawn only when signed XML exists for the
                         // invoice.
-                        if (_ListInvoiceGTGTOne1.InvoiceXMLSign != null)
+                        if (_ListInvoiceGTGTOneXML.InvoiceXMLSign != null)
                         {
                             if (_pictureBoxSign != null)
                             {
@@ -1555,12 +1555,12 @@ namespace DownloadCALVENIXInvoices
                             XRLabel _xrlbDateSign = report.FindControl("DateSign", true) as XRLabel;
                             if (_xrlbDateSign != null)
                             {
-                                if (_ListInvoiceGTGTOne1.InvoiceXMLSign != null)
+                                if (_ListInvoiceGTGTOneXML.InvoiceXMLSign != null)
                                 {
                                     // The signing time is read from the signed XML. Signatures at
                                     // or after the cutoff in the code show date and time; earlier
                                     // ones show the date only.
-                                    DateTime dateTime_sign = ControlerMessageRead.ReadMessagedInvoiceDateTimeSignNguoiBan(_ListInvoiceGTGTOne1.InvoiceXMLSign);
+                                    DateTime dateTime_sign = ControlerMessageRead.ReadMessagedInvoiceDateTimeSignNguoiBan(_ListInvoiceGTGTOneXML.InvoiceXMLSign);
                                     if (dateTime_sign >= DateTime.Parse("2022-07-11 00:00:00"))
                                     {
                                         _xrlbDateSign.Text = "Ký ngày: " + string.Format("{0:dd/MM/yyyy HH:mm:ss}", dateTime_sign);
@@ -1575,18 +1575,18 @@ namespace DownloadCALVENIXInvoices
                                 }
                             }
 
-                            XRLabel _xrlMCCQT = (XRLabel)report.FindControl("xrMaXacThuc", true);
-                            if (_xrlMCCQT != null)
+                            XRLabel _xrMaXacThuc = (XRLabel)report.FindControl("xrMaXacThuc", true);
+                            if (_xrMaXacThuc != null)
                             {
                                 // Appends the invoice's lookup code (its id, upper-cased) to the
                                 // label's existing template text, as the other loaders do.
-                                _xrlMCCQT.Text += _invoiceGTGTOne.InvoiceGTGTOneId.ToString("N").ToUpper();
+                                _xrMaXacThuc.Text += _invoiceGTGTOne.InvoiceGTGTOneId.ToString("N").ToUpper();
                             }
                         }
                         // The tax-authority signature block appears only for a completed
                         // submission. That means Flag 3, FlagStatus "Hoàn tất", a tax-authority
                         // code present and the authority's signed XML stored.
-                        if (_invoiceGTGTOne.Flag == 3 && _invoiceGTGTOne.FlagStatus == "Hoàn tất" && _invoiceGTGTOne.MCCQT != null && _ListInvoiceGTGTOne1.InvoiceXMLSignCQT != null)
+                        if (_invoiceGTGTOne.Flag == 3 && _invoiceGTGTOne.FlagStatus == "Hoàn tất" && _invoiceGTGTOne.MCCQT != null && _ListInvoiceGTGTOneXML.InvoiceXMLSignCQT != null)
                         {
                             XRPictureBox _pictureBoxSignCQT = report.FindControl("pictureBox_imageSignCQT", true) as XRPictureBox;
                             if (_pictureBoxSignCQT != null)
@@ -1616,7 +1616,7 @@ namespace DownloadCALVENIXInvoices
                             XRLabel _xrlbNameCQT = report.FindControl("CNDigitalSignturesCQT", true) as XRLabel;
                             if (_xrlbNameCQT != null)
                             {
-                                string Name_CQT = ControlerMessageRead.ReadMessagedInvoiceNameCQT(_ListInvoiceGTGTOne1.InvoiceXMLSignCQT);
+                                string Name_CQT = ControlerMessageRead.ReadMessagedInvoiceNameCQT(_ListInvoiceGTGTOneXML.InvoiceXMLSignCQT);
                                 // When no authority name is found in the XML, the template's own
                                 // text stays in the label.
                                 if (!String.IsNullOrEmpty(Name_CQT))
@@ -1633,7 +1633,7 @@ namespace DownloadCALVENIXInvoices
                             XRLabel _xrlbDateSignCQT = report.FindControl("DateSignCQT", true) as XRLabel;
                             if (_xrlbDateSignCQT != null)
                             {
-                                DateTime dateTime_sign = ControlerMessageRead.ReadMessagedInvoiceDateTimeSignCQT(_ListInvoiceGTGTOne1.InvoiceXMLSignCQT);
+                                DateTime dateTime_sign = ControlerMessageRead.ReadMessagedInvoiceDateTimeSignCQT(_ListInvoiceGTGTOneXML.InvoiceXMLSignCQT);
                                 if (dateTime_sign >= DateTime.Parse("2022-07-11 00:00:00"))
                                 {
                                     _xrlbDateSignCQT.Text = "Ký ngày: " + string.Format("{0:dd/MM/yyyy HH:mm:ss}", dateTime_sign);
