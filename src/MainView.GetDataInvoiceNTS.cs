@@ -939,13 +939,13 @@ namespace DownloadCALVENIXInvoices
                     }
                  
 
-                    XRTableCell xrTableCell19 = (XRTableCell)report.FindControl("xrTableCellBKSPTVChuyen", true);
-                    XRTableCell xrTableCell21 = (XRTableCell)report.FindControl("xrTableCellSKhung", true);
-                    XRTableCell xrTableCell20 = (XRTableCell)report.FindControl("xrTableCellSMay", true);
-                    XRTableCell xrTableCell22 = (XRTableCell)report.FindControl("xrTableCellTNGHang", true);
-                    XRTableCell xrTableCell23 = (XRTableCell)report.FindControl("xrTableCellDCNGHang", true);
-                    XRTableCell xrTableCell24 = (XRTableCell)report.FindControl("xrTableCellMSTNGHang", true);
-                    XRTableCell xrTableCell25 = (XRTableCell)report.FindControl("xrTableCellMDDNGHang", true);
+                    XRTableCell xrTableCellBKSPTVChuyen = (XRTableCell)report.FindControl("xrTableCellBKSPTVChuyen", true);
+                    XRTableCell xrTableCellSKhung = (XRTableCell)report.FindControl("xrTableCellSKhung", true);
+                    XRTableCell xrTableCellSMay = (XRTableCell)report.FindControl("xrTableCellSMay", true);
+                    XRTableCell xrTableCellTNGHang = (XRTableCell)report.FindControl("xrTableCellTNGHang", true);
+                    XRTableCell xrTableCellDCNGHang = (XRTableCell)report.FindControl("xrTableCellDCNGHang", true);
+                    XRTableCell xrTableCellMSTNGHang = (XRTableCell)report.FindControl("xrTableCellMSTNGHang", true);
+                    XRTableCell xrTableCellMDDNGHang = (XRTableCell)report.FindControl("xrTableCellMDDNGHang", true);
                     // Lines with Tchat 5 carry extra named fields (ListHHDTrung). A field goes
                     // into its own column when the template has that cell; otherwise it is
                     // inserted as a text row directly below the line. This runs only when
@@ -953,116 +953,116 @@ namespace DownloadCALVENIXInvoices
                     // 9 is skipped because the cast yields null.
                     if (_invoiceGTGTs.AdjustmentType != 5)
                     {
-                        var detaisl = report.DataSource as List<InvoiceItemInfo>;
-                        for (int i = 0; detaisl != null && i < detaisl.Count; i++)
+                        var invoiceItems = report.DataSource as List<InvoiceItemInfo>;
+                        for (int i = 0; invoiceItems != null && i < invoiceItems.Count; i++)
                         {
-                            if (detaisl[i].Tchat == 5)
+                            if (invoiceItems[i].Tchat == 5)
                             {
-                                var details = detaisl[i].ListHHDTrung;
-                                // n tracks the insertion point, so several extra rows keep their
+                                var listHHDTrung = invoiceItems[i].ListHHDTrung;
+                                // index tracks the insertion point, so several extra rows keep their
                                 // source order under the parent line. Rows are inserted into the
                                 // list already bound, and CountItem is counted again after them.
-                                int n = detaisl.IndexOf(detaisl[i]);
-                                foreach (var newInvoice in details)
+                                int index = invoiceItems.IndexOf(invoiceItems[i]);
+                                foreach (var item in listHHDTrung)
                                 {
-                                    var detailshhdtrung = new InvoiceItemInfo();
-                                    var value = "";
-                                    switch (newInvoice.TTruong)
+                                    var invoiceItem = new InvoiceItemInfo();
+                                    var itemname = "";
+                                    switch (item.TTruong)
                                     {
                                         case "SKhung":
-                                            if (xrTableCell21 != null)
+                                            if (xrTableCellSKhung != null)
                                             {
-                                                detaisl[i].SKhung = newInvoice.DLieu;
+                                                invoiceItems[i].SKhung = item.DLieu;
                                             }
                                             else
                                             {
-                                                value = "Số khung";
-                                                detailshhdtrung.itemName = value + ": " + newInvoice.DLieu;
-                                                detaisl.Insert(n + 1, detailshhdtrung);
-                                                n++;
+                                                itemname = "Số khung";
+                                                invoiceItem.itemName = itemname + ": " + item.DLieu;
+                                                invoiceItems.Insert(index + 1, invoiceItem);
+                                                index++;
                                             }     
                                             break;
                                         case "SMay":
-                                            if (xrTableCell20 != null)
+                                            if (xrTableCellSMay != null)
                                             {
-                                                detaisl[i].SMay = newInvoice.DLieu;
+                                                invoiceItems[i].SMay = item.DLieu;
                                             }
                                             else
                                             {
-                                                value = "Số máy";
-                                                detailshhdtrung.itemName = value + ": " + newInvoice.DLieu;
-                                                detaisl.Insert(n + 1, detailshhdtrung);
-                                                n++;
+                                                itemname = "Số máy";
+                                                invoiceItem.itemName = itemname + ": " + item.DLieu;
+                                                invoiceItems.Insert(index + 1, invoiceItem);
+                                                index++;
                                             }
                                             break;
                                         case "BKSPTVChuyen":
-                                            if (xrTableCell19 != null)
+                                            if (xrTableCellBKSPTVChuyen != null)
                                             {
-                                                detaisl[i].BKSPTVChuyen = newInvoice.DLieu;
+                                                invoiceItems[i].BKSPTVChuyen = item.DLieu;
                                             }
                                             else
                                             {
-                                                value = "Biển kiểm soát phương tiện vận chuyển";
-                                                detailshhdtrung.itemName = value + ": " + newInvoice.DLieu;
-                                                detaisl.Insert(n + 1, detailshhdtrung);
-                                                n++;
+                                                itemname = "Biển kiểm soát phương tiện vận chuyển";
+                                                invoiceItem.itemName = itemname + ": " + item.DLieu;
+                                                invoiceItems.Insert(index + 1, invoiceItem);
+                                                index++;
                                             }
                                             break;
                                         case "TNGHang":
-                                            if (xrTableCell22 != null)
+                                            if (xrTableCellTNGHang != null)
                                             {
-                                                detaisl[i].TNGHang = newInvoice.DLieu;
+                                                invoiceItems[i].TNGHang = item.DLieu;
                                             }
                                             else
                                             {
-                                                value = "Tên người gửi hàng";
-                                                detailshhdtrung.itemName = value + ": " + newInvoice.DLieu;
-                                                detaisl.Insert(n + 1, detailshhdtrung);
-                                                n++;
+                                                itemname = "Tên người gửi hàng";
+                                                invoiceItem.itemName = itemname + ": " + item.DLieu;
+                                                invoiceItems.Insert(index + 1, invoiceItem);
+                                                index++;
                                             }
                                             break;
                                         case "DCNGHang":
-                                            if (xrTableCell23 != null)
+                                            if (xrTableCellDCNGHang != null)
                                             {
-                                                detaisl[i].DCNGHang = newInvoice.DLieu;
+                                                invoiceItems[i].DCNGHang = item.DLieu;
                                             }
                                             else
                                             {
-                                                value = "Địa chỉ người gửi hàng";
-                                                detailshhdtrung.itemName = value + ": " + newInvoice.DLieu;
-                                                detaisl.Insert(n + 1, detailshhdtrung);
-                                                n++;
+                                                itemname = "Địa chỉ người gửi hàng";
+                                                invoiceItem.itemName = itemname + ": " + item.DLieu;
+                                                invoiceItems.Insert(index + 1, invoiceItem);
+                                                index++;
                                             }
                                             break;
                                         case "MSTNGHang":
-                                            if (xrTableCell24 != null)
+                                            if (xrTableCellMSTNGHang != null)
                                             {
-                                                detaisl[i].MSTNGHang = newInvoice.DLieu;
+                                                invoiceItems[i].MSTNGHang = item.DLieu;
                                             }
                                             else
                                             {
-                                                value = "MST người gửi hàng";
-                                                detailshhdtrung.itemName = value + ": " + newInvoice.DLieu;
-                                                detaisl.Insert(n + 1, detailshhdtrung);
-                                                n++;
+                                                itemname = "MST người gửi hàng";
+                                                invoiceItem.itemName = itemname + ": " + item.DLieu;
+                                                invoiceItems.Insert(index + 1, invoiceItem);
+                                                index++;
                                             }
                                             break;
                                         case "MDDNGHang":
-                                            if (xrTableCell25 != null)
+                                            if (xrTableCellMDDNGHang != null)
                                             {
-                                                detaisl[i].MDDNGHang = newInvoice.DLieu;
+                                                invoiceItems[i].MDDNGHang = item.DLieu;
                                             }
                                             else
                                             {
-                                                value = "Mã định danh người gửi hàng";
-                                                detailshhdtrung.itemName = value + ": " + newInvoice.DLieu;
-                                                detaisl.Insert(n + 1, detailshhdtrung);
-                                                n++;
+                                                itemname = "Mã định danh người gửi hàng";
+                                                invoiceItem.itemName = itemname + ": " + item.DLieu;
+                                                invoiceItems.Insert(index + 1, invoiceItem);
+                                                index++;
                                             }
                                              break;
                                      }
                                 }
-                                CountItem = detaisl.Count;
+                                CountItem = invoiceItems.Count;
                             }
                             
                         }
@@ -1087,52 +1087,52 @@ namespace DownloadCALVENIXInvoices
                     xrTableCellItemName.DataBindings.AddRange(new XRBinding[] {
                         new XRBinding("Text", null, "itemName")
                     });
-                    if (xrTableCell19 != null)
+                    if (xrTableCellBKSPTVChuyen != null)
                     {
-                        xrTableCell19.Multiline = true;
-                        xrTableCell19.DataBindings.AddRange(new XRBinding[] {
+                        xrTableCellBKSPTVChuyen.Multiline = true;
+                        xrTableCellBKSPTVChuyen.DataBindings.AddRange(new XRBinding[] {
                             new XRBinding("Text", null, "BKSPTVChuyen")
                         });
                     }
-                    if (xrTableCell21 != null)
+                    if (xrTableCellSKhung != null)
                     {
-                        xrTableCell21.Multiline = true;
-                        xrTableCell21.DataBindings.AddRange(new XRBinding[] {
+                        xrTableCellSKhung.Multiline = true;
+                        xrTableCellSKhung.DataBindings.AddRange(new XRBinding[] {
                            new XRBinding("Text", null, "SKhung")
                         });
                     }
-                    if (xrTableCell20 != null)
+                    if (xrTableCellSMay != null)
                     {
-                        xrTableCell20.Multiline = true;
-                        xrTableCell20.DataBindings.AddRange(new XRBinding[] {
+                        xrTableCellSMay.Multiline = true;
+                        xrTableCellSMay.DataBindings.AddRange(new XRBinding[] {
                             new XRBinding("Text", null, "SMay")
                         });
                     }
-                    if (xrTableCell22 != null)
+                    if (xrTableCellTNGHang != null)
                     {
-                        xrTableCell22.Multiline = true;
-                        xrTableCell22.DataBindings.AddRange(new XRBinding[] {
+                        xrTableCellTNGHang.Multiline = true;
+                        xrTableCellTNGHang.DataBindings.AddRange(new XRBinding[] {
                             new XRBinding("Text", null, "TNGHang")
                         });
                     }
-                    if (xrTableCell23 != null)
+                    if (xrTableCellDCNGHang != null)
                     {
-                        xrTableCell23.Multiline = true;
-                        xrTableCell23.DataBindings.AddRange(new XRBinding[] {
+                        xrTableCellDCNGHang.Multiline = true;
+                        xrTableCellDCNGHang.DataBindings.AddRange(new XRBinding[] {
                             new XRBinding("Text", null, "DCNGHang")
                         });
                     }
-                    if (xrTableCell24 != null)
+                    if (xrTableCellMSTNGHang != null)
                     {
-                        xrTableCell24.Multiline = true;
-                        xrTableCell24.DataBindings.AddRange(new XRBinding[] {
+                        xrTableCellMSTNGHang.Multiline = true;
+                        xrTableCellMSTNGHang.DataBindings.AddRange(new XRBinding[] {
                             new XRBinding("Text", null, "MSTNGHang")
                         });
                     }
-                    if (xrTableCell25 != null)
+                    if (xrTableCellMDDNGHang != null)
                     {
-                        xrTableCell25.Multiline = true;
-                        xrTableCell25.DataBindings.AddRange(new XRBinding[] {
+                        xrTableCellMDDNGHang.Multiline = true;
+                        xrTableCellMDDNGHang.DataBindings.AddRange(new XRBinding[] {
                             new XRBinding("Text", null, "MDDNGHang")
                         });
                     }
@@ -1142,52 +1142,52 @@ namespace DownloadCALVENIXInvoices
                         new XRBinding("Text", null, "unitName")
                     });
 
-                    if (xrTableCell19 != null)
+                    if (xrTableCellBKSPTVChuyen != null)
                     {
-                        xrTableCell19.Multiline = true;
-                        xrTableCell19.DataBindings.AddRange(new XRBinding[] {
+                        xrTableCellBKSPTVChuyen.Multiline = true;
+                        xrTableCellBKSPTVChuyen.DataBindings.AddRange(new XRBinding[] {
                             new XRBinding("Text", null, "BKSPTVChuyen")
                         });
                     }
-                    if (xrTableCell21 != null)
+                    if (xrTableCellSKhung != null)
                     {
-                        xrTableCell21.Multiline = true;
-                        xrTableCell21.DataBindings.AddRange(new XRBinding[] {
+                        xrTableCellSKhung.Multiline = true;
+                        xrTableCellSKhung.DataBindings.AddRange(new XRBinding[] {
                             new XRBinding("Text", null, "SKhung")
                         });
                     }
-                    if (xrTableCell20 != null)
+                    if (xrTableCellSMay != null)
                     {
-                        xrTableCell20.Multiline = true;
-                        xrTableCell20.DataBindings.AddRange(new XRBinding[] {
+                        xrTableCellSMay.Multiline = true;
+                        xrTableCellSMay.DataBindings.AddRange(new XRBinding[] {
                             new XRBinding("Text", null, "SMay")
                         });
                     }
-                    if (xrTableCell22 != null)
+                    if (xrTableCellTNGHang != null)
                     {
-                        xrTableCell22.Multiline = true;
-                        xrTableCell22.DataBindings.AddRange(new XRBinding[] {
+                        xrTableCellTNGHang.Multiline = true;
+                        xrTableCellTNGHang.DataBindings.AddRange(new XRBinding[] {
                             new XRBinding("Text", null, "TNGHang")
                         });
                     }
-                    if (xrTableCell23 != null)
+                    if (xrTableCellDCNGHang != null)
                     {
-                        xrTableCell23.Multiline = true;
-                        xrTableCell23.DataBindings.AddRange(new XRBinding[] {
+                        xrTableCellDCNGHang.Multiline = true;
+                        xrTableCellDCNGHang.DataBindings.AddRange(new XRBinding[] {
                             new XRBinding("Text", null, "DCNGHang")
                         });
                     }
-                    if (xrTableCell24 != null)
+                    if (xrTableCellMSTNGHang != null)
                     {
-                        xrTableCell24.Multiline = true;
-                        xrTableCell24.DataBindings.AddRange(new XRBinding[] {
+                        xrTableCellMSTNGHang.Multiline = true;
+                        xrTableCellMSTNGHang.DataBindings.AddRange(new XRBinding[] {
                             new XRBinding("Text", null, "MSTNGHang")
                         });
                     }
-                    if (xrTableCell25 != null)
+                    if (xrTableCellMDDNGHang != null)
                     {
-                        xrTableCell25.Multiline = true;
-                        xrTableCell25.DataBindings.AddRange(new XRBinding[] {
+                        xrTableCellMDDNGHang.Multiline = true;
+                        xrTableCellMDDNGHang.DataBindings.AddRange(new XRBinding[] {
                             new XRBinding("Text", null, "MDDNGHang")
                         });
                     }
