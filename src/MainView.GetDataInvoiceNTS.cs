@@ -1293,8 +1293,8 @@ namespace DownloadCALVENIXInvoices
                         }
                     }
 
-                    XRLabel AmountWithvVatKC = (XRLabel)report.FindControl("AmountWithoutVATKC", true);
-                    if (AmountWithvVatKC != null)
+                    XRLabel AmountWithoutVATKC = (XRLabel)report.FindControl("AmountWithoutVATKC", true);
+                    if (AmountWithoutVATKC != null)
                     {
                         // The tax-rate footer groups lines by vatcode prefix. "/" or "KCT" form
                         // one group and "X" or "KKKNT" another; "0", "5", "8" and "10" each form
@@ -1305,16 +1305,16 @@ namespace DownloadCALVENIXInvoices
                         {
                             if (UsersCRM != null)
                             {
-                                AmountWithvVatKC.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTaxGTGT)), invoiceInfo.AmountWithoutVATKC);
+                                AmountWithoutVATKC.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTaxGTGT)), invoiceInfo.AmountWithoutVATKC);
                             }
                             else
                             {
-                                AmountWithvVatKC.Text = string.Format(CultureInfo.CurrentCulture, "{0:#,0.##}", invoiceInfo.AmountWithoutVATKC);
+                                AmountWithoutVATKC.Text = string.Format(CultureInfo.CurrentCulture, "{0:#,0.##}", invoiceInfo.AmountWithoutVATKC);
                             }                      
                         }
                         else
                         {
-                            AmountWithvVatKC.Text = "/";
+                            AmountWithoutVATKC.Text = "/";
                         }
                         // For adjustment types 5 and 9 with style 1 or 2, a null or zero group
                         // total is shown as "/" even when matching lines exist.
@@ -1324,29 +1324,29 @@ namespace DownloadCALVENIXInvoices
                             {
                                 if (invoiceInfo.AmountWithoutVATKC == null || invoiceInfo.AmountWithoutVATKC == 0)
                                 {
-                                    AmountWithvVatKC.Text = "/";
+                                    AmountWithoutVATKC.Text = "/";
                                 }
                             }
                         }
 
                     }
-                    XRLabel AmountWithvVatX = (XRLabel)report.FindControl("AmountWithoutVATX", true);
-                    if (AmountWithvVatX != null)
+                    XRLabel AmountWithoutVATX = (XRLabel)report.FindControl("AmountWithoutVATX", true);
+                    if (AmountWithoutVATX != null)
                     {
                         if (invoiceItemInfos.Where(i => !string.IsNullOrEmpty(i.vatcode) && (Convert.ToString(i.vatcode).StartsWith("X") || Convert.ToString(i.vatcode).StartsWith("KKKNT"))).Any())
                         {
                             if (UsersCRM != null)
                             {
-                                AmountWithvVatX.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTaxGTGT)), invoiceInfo.AmountWithoutVATX);
+                                AmountWithoutVATX.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTaxGTGT)), invoiceInfo.AmountWithoutVATX);
                             }
                             else
                             {
-                                AmountWithvVatX.Text = string.Format(CultureInfo.CurrentCulture, "{0:#,0.##}", invoiceInfo.AmountWithoutVATX);
+                                AmountWithoutVATX.Text = string.Format(CultureInfo.CurrentCulture, "{0:#,0.##}", invoiceInfo.AmountWithoutVATX);
                             }                             
                         }
                         else
                         {
-                            AmountWithvVatX.Text = "/";
+                            AmountWithoutVATX.Text = "/";
                         }
                         if (_invoiceGTGTs.AdjustmentType == 5 || _invoiceGTGTs.AdjustmentType == 9)
                         {
@@ -1354,29 +1354,29 @@ namespace DownloadCALVENIXInvoices
                             {
                                 if (invoiceInfo.AmountWithoutVATX == null || invoiceInfo.AmountWithoutVATX == 0)
                                 {
-                                    AmountWithvVatX.Text = "/";
+                                    AmountWithoutVATX.Text = "/";
                                 }
                             }
                         }
 
                     }
-                    XRLabel AmountWithvVatK = (XRLabel)report.FindControl("AmountWithoutVAT0", true);
-                    if (AmountWithvVatK != null)
+                    XRLabel AmountWithoutVAT0 = (XRLabel)report.FindControl("AmountWithoutVAT0", true);
+                    if (AmountWithoutVAT0 != null)
                     {
                         if (invoiceItemInfos.Where(i => !string.IsNullOrEmpty(i.vatcode) && Convert.ToString(i.vatcode).StartsWith("0")).Any())
                         {
                             if (UsersCRM != null)
                             {
-                                AmountWithvVatK.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTotalAmount)), invoiceInfo.AmountWithoutVAT0);
+                                AmountWithoutVAT0.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTotalAmount)), invoiceInfo.AmountWithoutVAT0);
                             }
                             else
                             {
-                                AmountWithvVatK.Text = string.Format(CultureInfo.CurrentCulture, "{0:#,0.##}", invoiceInfo.AmountWithoutVAT0);
+                                AmountWithoutVAT0.Text = string.Format(CultureInfo.CurrentCulture, "{0:#,0.##}", invoiceInfo.AmountWithoutVAT0);
                             }                        
                         }
                         else
                         {
-                            AmountWithvVatK.Text = "/";
+                            AmountWithoutVAT0.Text = "/";
                         }
                         if (_invoiceGTGTs.AdjustmentType == 5 || _invoiceGTGTs.AdjustmentType == 9)
                         {
@@ -1384,30 +1384,30 @@ namespace DownloadCALVENIXInvoices
                             {
                                 if (invoiceInfo.AmountWithoutVAT0 == null || invoiceInfo.AmountWithoutVAT0 == 0)
                                 {
-                                    AmountWithvVatK.Text = "/";
+                                    AmountWithoutVAT0.Text = "/";
                                 }
                             }
                         }
 
                     }
 
-                    XRLabel AmountWithvVatKM = (XRLabel)report.FindControl("AmountWithoutVAT5", true);
-                    if (AmountWithvVatKM != null)
+                    XRLabel AmountWithoutVAT5 = (XRLabel)report.FindControl("AmountWithoutVAT5", true);
+                    if (AmountWithoutVAT5 != null)
                     {
                         if (invoiceItemInfos.Where(i => !string.IsNullOrEmpty(i.vatcode) && Convert.ToString(i.vatcode).StartsWith("5")).Any())
                         {
                             if (UsersCRM != null)
                             {
-                                AmountWithvVatKM.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTotalAmount)), invoiceInfo.AmountWithoutVAT5);
+                                AmountWithoutVAT5.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTotalAmount)), invoiceInfo.AmountWithoutVAT5);
                             }
                             else
                             {
-                                AmountWithvVatKM.Text = string.Format(CultureInfo.CurrentCulture, "{0:#,0.##}", invoiceInfo.AmountWithoutVAT5);
+                                AmountWithoutVAT5.Text = string.Format(CultureInfo.CurrentCulture, "{0:#,0.##}", invoiceInfo.AmountWithoutVAT5);
                             }                        
                         }
                         else
                         {
-                            AmountWithvVatKM.Text = "/";
+                            AmountWithoutVAT5.Text = "/";
                         }
                         if (_invoiceGTGTs.AdjustmentType == 5 || _invoiceGTGTs.AdjustmentType == 9)
                         {
@@ -1415,28 +1415,28 @@ namespace DownloadCALVENIXInvoices
                             {
                                 if (invoiceInfo.AmountWithoutVAT5 == null || invoiceInfo.AmountWithoutVAT5 == 0)
                                 {
-                                    AmountWithvVatKM.Text = "/";
+                                    AmountWithoutVAT5.Text = "/";
                                 }
                             }
                         }
                     }
-                    XRLabel AmountWithvVatT8 = (XRLabel)report.FindControl("AmountWithoutVAT8", true);
-                    if (AmountWithvVatT8 != null)
+                    XRLabel AmountWithoutVAT8 = (XRLabel)report.FindControl("AmountWithoutVAT8", true);
+                    if (AmountWithoutVAT8 != null)
                     {
                         if (invoiceItemInfos.Where(i => !string.IsNullOrEmpty(i.vatcode) && Convert.ToString(i.vatcode).StartsWith("8")).Any())
                         {
                             if (UsersCRM != null)
                             {
-                                AmountWithvVatT8.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTotalAmount)), invoiceInfo.AmountWithoutVAT8);
+                                AmountWithoutVAT8.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTotalAmount)), invoiceInfo.AmountWithoutVAT8);
                             }
                             else
                             {
-                                AmountWithvVatT8.Text = string.Format(CultureInfo.CurrentCulture, "{0:#,0.##}", invoiceInfo.AmountWithoutVAT8);
+                                AmountWithoutVAT8.Text = string.Format(CultureInfo.CurrentCulture, "{0:#,0.##}", invoiceInfo.AmountWithoutVAT8);
                             }                         
                         }
                         else
                         {
-                            AmountWithvVatT8.Text = "/";
+                            AmountWithoutVAT8.Text = "/";
                         }
                         if (_invoiceGTGTs.AdjustmentType == 5 || _invoiceGTGTs.AdjustmentType == 9)
                         {
@@ -1444,29 +1444,29 @@ namespace DownloadCALVENIXInvoices
                             {
                                 if (invoiceInfo.AmountWithoutVAT8 == null || invoiceInfo.AmountWithoutVAT8 == 0)
                                 {
-                                    AmountWithvVatT8.Text = "/";
+                                    AmountWithoutVAT8.Text = "/";
                                 }
                             }
                         }
 
                     }
-                    XRLabel AmountWithvVatTM = (XRLabel)report.FindControl("AmountWithoutVAT10", true);
-                    if (AmountWithvVatTM != null)
+                    XRLabel AmountWithoutVAT10 = (XRLabel)report.FindControl("AmountWithoutVAT10", true);
+                    if (AmountWithoutVAT10 != null)
                     {
                         if (invoiceItemInfos.Where(i => !string.IsNullOrEmpty(i.vatcode) && Convert.ToString(i.vatcode).StartsWith("10")).Any())
                         {
                             if (UsersCRM != null)
                             {
-                                AmountWithvVatTM.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTotalAmount)), invoiceInfo.AmountWithoutVAT10);
+                                AmountWithoutVAT10.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTotalAmount)), invoiceInfo.AmountWithoutVAT10);
                             }
                             else
                             {
-                                AmountWithvVatTM.Text = string.Format(CultureInfo.CurrentCulture, "{0:#,0.##}", invoiceInfo.AmountWithoutVAT10);
+                                AmountWithoutVAT10.Text = string.Format(CultureInfo.CurrentCulture, "{0:#,0.##}", invoiceInfo.AmountWithoutVAT10);
                             }                         
                         }
                         else
                         {
-                            AmountWithvVatTM.Text = "/";
+                            AmountWithoutVAT10.Text = "/";
                         }
                         if (_invoiceGTGTs.AdjustmentType == 5 || _invoiceGTGTs.AdjustmentType == 9)
                         {
@@ -1474,23 +1474,23 @@ namespace DownloadCALVENIXInvoices
                             {
                                 if (invoiceInfo.AmountWithoutVAT10 == null || invoiceInfo.AmountWithoutVAT10 == 0)
                                 {
-                                    AmountWithvVatTM.Text = "/";
+                                    AmountWithoutVAT10.Text = "/";
                                 }
                             }
                         }
 
                     }
 
-                    XRLabel totalAmountWithVAT = (XRLabel)report.FindControl("totalAmountWithoutVAT", true);
-                    if (totalAmountWithVAT != null)
+                    XRLabel totalAmountWithoutVAT = (XRLabel)report.FindControl("totalAmountWithoutVAT", true);
+                    if (totalAmountWithoutVAT != null)
                     {
                         if (UsersCRM != null)
                         {
-                            totalAmountWithVAT.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTotalAmount)), invoiceInfo.totalAmountWithoutVAT);
+                            totalAmountWithoutVAT.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTotalAmount)), invoiceInfo.totalAmountWithoutVAT);
                         }
                         else
                         {
-                            totalAmountWithVAT.Text = string.Format(CultureInfo.CurrentCulture, "{0:n0}", invoiceInfo.totalAmountWithoutVAT);
+                            totalAmountWithoutVAT.Text = string.Format(CultureInfo.CurrentCulture, "{0:n0}", invoiceInfo.totalAmountWithoutVAT);
                         }
                         if (_invoiceGTGTs.AdjustmentType == 5 || _invoiceGTGTs.AdjustmentType == 9)
                         {
@@ -1498,23 +1498,23 @@ namespace DownloadCALVENIXInvoices
                             {
                                 if (invoiceInfo.totalAmountWithoutVAT == null || invoiceInfo.totalAmountWithoutVAT == 0)
                                 {
-                                    totalAmountWithVAT.Text = "/";
+                                    totalAmountWithoutVAT.Text = "/";
                                 }
                             }
                         }
                     }
-                    XRLabel AmountWithvVatKCon = (XRLabel)report.FindControl("AmountVATKC", true);
-                    if (AmountWithvVatKCon != null)
+                    XRLabel AmountVATKC = (XRLabel)report.FindControl("AmountVATKC", true);
+                    if (AmountVATKC != null)
                     {
                         if (invoiceItemInfos.Where(i => !string.IsNullOrEmpty(i.vatcode) && (Convert.ToString(i.vatcode).StartsWith("/") || Convert.ToString(i.vatcode).StartsWith("KCT"))).Any())
                         {
                             // The groups matched here carry no VAT, so their VAT label is fixed at
                             // "0" whenever such a line exists.
-                            AmountWithvVatKCon.Text = "0";
+                            AmountVATKC.Text = "0";
                         }
                         else
                         {
-                            AmountWithvVatKCon.Text = "/";
+                            AmountVATKC.Text = "/";
                         }
                         if (_invoiceGTGTs.AdjustmentType == 5 || _invoiceGTGTs.AdjustmentType == 9)
                         {
@@ -1522,22 +1522,22 @@ namespace DownloadCALVENIXInvoices
                             {
                                 if (invoiceInfo.AmountVATKC == null || invoiceInfo.AmountVATKC == 0)
                                 {
-                                    AmountWithvVatKCon.Text = "/";
+                                    AmountVATKC.Text = "/";
                                 }
                             }
                         }
 
                     }
-                    XRLabel AmountWithVat = (XRLabel)report.FindControl("AmountVATX", true);
-                    if (AmountWithVat != null)
+                    XRLabel AmountVATX = (XRLabel)report.FindControl("AmountVATX", true);
+                    if (AmountVATX != null)
                     {
                         if (invoiceItemInfos.Where(i => !string.IsNullOrEmpty(i.vatcode) && (Convert.ToString(i.vatcode).StartsWith("X") || Convert.ToString(i.vatcode).StartsWith("KKKNT"))).Any())
                         {
-                            AmountWithVat.Text = "0";
+                            AmountVATX.Text = "0";
                         }
                         else
                         {
-                            AmountWithVat.Text = "/";
+                            AmountVATX.Text = "/";
                         }
                         if (_invoiceGTGTs.AdjustmentType == 5 || _invoiceGTGTs.AdjustmentType == 9)
                         {
@@ -1545,28 +1545,28 @@ namespace DownloadCALVENIXInvoices
                             {
                                 if (invoiceInfo.AmountVATX == null || invoiceInfo.AmountVATX == 0)
                                 {
-                                    AmountWithVat.Text = "/";
+                                    AmountVATX.Text = "/";
                                 }
                             }
                         }
                     }
-                    XRLabel AmountWithvVatKhong = (XRLabel)report.FindControl("AmountVAT0", true);
-                    if (AmountWithvVatKhong != null)
+                    XRLabel AmountVAT0 = (XRLabel)report.FindControl("AmountVAT0", true);
+                    if (AmountVAT0 != null)
                     {
                         if (invoiceItemInfos.Where(i => !string.IsNullOrEmpty(i.vatcode) && Convert.ToString(i.vatcode).StartsWith("0")).Any())
                         {
                             if (UsersCRM != null)
                             {
-                                AmountWithvVatKhong.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTaxGTGT)), invoiceInfo.AmountVAT0);
+                                AmountVAT0.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTaxGTGT)), invoiceInfo.AmountVAT0);
                             }
                             else
                             {
-                                AmountWithvVatKhong.Text = string.Format(CultureInfo.CurrentCulture, "{0:n0}", invoiceInfo.AmountVAT0);
+                                AmountVAT0.Text = string.Format(CultureInfo.CurrentCulture, "{0:n0}", invoiceInfo.AmountVAT0);
                             }
                         }
                         else
                         {
-                            AmountWithvVatKhong.Text = "/";
+                            AmountVAT0.Text = "/";
                         }
                         if (_invoiceGTGTs.AdjustmentType == 5 || _invoiceGTGTs.AdjustmentType == 9)
                         {
@@ -1574,28 +1574,28 @@ namespace DownloadCALVENIXInvoices
                             {
                                 if (invoiceInfo.AmountVAT0 == null || invoiceInfo.AmountVAT0 == 0)
                                 {
-                                    AmountWithvVatKhong.Text = "/";
+                                    AmountVAT0.Text = "/";
                                 }
                             }
                         }
                     }
-                    XRLabel AmountWithvVat1 = (XRLabel)report.FindControl("AmountVAT5", true);
-                    if (AmountWithvVat1 != null)
+                    XRLabel AmountVAT5 = (XRLabel)report.FindControl("AmountVAT5", true);
+                    if (AmountVAT5 != null)
                     {
                         if (invoiceItemInfos.Where(i => !string.IsNullOrEmpty(i.vatcode) && Convert.ToString(i.vatcode).StartsWith("5")).Any())
                         {
                             if (UsersCRM != null)
                             {
-                                AmountWithvVat1.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTaxGTGT)), invoiceInfo.AmountVAT5);
+                                AmountVAT5.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTaxGTGT)), invoiceInfo.AmountVAT5);
                             }
                             else
                             {
-                                AmountWithvVat1.Text = string.Format(CultureInfo.CurrentCulture, "{0:n0}", invoiceInfo.AmountVAT5);
+                                AmountVAT5.Text = string.Format(CultureInfo.CurrentCulture, "{0:n0}", invoiceInfo.AmountVAT5);
                             }
                         }
                         else
                         {
-                            AmountWithvVat1.Text = "/";
+                            AmountVAT5.Text = "/";
                         }
                         if (_invoiceGTGTs.AdjustmentType == 5 || _invoiceGTGTs.AdjustmentType == 9)
                         {
@@ -1605,39 +1605,39 @@ namespace DownloadCALVENIXInvoices
                                 // the same pattern, so the result matches the first branch.
                                 if (invoiceInfo.AmountVAT5 == null || invoiceInfo.AmountVAT5 == 0)
                                 {
-                                    AmountWithvVat1.Text = "/";
+                                    AmountVAT5.Text = "/";
                                 }
                                 else
                                 {
                                     if (UsersCRM != null)
                                     {
-                                        AmountWithvVat1.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTaxGTGT)), invoiceInfo.AmountVAT5);
+                                        AmountVAT5.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTaxGTGT)), invoiceInfo.AmountVAT5);
                                     }
                                     else
                                     {
-                                        AmountWithvVat1.Text = string.Format(CultureInfo.CurrentCulture, "{0:n0}", invoiceInfo.AmountVAT5);
+                                        AmountVAT5.Text = string.Format(CultureInfo.CurrentCulture, "{0:n0}", invoiceInfo.AmountVAT5);
                                     }
                                 }
                             }
                         }
                     }
-                    XRLabel AmountWithvVat8 = (XRLabel)report.FindControl("AmountVAT8", true);
-                    if (AmountWithvVat8 != null)
+                    XRLabel AmountVAT8 = (XRLabel)report.FindControl("AmountVAT8", true);
+                    if (AmountVAT8 != null)
                     {
                         if (invoiceItemInfos.Where(i => !string.IsNullOrEmpty(i.vatcode) && Convert.ToString(i.vatcode).StartsWith("8")).Any())
                         {
                             if (UsersCRM != null)
                             {
-                                AmountWithvVat8.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTaxGTGT)), invoiceInfo.AmountVAT8);
+                                AmountVAT8.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTaxGTGT)), invoiceInfo.AmountVAT8);
                             }
                             else
                             {
-                                AmountWithvVat8.Text = string.Format(CultureInfo.CurrentCulture, "{0:n0}", invoiceInfo.AmountVAT8);
+                                AmountVAT8.Text = string.Format(CultureInfo.CurrentCulture, "{0:n0}", invoiceInfo.AmountVAT8);
                             }
                         }
                         else
                         {
-                            AmountWithvVat8.Text = "/";
+                            AmountVAT8.Text = "/";
                         }
                         if (_invoiceGTGTs.AdjustmentType == 5 || _invoiceGTGTs.AdjustmentType == 9)
                         {
@@ -1645,39 +1645,39 @@ namespace DownloadCALVENIXInvoices
                             {
                                 if (invoiceInfo.AmountVAT8 == null || invoiceInfo.AmountVAT8 == 0)
                                 {
-                                    AmountWithvVat8.Text = "/";
+                                    AmountVAT8.Text = "/";
                                 }
                                 else
                                 {
                                     if (UsersCRM != null)
                                     {
-                                        AmountWithvVat8.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTaxGTGT)), invoiceInfo.AmountVAT8);
+                                        AmountVAT8.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTaxGTGT)), invoiceInfo.AmountVAT8);
                                     }
                                     else
                                     {
-                                        AmountWithvVat8.Text = string.Format(CultureInfo.CurrentCulture, "{0:n0}", invoiceInfo.AmountVAT8);
+                                        AmountVAT8.Text = string.Format(CultureInfo.CurrentCulture, "{0:n0}", invoiceInfo.AmountVAT8);
                                     }
                                 }
                             }
                         }
                     }
-                    XRLabel AmountWithvVat10 = (XRLabel)report.FindControl("AmountVAT10", true);
-                    if (AmountWithvVat10 != null)
+                    XRLabel AmountVAT10 = (XRLabel)report.FindControl("AmountVAT10", true);
+                    if (AmountVAT10 != null)
                     {
                         if (invoiceItemInfos.Where(i => !string.IsNullOrEmpty(i.vatcode) && Convert.ToString(i.vatcode).StartsWith("10")).Any())
                         {
                             if (UsersCRM != null)
                             {
-                                AmountWithvVat10.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTaxGTGT)), invoiceInfo.AmountVAT10);
+                                AmountVAT10.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTaxGTGT)), invoiceInfo.AmountVAT10);
                             }
                             else
                             {
-                                AmountWithvVat10.Text = string.Format(CultureInfo.CurrentCulture, "{0:n0}", invoiceInfo.AmountVAT10);
+                                AmountVAT10.Text = string.Format(CultureInfo.CurrentCulture, "{0:n0}", invoiceInfo.AmountVAT10);
                             }
                         }
                         else
                         {
-                            AmountWithvVat10.Text = "/";
+                            AmountVAT10.Text = "/";
                         }
                         if (_invoiceGTGTs.AdjustmentType == 5 || _invoiceGTGTs.AdjustmentType == 9)
                         {
@@ -1685,17 +1685,17 @@ namespace DownloadCALVENIXInvoices
                             {
                                 if (invoiceInfo.AmountVAT10 == null || invoiceInfo.AmountVAT10 == 0)
                                 {
-                                    AmountWithvVat10.Text = "/";
+                                    AmountVAT10.Text = "/";
                                 }
                                 else
                                 {
                                     if (UsersCRM != null)
                                     {
-                                        AmountWithvVat10.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTaxGTGT)), invoiceInfo.AmountVAT10);
+                                        AmountVAT10.Text = string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTaxGTGT)), invoiceInfo.AmountVAT10);
                                     }
                                     else
                                     {
-                                        AmountWithvVat10.Text = string.Format(CultureInfo.CurrentCulture, "{0:n0}", invoiceInfo.AmountVAT10);
+                                        AmountVAT10.Text = string.Format(CultureInfo.CurrentCulture, "{0:n0}", invoiceInfo.AmountVAT10);
                                     }
                                 }
                             }
