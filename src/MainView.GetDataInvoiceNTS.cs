@@ -33,9 +33,9 @@ namespace DownloadCALVENIXInvoices
 
             // CRMServiceId must have a value here, because .Value throws InvalidOperationException
             // on an empty nullable before any template lookup.
-            Guid CRMIServerTempt = _invoiceGTGTs.CRMServiceId.Value;
+            Guid _CRMServiceId = _invoiceGTGTs.CRMServiceId.Value;
             string date = _invoiceGTGTs.InvoiceIssuedDate.ToString();
-            CRMITemplateFile CRMITemp = ControllerInvoice.GetCRMITemplateFile(_CRMServerId, CRMIServerTempt);
+            CRMITemplateFile CRMITemp = ControllerInvoice.GetCRMITemplateFile(_CRMServerId, _CRMServiceId);
             // The invoice data and its lines are read from this record, so it is assumed to exist.
             // InvoiceInfo and InvoiceItemInfo are dereferenced with no null check.
             ListInvoiceGTGTsXML listInvoice = ControllerInvoice.GetListInvoiceGTGTsXML(_CRMServerId, _invoiceGTGTs.InvoiceGTGTId);
@@ -569,10 +569,10 @@ namespace DownloadCALVENIXInvoices
 
                     // Hides the template's pagination page break, so the line table flows without
                     // that forced break.
-                    var dhX = (XRPageBreak)report.FindControl("pageBreakPagination", true);
-                    if (dhX != null)
+                    var pageBreakPagination = (XRPageBreak)report.FindControl("pageBreakPagination", true);
+                    if (pageBreakPagination != null)
                     {
-                        dhX.Visible = false;
+                        pageBreakPagination.Visible = false;
                     }
                     // Add invoice detail
                     if (invoiceInfo.totalDiscount > 0 && !invoiceItemInfos.Where(i => Convert.ToDecimal(i.discountAmount) > 0).Any())
@@ -631,11 +631,11 @@ namespace DownloadCALVENIXInvoices
                     // TotalAmount = pre-VAT amount. Next, the discount is taken off the pre-VAT
                     // amount when the template has a discount column. Then VAT is added.
                     // Reordering these passes changes the totals printed.
-                    foreach (var invoices in invoiceItemInfos)
+                    foreach (var item in invoiceItemInfos)
                     {
-                        if (invoices.discountAmount == null || invoices.discountAmount == 0)
+                        if (item.discountAmount == null || item.discountAmount == 0)
                         {
-                            invoices.TotalAmount = invoices.TotalAmountWithoutVat;
+                            item.TotalAmount = item.TotalAmountWithoutVat;
                         }
                        
                     }
@@ -644,11 +644,11 @@ namespace DownloadCALVENIXInvoices
                     XRTableCell discountAmount = (XRTableCell)report.FindControl("tableCellDiscountAmount", true);
                     if (discountAmount != null)
                     {
-                        foreach (var invoices in invoiceItemInfos)
+                        foreach (var item in invoiceItemInfos)
                         {
-                            if (invoices.TotalAmount != null && invoices.discountAmount != null)
+                            if (item.TotalAmount != null && item.discountAmount != null)
                             {
-                                invoices.TotalAmountWithoutVat = invoices.TotalAmountWithoutVat - invoices.discountAmount;
+                                item.TotalAmountWithoutVat = item.TotalAmountWithoutVat - item.discountAmount;
 
                             }                                                     
                         }                       
@@ -725,22 +725,22 @@ namespace DownloadCALVENIXInvoices
 
                     // Recomputes the gross amount only when both the pre-VAT amount and the VAT
                     // amount are present. Rows without VAT keep the value from the earlier passes.
-                    foreach (var invoices in invoiceItemInfos)
+                    foreach (var item in invoiceItemInfos)
                     {
-                        if (invoices.TotalAmountWithoutVat != null && invoices.vatAmount != null)
+                        if (item.TotalAmountWithoutVat != null && item.vatAmount != null)
                         {
-                            invoices.TotalAmount = invoices.TotalAmountWithoutVat + invoices.vatAmount;
+                            item.TotalAmount = item.TotalAmountWithoutVat + item.vatAmount;
                         }
                     }
                     XRTableCell totalAmountAfterTax = (XRTableCell)report.FindControl("xrTableCellAmountAfterTax", true);
                     // With a discount column the pre-VAT amount is already discounted above.
                     if (totalAmountAfterTax != null && discountAmount == null)
                     {
-                        foreach (var invoices in invoiceItemInfos)
+                        foreach (var item in invoiceItemInfos)
                         {
-                            if (invoices.TotalAmount != null && invoices.discountAmount != null)
+                            if (item.TotalAmount != null && item.discountAmount != null)
                             {
-                                invoices.TotalAmount = (invoices.TotalAmountWithoutVat - invoices.discountAmount) + invoices.vatAmount;
+                                item.TotalAmount = (item.TotalAmountWithoutVat - item.discountAmount) + item.vatAmount;
                             }
                         }
                     }
@@ -1224,26 +1224,26 @@ namespace DownloadCALVENIXInvoices
                         xrTableCellQuantities.DataBindings.AddRange(new XRBinding[] {
                             new XRBinding("Text", null, "Quantities", InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalQuantities)))
                         });
-                        XRTableCell xrTableCellupriceCVT = (XRTableCell)report.FindControl("xrTableCellUnitPrice", true);
-                        xrTableCellupriceCVT.DataBindings.AddRange(new XRBinding[] {
+                        XRTableCell xrTableCellUnitPrice = (XRTableCell)report.FindControl("xrTableCellUnitPrice", true);
+                        xrTableCellUnitPrice.DataBindings.AddRange(new XRBinding[] {
                             new XRBinding("Text", null, "unitPrice", InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalPrice)))
                         });
-                        XRTableCell xrTableCellTaxesUpriceCVT = (XRTableCell)report.FindControl("xrTableCellTaxes", true);
-                        if (xrTableCellTaxesUpriceCVT != null)
+                        XRTableCell xrTableCellTaxes = (XRTableCell)report.FindControl("xrTableCellTaxes", true);
+                        if (xrTableCellTaxes != null)
                         {
-                            xrTableCellTaxesUpriceCVT.DataBindings.AddRange(new XRBinding[] {
+                            xrTableCellTaxes.DataBindings.AddRange(new XRBinding[] {
                                new XRBinding("Text", null, "vatAmount", InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTaxGTGT)))
                             });
                         }
-                        XRTableCell xrTableCellTaxsPosizionCVT = (XRTableCell)report.FindControl("xrTableCellAmountAfterTax", true);
-                        if (xrTableCellTaxsPosizionCVT != null)
+                        XRTableCell xrTableCellAmountAfterTax = (XRTableCell)report.FindControl("xrTableCellAmountAfterTax", true);
+                        if (xrTableCellAmountAfterTax != null)
                         {
-                            xrTableCellTaxsPosizionCVT.DataBindings.AddRange(new XRBinding[] {
+                            xrTableCellAmountAfterTax.DataBindings.AddRange(new XRBinding[] {
                              new XRBinding("Text", null, "TotalAmount", InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalTotalAmount)))
                          });
                         }
-                        XRTableCell xrTableCellAmountAfterPositizon = (XRTableCell)report.FindControl("xrTableCellAmount", true);
-                        xrTableCellAmountAfterPositizon.DataBindings.AddRange(new XRBinding[] {
+                        XRTableCell xrTableCellAmount = (XRTableCell)report.FindControl("xrTableCellAmount", true);
+                        xrTableCellAmount.DataBindings.AddRange(new XRBinding[] {
                              new XRBinding("Text", null, "TotalAmountWithoutVat", InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(UsersCRM.DecimalAmount)))
                          });
                         XRTableCell xrdiscountAmount = (XRTableCell)report.FindControl("tableCellDiscountAmount", true);
@@ -1261,26 +1261,26 @@ namespace DownloadCALVENIXInvoices
                         xrTableCellQuantities.DataBindings.AddRange(new XRBinding[] {
                             new XRBinding("Text", null, "Quantities","{0:#,0.####}")
                         });
-                        XRTableCell xrTableCellupriceCVT = (XRTableCell)report.FindControl("xrTableCellUnitPrice", true);
-                        xrTableCellupriceCVT.DataBindings.AddRange(new XRBinding[] {
+                        XRTableCell xrTableCellUnitPrice = (XRTableCell)report.FindControl("xrTableCellUnitPrice", true);
+                        xrTableCellUnitPrice.DataBindings.AddRange(new XRBinding[] {
                             new XRBinding("Text", null, "unitPrice", "{0:#,0.####}")
                         });
-                        XRTableCell xrTableCellTaxesUpriceCVT = (XRTableCell)report.FindControl("xrTableCellTaxes", true);
-                        if (xrTableCellTaxesUpriceCVT != null)
+                        XRTableCell xrTableCellTaxes = (XRTableCell)report.FindControl("xrTableCellTaxes", true);
+                        if (xrTableCellTaxes != null)
                         {
-                            xrTableCellTaxesUpriceCVT.DataBindings.AddRange(new XRBinding[] {
+                            xrTableCellTaxes.DataBindings.AddRange(new XRBinding[] {
                                new XRBinding("Text", null, "vatAmount", "{0:#,0.####}")
                             });
                         }
-                        XRTableCell xrTableCellTaxsPosizionCVT = (XRTableCell)report.FindControl("xrTableCellAmountAfterTax", true);
-                        if (xrTableCellTaxsPosizionCVT != null)
+                        XRTableCell xrTableCellAmountAfterTax = (XRTableCell)report.FindControl("xrTableCellAmountAfterTax", true);
+                        if (xrTableCellAmountAfterTax != null)
                         {
-                            xrTableCellTaxsPosizionCVT.DataBindings.AddRange(new XRBinding[] {
+                            xrTableCellAmountAfterTax.DataBindings.AddRange(new XRBinding[] {
                              new XRBinding("Text", null, "TotalAmount", "{0:#,0.####}")
                          });
                         }
-                        XRTableCell xrTableCellAmountAfterPositizon = (XRTableCell)report.FindControl("xrTableCellAmount", true);
-                        xrTableCellAmountAfterPositizon.DataBindings.AddRange(new XRBinding[] {
+                        XRTableCell xrTableCellAmount = (XRTableCell)report.FindControl("xrTableCellAmount", true);
+                        xrTableCellAmount.DataBindings.AddRange(new XRBinding[] {
                              new XRBinding("Text", null, "TotalAmountWithoutVat", "{0:#,0.##}")
                          });
                         XRTableCell xrdiscountAmount = (XRTableCell)report.FindControl("tableCellDiscountAmount", true);
@@ -2066,11 +2066,11 @@ namespace DownloadCALVENIXInvoices
                         if (checkEdit_DownloadPdf.Checked) xrlKyGhiRoHoTen.Visible = false;
                         if (checkEdit_DownloadPdfConvert.Checked) xrlKyGhiRoHoTen.Visible = true;
                     }
-                    XRLabel xrlPrint = (XRLabel)report.FindControl("xrlSiginFullName", true);
-                    if (xrlPrint != null)
+                    XRLabel xrlSiginFullName = (XRLabel)report.FindControl("xrlSiginFullName", true);
+                    if (xrlSiginFullName != null)
                     {
-                        if (checkEdit_DownloadPdf.Checked) xrlPrint.Visible = false;
-                        if (checkEdit_DownloadPdfConvert.Checked) xrlPrint.Visible = true;
+                        if (checkEdit_DownloadPdf.Checked) xrlSiginFullName.Visible = false;
+                        if (checkEdit_DownloadPdfConvert.Checked) xrlSiginFullName.Visible = true;
                     }
                     XRLabel xrlbHChuyendoi = (XRLabel)report.FindControl("xrlbHChuyendoi", true);
                     if (xrlbHChuyendoi != null)
@@ -2159,17 +2159,17 @@ namespace DownloadCALVENIXInvoices
                             {
                                 if (listInvoice.InvoiceXMLSign != null)
                                 {
-                                    DateTime PluginSignTime = ControlerMessageRead.ReadMessagedInvoiceDateTimeSignNguoiBan(listInvoice.InvoiceXMLSign);
+                                    DateTime signTime = ControlerMessageRead.ReadMessagedInvoiceDateTimeSignNguoiBan(listInvoice.InvoiceXMLSign);
                                     // Signatures at or after a fixed cutoff show the time as well
                                     // as the date, and earlier ones show the date only. The cutoff
                                     // string is parsed with the current culture.
-                                    if (PluginSignTime >= DateTime.Parse("2022-07-11 00:00:00"))
+                                    if (signTime >= DateTime.Parse("2022-07-11 00:00:00"))
                                     {
-                                        xrLabelsignbyDate.Text = "Ký ngày: " + string.Format("{0:dd/MM/yyyy HH:mm:ss}", PluginSignTime);
+                                        xrLabelsignbyDate.Text = "Ký ngày: " + string.Format("{0:dd/MM/yyyy HH:mm:ss}", signTime);
                                     }
                                     else
                                     {
-                                        xrLabelsignbyDate.Text = "Ký ngày: " + string.Format("{0:dd/MM/yyyy}", PluginSignTime);
+                                        xrLabelsignbyDate.Text = "Ký ngày: " + string.Format("{0:dd/MM/yyyy}", signTime);
                                     }
                                     xrLabelsignbyDate.Font = new Font("Times New Roman", 9, FontStyle.Bold);
                                     xrLabelsignbyDate.ForeColor = drawingColor;
@@ -2217,10 +2217,10 @@ namespace DownloadCALVENIXInvoices
                             {
                                 // If no authority name can be read from the XML, the template's
                                 // own text stays in place.
-                                string InvoiceXMLSignCQT = ControlerMessageRead.ReadMessagedInvoiceNameCQT(listInvoice.InvoiceXMLSignCQT);
-                                if (!string.IsNullOrEmpty(InvoiceXMLSignCQT))
+                                string nameCQT = ControlerMessageRead.ReadMessagedInvoiceNameCQT(listInvoice.InvoiceXMLSignCQT);
+                                if (!string.IsNullOrEmpty(nameCQT))
                                 {
-                                    xrLabelsinger.Text = InvoiceXMLSignCQT;
+                                    xrLabelsinger.Text = nameCQT;
                                 }
 
                                 xrLabelsinger.Font = new Font("Times New Roman", 11, FontStyle.Bold);
@@ -2230,14 +2230,14 @@ namespace DownloadCALVENIXInvoices
                             XRLabel xrLabelsignbyDate = (XRLabel)report.FindControl("DateSignCQT", true);
                             if (xrLabelsignbyDate != null)
                             {
-                                DateTime PluginSignTime = ControlerMessageRead.ReadMessagedInvoiceDateTimeSignCQT(listInvoice.InvoiceXMLSignCQT);
-                                if (PluginSignTime >= DateTime.Parse("2022-07-11 00:00:00"))
+                                DateTime signTime = ControlerMessageRead.ReadMessagedInvoiceDateTimeSignCQT(listInvoice.InvoiceXMLSignCQT);
+                                if (signTime >= DateTime.Parse("2022-07-11 00:00:00"))
                                 {
-                                    xrLabelsignbyDate.Text = "Ký ngày: " + string.Format("{0:dd/MM/yyyy HH:mm:ss}", PluginSignTime);
+                                    xrLabelsignbyDate.Text = "Ký ngày: " + string.Format("{0:dd/MM/yyyy HH:mm:ss}", signTime);
                                 }
                                 else
                                 {
-                                    xrLabelsignbyDate.Text = "Ký ngày: " + string.Format("{0:dd/MM/yyyy}", PluginSignTime);
+                                    xrLabelsignbyDate.Text = "Ký ngày: " + string.Format("{0:dd/MM/yyyy}", signTime);
                                 }
                                 xrLabelsignbyDate.Font = new Font("Times New Roman", 9, FontStyle.Bold);
                                 xrLabelsignbyDate.ForeColor = drawingColor;
@@ -2271,10 +2271,10 @@ namespace DownloadCALVENIXInvoices
                             if (_invoiceGTGTs.AdjustmentType == 5 || _invoiceGTGTs.AdjustmentType == 9)
                             {
                             
-                                var invoiceGTGTs = ControllerInvoice.GetInvoiceHasOriginalInvoiceNTSAdjustIdPassive(_CRMServerId, _invoiceGTGTs.InvoiceGTGTId);
-                                if (invoiceGTGTs != null)
+                                var invoiceAdjusted = ControllerInvoice.GetInvoiceHasOriginalInvoiceNTSAdjustIdPassive(_CRMServerId, _invoiceGTGTs.InvoiceGTGTId);
+                                if (invoiceAdjusted != null)
                                 {
-                                    xrlbDesc.Text = "Điều chỉnh cho hóa đơn ký hiệu mẫu số: " + invoiceGTGTs.InvoiceSeries.Substring(0, 1) + ", ký hiệu hóa đơn " + invoiceGTGTs.InvoiceSeries.Substring(1, 6) + ", số hóa đơn " + invoiceGTGTs.InvoiceNumber.Value.ToString("D7") + string.Format(", ngày {0:dd}/{0:MM}/{0:yyyy}", invoiceGTGTs.DateCreate);
+                                    xrlbDesc.Text = "Điều chỉnh cho hóa đơn ký hiệu mẫu số: " + invoiceAdjusted.InvoiceSeries.Substring(0, 1) + ", ký hiệu hóa đơn " + invoiceAdjusted.InvoiceSeries.Substring(1, 6) + ", số hóa đơn " + invoiceAdjusted.InvoiceNumber.Value.ToString("D7") + string.Format(", ngày {0:dd}/{0:MM}/{0:yyyy}", invoiceAdjusted.DateCreate);
                                 }
                                
                             }
