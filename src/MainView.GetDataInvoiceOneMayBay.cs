@@ -760,18 +760,18 @@ namespace DownloadCALVENIXInvoices
                         {
                             if (listItemInfo[i].Tchat == 5)
                             {
-                                var listHHDichVuTang = listItemInfo[i].ListHHDTrung;
+                                var listHHDTrung = listItemInfo[i].ListHHDTrung;
                                 // Position of the line that owns these extra fields. Each field
                                 // placed as its own row goes right after the previous one, so the
                                 // rows keep the order of ListHHDTrung under the owning line. The
                                 // outer loop reads Count fresh each pass, so it then walks over
                                 // the inserted rows too; they have no Tchat of 5 of their own, so
                                 // none of them expands again.
-                                int indexTang = listItemInfo.IndexOf(listItemInfo[i]);
-                                foreach (var item in listHHDichVuTang)
+                                int index = listItemInfo.IndexOf(listItemInfo[i]);
+                                foreach (var item in listHHDTrung)
                                 {
-                                    InvoiceItemInfo invoice = new InvoiceItemInfo();
-                                    string careStringName = "";
+                                    InvoiceItemInfo invoiceItem = new InvoiceItemInfo();
+                                    string itemname = "";
                                     // Each extra field goes into its table column when the
                                     // template has that cell. Without the cell it becomes a
                                     // separate "label: value" row under the line, so the data
@@ -786,10 +786,10 @@ namespace DownloadCALVENIXInvoices
                                             }
                                             else
                                             {
-                                                careStringName = "Số khung";
-                                                invoice.itemName = careStringName + ": " + item.DLieu;
-                                                listItemInfo.Insert(indexTang + 1, invoice);
-                                                indexTang += 1;
+                                                itemname = "Số khung";
+                                                invoiceItem.itemName = itemname + ": " + item.DLieu;
+                                                listItemInfo.Insert(index + 1, invoiceItem);
+                                                index += 1;
                                             }
                                             break;
                                         case "SMay":
@@ -799,10 +799,10 @@ namespace DownloadCALVENIXInvoices
                                             }
                                             else
                                             {
-                                                careStringName = "Số máy";
-                                                invoice.itemName = careStringName + ": " + item.DLieu;
-                                                listItemInfo.Insert(indexTang + 1, invoice);
-                                                indexTang += 1;
+                                                itemname = "Số máy";
+                                                invoiceItem.itemName = itemname + ": " + item.DLieu;
+                                                listItemInfo.Insert(index + 1, invoiceItem);
+                                                index += 1;
                                             }
                                             break;
                                         case "BKSPTVChuyen":
@@ -812,10 +812,10 @@ namespace DownloadCALVENIXInvoices
                                             }
                                             else
                                             {
-                                                careStringName = "Biển kiểm soát phương tiện vận chuyển";
-                                                invoice.itemName = careStringName + ": " + item.DLieu;
-                                                listItemInfo.Insert(indexTang + 1, invoice);
-                                                indexTang += 1;
+                                                itemname = "Biển kiểm soát phương tiện vận chuyển";
+                                                invoiceItem.itemName = itemname + ": " + item.DLieu;
+                                                listItemInfo.Insert(index + 1, invoiceItem);
+                                                index += 1;
                                             }
                                             break;
                                         case "TNGHang":
@@ -825,10 +825,10 @@ namespace DownloadCALVENIXInvoices
                                             }
                                             else
                                             {
-                                                careStringName = "Tên người gửi hàng";
-                                                invoice.itemName = careStringName + ": " + item.DLieu;
-                                                listItemInfo.Insert(indexTang + 1, invoice);
-                                                indexTang += 1;
+                                                itemname = "Tên người gửi hàng";
+                                                invoiceItem.itemName = itemname + ": " + item.DLieu;
+                                                listItemInfo.Insert(index + 1, invoiceItem);
+                                                index += 1;
                                             }
                                             break;
                                         case "DCNGHang":
@@ -838,10 +838,10 @@ namespace DownloadCALVENIXInvoices
                                             }
                                             else
                                             {
-                                                careStringName = "Địa chỉ người gửi hàng";
-                                                invoice.itemName = careStringName + ": " + item.DLieu;
-                                                listItemInfo.Insert(indexTang + 1, invoice);
-                                                indexTang += 1;
+                                                itemname = "Địa chỉ người gửi hàng";
+                                                invoiceItem.itemName = itemname + ": " + item.DLieu;
+                                                listItemInfo.Insert(index + 1, invoiceItem);
+                                                index += 1;
                                             }
                                             break;
                                         case "MSTNGHang":
@@ -851,10 +851,10 @@ namespace DownloadCALVENIXInvoices
                                             }
                                             else
                                             {
-                                                careStringName = "MST người gửi hàng";
-                                                invoice.itemName = careStringName + ": " + item.DLieu;
-                                                listItemInfo.Insert(indexTang + 1, invoice);
-                                                indexTang += 1;
+                                                itemname = "MST người gửi hàng";
+                                                invoiceItem.itemName = itemname + ": " + item.DLieu;
+                                                listItemInfo.Insert(index + 1, invoiceItem);
+                                                index += 1;
                                             }
                                             break;
                                         case "MDDNGHang":
@@ -864,10 +864,10 @@ namespace DownloadCALVENIXInvoices
                                             }
                                             else
                                             {
-                                                careStringName = "Mã định danh người gửi hàng";
-                                                invoice.itemName = careStringName + ": " + item.DLieu;
-                                                listItemInfo.Insert(indexTang + 1, invoice);
-                                                indexTang += 1;
+                                                itemname = "Mã định danh người gửi hàng";
+                                                invoiceItem.itemName = itemname + ": " + item.DLieu;
+                                                listItemInfo.Insert(index + 1, invoiceItem);
+                                                index += 1;
                                             }
                                             break;
                                     }
@@ -1501,12 +1501,12 @@ namespace DownloadCALVENIXInvoices
                             }
                         }
                     }
-                    var xrlbHDietTu = (DevExpress.XtraReports.UI.XRLabel)report.FindControl("InvoiceDesc", true);
-                    if (xrlbHDietTu != null)
+                    var InvoiceDesc = (DevExpress.XtraReports.UI.XRLabel)report.FindControl("InvoiceDesc", true);
+                    if (InvoiceDesc != null)
                     {
                         if (_invoiceGTGTOne.AdjustmentType != 1 && _invoiceGTGTOne.AdjustmentType != 0)
                         {
-                            xrlbHDietTu.Text = _invoiceGTGTOne.additionalReferenceDesc;
+                            InvoiceDesc.Text = _invoiceGTGTOne.additionalReferenceDesc;
                             if (_invoiceGTGTOne.AdjustmentType == 3)
                             {
                                 var invoiceOriginal = ControllerInvoice.GetInvoiceHasOriginalInvoiceOneIReplacedPassive(_CRMServerId, _invoiceGTGTOne.InvoiceGTGTOneId);
@@ -1515,7 +1515,7 @@ namespace DownloadCALVENIXInvoices
                                     // InvoiceSeries is read as one character and then six, so it
                                     // needs at least seven characters, or Substring throws.
                                     // InvoiceNumber must have a value here.
-                                    xrlbHDietTu.Text = "Thay thế cho hóa đơn ký hiệu mẫu số: "
+                                    InvoiceDesc.Text = "Thay thế cho hóa đơn ký hiệu mẫu số: "
                                         + invoiceOriginal.InvoiceSeries.Substring(0, 1) + ", ký hiệu hóa đơn "
                                         + invoiceOriginal.InvoiceSeries.Substring(1, 6) + ", số hóa đơn "
                                         + invoiceOriginal.InvoiceNumber.Value.ToString("D7")
@@ -1523,7 +1523,7 @@ namespace DownloadCALVENIXInvoices
                                 }
                                 else
                                 {
-                                    xrlbHDietTu.Text = _invoiceGTGTOne.additionalReferenceDesc;
+                                    InvoiceDesc.Text = _invoiceGTGTOne.additionalReferenceDesc;
                                 }
                             }
                             else
@@ -1533,7 +1533,7 @@ namespace DownloadCALVENIXInvoices
                                     var invoiceAdjsut = ControllerInvoice.GetInvoiceHasOriginalInvoiceOneAdjustIdPassive(_CRMServerId, _invoiceGTGTOne.InvoiceGTGTOneId);
                                     if (invoiceAdjsut != null)
                                     {
-                                        xrlbHDietTu.Text = "Điều chỉnh cho hóa đơn ký hiệu mẫu số: "
+                                        InvoiceDesc.Text = "Điều chỉnh cho hóa đơn ký hiệu mẫu số: "
                                         + invoiceAdjsut.InvoiceSeries.Substring(0, 1) + ", ký hiệu hóa đơn "
                                         + invoiceAdjsut.InvoiceSeries.Substring(1, 6) + ", số hóa đơn "
                                         + invoiceAdjsut.InvoiceNumber.Value.ToString("D7")
@@ -1541,14 +1541,14 @@ namespace DownloadCALVENIXInvoices
                                     }
                                     else
                                     {
-                                        xrlbHDietTu.Text = _invoiceGTGTOne.additionalReferenceDesc;
+                                        InvoiceDesc.Text = _invoiceGTGTOne.additionalReferenceDesc;
                                     }
                                 }
                             }
                         }
                         else
                         {
-                            xrlbHDietTu.Text = "";
+                            InvoiceDesc.Text = "";
                         }
                     }
                     // The status watermark text replaces no image; the pattern image set above
@@ -1608,11 +1608,11 @@ namespace DownloadCALVENIXInvoices
                 // Every control, including any with no template, is switched to the font family
                 // FontLoader gives for its current family name. This keeps size and style, so the
                 // fonts load before PDF export. Names it does not know keep their font.
-                var wordList = FontLoader.GetFontFamily(c.Font.FontFamily.Name);
-                if (wordList != null)
+                var customFont = FontLoader.GetFontFamily(c.Font.FontFamily.Name);
+                if (customFont != null)
                 {
                     var oldFont = c.Font;
-                    c.Font = new System.Drawing.Font(wordList, oldFont.Size, oldFont.Style);
+                    c.Font = new System.Drawing.Font(customFont, oldFont.Size, oldFont.Style);
                 }
             }
         }
