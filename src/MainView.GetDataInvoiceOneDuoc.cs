@@ -44,7 +44,7 @@ namespace DownloadCALVENIXInvoices
             // That id is the template key passed to GetCRMITemplateFile.
             Guid templateID = CRMServiceId.Value;
 
-            String xrpathdmhd = _invoiceGTGTOne.InvoiceIssuedDate.ToString();
+            String issuedDate = _invoiceGTGTOne.InvoiceIssuedDate.ToString();
 
             CRMITemplateFile cRMITemplateFile = ControllerInvoice.GetCRMITemplateFile(_CRMServerId, templateID);
 
@@ -413,8 +413,8 @@ namespace DownloadCALVENIXInvoices
                             }
                         }
 
-                        XRBarCode xrbcFormat = (XRBarCode)report.FindControl("QrCode", true);
-                        if (xrbcFormat != null)
+                        XRBarCode QrCode = (XRBarCode)report.FindControl("QrCode", true);
+                        if (QrCode != null)
                         {
                             // These defaults stop the `.Value` calls in the QR text from throwing.
                             // They also change the invoice object itself, so a missing number is
@@ -430,18 +430,18 @@ namespace DownloadCALVENIXInvoices
                                 // option's decimal count. Without options the fallback
                                 // "{0:#,0.##}" shows at most two decimals, for example 1234567.5
                                 // becomes "1,234,567.5" under an en-US culture.
-                                if (usersCRMOption != null) { xrbcFormat.Text = "MST Người bán  : " + _invoiceInfo.sellerTaxCode + ";Mẫu số : " + _invoiceInfo.templateCode + ";Ký hiệu : " + _invoiceInfo.invoiceSeries + ";Số : " + _invoiceGTGTOne.InvoiceNumber.Value.ToString("D7") + ";Tổng tiền TT : " + string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(usersCRMOption.DecmalTotalPay)), _invoiceInfo.totalPay) + ";Số tiền thuế : " + string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(usersCRMOption.DecimalTaxGTGT)), _invoiceInfo.totalAmountVAT) + ";Ngày : " + _invoiceGTGTOne.InvoiceIssuedDate.Value.ToString("dd/MM/yyyy"); }
-                                else xrbcFormat.Text = "MST Người bán  : " + _invoiceInfo.sellerTaxCode + ";Mẫu số : " + _invoiceInfo.templateCode + ";Ký hiệu : " + _invoiceInfo.invoiceSeries + ";Số : " + _invoiceGTGTOne.InvoiceNumber.Value.ToString("D7") + ";Tổng tiền TT : " + string.Format(CultureInfo.CurrentCulture, "{0:#,0.##}", _invoiceInfo.totalPay) + ";Số tiền thuế : " + string.Format(CultureInfo.CurrentCulture, "{0:#,0.##}", _invoiceInfo.totalAmountVAT) + ";Ngày : " + _invoiceGTGTOne.InvoiceIssuedDate.Value.ToString("dd/MM/yyyy");
+                                if (usersCRMOption != null) { QrCode.Text = "MST Người bán  : " + _invoiceInfo.sellerTaxCode + ";Mẫu số : " + _invoiceInfo.templateCode + ";Ký hiệu : " + _invoiceInfo.invoiceSeries + ";Số : " + _invoiceGTGTOne.InvoiceNumber.Value.ToString("D7") + ";Tổng tiền TT : " + string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(usersCRMOption.DecmalTotalPay)), _invoiceInfo.totalPay) + ";Số tiền thuế : " + string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(usersCRMOption.DecimalTaxGTGT)), _invoiceInfo.totalAmountVAT) + ";Ngày : " + _invoiceGTGTOne.InvoiceIssuedDate.Value.ToString("dd/MM/yyyy"); }
+                                else QrCode.Text = "MST Người bán  : " + _invoiceInfo.sellerTaxCode + ";Mẫu số : " + _invoiceInfo.templateCode + ";Ký hiệu : " + _invoiceInfo.invoiceSeries + ";Số : " + _invoiceGTGTOne.InvoiceNumber.Value.ToString("D7") + ";Tổng tiền TT : " + string.Format(CultureInfo.CurrentCulture, "{0:#,0.##}", _invoiceInfo.totalPay) + ";Số tiền thuế : " + string.Format(CultureInfo.CurrentCulture, "{0:#,0.##}", _invoiceInfo.totalAmountVAT) + ";Ngày : " + _invoiceGTGTOne.InvoiceIssuedDate.Value.ToString("dd/MM/yyyy");
                             }
                             else
                             {
                                 if (usersCRMOption != null)
                                 {
-                                    xrbcFormat.Text = "MST Người bán  : " + _invoiceInfo.sellerTaxCode + ";Mẫu số : " + _invoiceInfo.templateCode + ";Ký hiệu : " + _invoiceInfo.invoiceSeries + ";Số : " + _invoiceGTGTOne.InvoiceNumber.Value.ToString("D7") + ";Tổng tiền TT : " + string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(usersCRMOption.DecmalTotalPay)), _invoiceInfo.totalPay) + ";Số tiền thuế : " + string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(usersCRMOption.DecimalTaxGTGT)), _invoiceInfo.totalAmountVAT) + ";Ngày : " + _invoiceGTGTOne.InvoiceIssuedDate.Value.ToString("dd/MM/yyyy") + "|Mã tra cứu : " + _invoiceGTGTOne.InvoiceGTGTOneId.ToString("N").ToUpper();
+                                    QrCode.Text = "MST Người bán  : " + _invoiceInfo.sellerTaxCode + ";Mẫu số : " + _invoiceInfo.templateCode + ";Ký hiệu : " + _invoiceInfo.invoiceSeries + ";Số : " + _invoiceGTGTOne.InvoiceNumber.Value.ToString("D7") + ";Tổng tiền TT : " + string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(usersCRMOption.DecmalTotalPay)), _invoiceInfo.totalPay) + ";Số tiền thuế : " + string.Format(CultureInfo.CurrentCulture, InvoiceUtils.generatedecimailFotmat(Convert.ToInt32(usersCRMOption.DecimalTaxGTGT)), _invoiceInfo.totalAmountVAT) + ";Ngày : " + _invoiceGTGTOne.InvoiceIssuedDate.Value.ToString("dd/MM/yyyy") + "|Mã tra cứu : " + _invoiceGTGTOne.InvoiceGTGTOneId.ToString("N").ToUpper();
                                 }
                                 else
                                 {
-                                    xrbcFormat.Text = "MST Người bán  : " + _invoiceInfo.sellerTaxCode + ";Mẫu số : " + _invoiceInfo.templateCode + ";Ký hiệu : " + _invoiceInfo.invoiceSeries + ";Số : " + _invoiceGTGTOne.InvoiceNumber.Value.ToString("D7") + ";Tổng tiền TT : " + string.Format(CultureInfo.CurrentCulture, "{0:#,0.##}", _invoiceInfo.totalPay) + ";Số tiền thuế : " + string.Format(CultureInfo.CurrentCulture, "{0:#,0.##}", _invoiceInfo.totalAmountVAT) + ";Ngày : " + _invoiceGTGTOne.InvoiceIssuedDate.Value.ToString("dd/MM/yyyy") + "|Mã tra cứu : " + _invoiceGTGTOne.InvoiceGTGTOneId.ToString("N").ToUpper();
+                                    QrCode.Text = "MST Người bán  : " + _invoiceInfo.sellerTaxCode + ";Mẫu số : " + _invoiceInfo.templateCode + ";Ký hiệu : " + _invoiceInfo.invoiceSeries + ";Số : " + _invoiceGTGTOne.InvoiceNumber.Value.ToString("D7") + ";Tổng tiền TT : " + string.Format(CultureInfo.CurrentCulture, "{0:#,0.##}", _invoiceInfo.totalPay) + ";Số tiền thuế : " + string.Format(CultureInfo.CurrentCulture, "{0:#,0.##}", _invoiceInfo.totalAmountVAT) + ";Ngày : " + _invoiceGTGTOne.InvoiceIssuedDate.Value.ToString("dd/MM/yyyy") + "|Mã tra cứu : " + _invoiceGTGTOne.InvoiceGTGTOneId.ToString("N").ToUpper();
                                 }
 
                             }
@@ -474,30 +474,30 @@ namespace DownloadCALVENIXInvoices
 
                         if (_invoiceInfo.totalOther > 0)
                         {
-                            InvoiceItemInfo _discount = new InvoiceItemInfo();
-                            _discount.InvoiceItemId = Guid.NewGuid();
-                            _discount.itemName = "Chi phí khác";
-                            _discount.TotalAmountWithoutVat = _invoiceInfo.totalOther;
-                            _invoiceItemInfo.Add(_discount);
+                            InvoiceItemInfo _other = new InvoiceItemInfo();
+                            _other.InvoiceItemId = Guid.NewGuid();
+                            _other.itemName = "Chi phí khác";
+                            _other.TotalAmountWithoutVat = _invoiceInfo.totalOther;
+                            _invoiceItemInfo.Add(_other);
                         }
 
                         if (_invoiceInfo.totalService > 0)
                         {
-                            InvoiceItemInfo _discount = new InvoiceItemInfo();
-                            _discount.InvoiceItemId = Guid.NewGuid();
-                            _discount.itemName = "Phí dịch vụ";
-                            _discount.TotalAmountWithoutVat = _invoiceInfo.totalService;
-                            _invoiceItemInfo.Add(_discount);
+                            InvoiceItemInfo _service = new InvoiceItemInfo();
+                            _service.InvoiceItemId = Guid.NewGuid();
+                            _service.itemName = "Phí dịch vụ";
+                            _service.TotalAmountWithoutVat = _invoiceInfo.totalService;
+                            _invoiceItemInfo.Add(_service);
                         }
 
                         if (_invoiceInfo.invoiceNote != "" && _invoiceInfo.invoiceNote != null)
                         {
-                            InvoiceItemInfo _discount = new InvoiceItemInfo();
-                            _discount.InvoiceItemId = Guid.NewGuid();
+                            InvoiceItemInfo _note = new InvoiceItemInfo();
+                            _note.InvoiceItemId = Guid.NewGuid();
                             // The note row carries only a name in parentheses. With no amounts it
                             // shows empty cells, or "/" in the adjustment layout.
-                            _discount.itemName = "(" + _invoiceInfo.invoiceNote + ")";
-                            _invoiceItemInfo.Add(_discount);
+                            _note.itemName = "(" + _invoiceInfo.invoiceNote + ")";
+                            _invoiceItemInfo.Add(_note);
                         }
 
                         // For adjustment type 5 with style 1 or 2, each row is copied into an
@@ -1073,7 +1073,7 @@ namespace DownloadCALVENIXInvoices
                         XRLabel PageInfo = (XRLabel)report.FindControl("PageInfo", true);
                         // Page numbering is left to the PrintOnPage handler. The label is used
                         // without a null check, so the template must have "PageInfo".
-                        PageInfo.PrintOnPage += (_pageinfo_PrintOnPage);
+                        PageInfo.PrintOnPage += _pageinfo_PrintOnPage;
 
                         XRLabel xrlNguoiChuyenDoi = (XRLabel)report.FindControl("xrlNguoiChuyenDoi", true);
                         if (xrlNguoiChuyenDoi != null)
@@ -1137,7 +1137,7 @@ namespace DownloadCALVENIXInvoices
                             XRPictureBox pictureBox_imageSign = (XRPictureBox)report.FindControl("pictureBox_imageSign", true);
                             if (pictureBox_imageSign != null)
                             {
-                                pictureBox_imageSign.Image = (Image)(Resources.sign);
+                                pictureBox_imageSign.Image = Resources.sign;
                                 pictureBox_imageSign.Sizing = DevExpress.XtraPrinting.ImageSizeMode.StretchImage;
                             }
 
@@ -1226,7 +1226,7 @@ namespace DownloadCALVENIXInvoices
                                 XRPictureBox pictureBox_imageSignCQT = (XRPictureBox)report.FindControl("pictureBox_imageSignCQT", true);
                                 if (pictureBox_imageSignCQT != null)
                                 {
-                                    pictureBox_imageSignCQT.Image = (Image)(Resources.sign);
+                                    pictureBox_imageSignCQT.Image = Resources.sign;
                                     pictureBox_imageSignCQT.Sizing = DevExpress.XtraPrinting.ImageSizeMode.StretchImage;
                                 }
 
@@ -1296,13 +1296,13 @@ namespace DownloadCALVENIXInvoices
                                 InvoiceDesc.Text = _invoiceGTGTOne.additionalReferenceDesc;
                                 if (_invoiceGTGTOne.AdjustmentType == 3)
                                 {
-                                    ListInvoiceGTGTOne _invoiceGTGTOne1 = ControllerInvoice.GetInvoiceHasOriginalInvoiceOneIReplacedPassive(_CRMServerId, _invoiceGTGTOne.InvoiceGTGTOneId);
-                                    if (_invoiceGTGTOne1 != null)
+                                    ListInvoiceGTGTOne _invoiceReplaced = ControllerInvoice.GetInvoiceHasOriginalInvoiceOneIReplacedPassive(_CRMServerId, _invoiceGTGTOne.InvoiceGTGTOneId);
+                                    if (_invoiceReplaced != null)
                                     {
                                         // The series is split as its first character, the template
                                         // number, followed by the six-character symbol. It must be
                                         // at least seven characters long, or Substring throws.
-                                        InvoiceDesc.Text = "Thay thế cho hóa đơn ký hiệu mẫu số: " + _invoiceGTGTOne1.InvoiceSeries.Substring(0, 1) + ", ký hiệu hóa đơn " + _invoiceGTGTOne1.InvoiceSeries.Substring(1, 6) + ", số hóa đơn " + _invoiceGTGTOne1.InvoiceNumber.Value.ToString("D7") + string.Format(", ngày {0:dd}/{0:MM}/{0:yyyy}", _invoiceGTGTOne1.DateCreate);
+                                        InvoiceDesc.Text = "Thay thế cho hóa đơn ký hiệu mẫu số: " + _invoiceReplaced.InvoiceSeries.Substring(0, 1) + ", ký hiệu hóa đơn " + _invoiceReplaced.InvoiceSeries.Substring(1, 6) + ", số hóa đơn " + _invoiceReplaced.InvoiceNumber.Value.ToString("D7") + string.Format(", ngày {0:dd}/{0:MM}/{0:yyyy}", _invoiceReplaced.DateCreate);
                                     }
                                     else
                                     {
@@ -1313,10 +1313,10 @@ namespace DownloadCALVENIXInvoices
                                 {
                                     if (_invoiceGTGTOne.AdjustmentType == 5 || _invoiceGTGTOne.AdjustmentType == 9)
                                     {
-                                        ListInvoiceGTGTOne _invoiceGTGTOne2 = ControllerInvoice.GetInvoiceHasOriginalInvoiceOneAdjustIdPassive(_CRMServerId, _invoiceGTGTOne.InvoiceGTGTOneId);
-                                        if (_invoiceGTGTOne2 != null)
+                                        ListInvoiceGTGTOne _invoiceAdjusted = ControllerInvoice.GetInvoiceHasOriginalInvoiceOneAdjustIdPassive(_CRMServerId, _invoiceGTGTOne.InvoiceGTGTOneId);
+                                        if (_invoiceAdjusted != null)
                                         {
-                                            InvoiceDesc.Text = "Điều chỉnh cho hóa đơn ký hiệu mẫu số: " + _invoiceGTGTOne2.InvoiceSeries.Substring(0, 1) + ", ký hiệu hóa đơn " + _invoiceGTGTOne2.InvoiceSeries.Substring(1, 6) + ", số hóa đơn " + _invoiceGTGTOne2.InvoiceNumber.Value.ToString("D7") + string.Format(", ngày {0:dd}/{0:MM}/{0:yyyy}", _invoiceGTGTOne2.DateCreate);
+                                            InvoiceDesc.Text = "Điều chỉnh cho hóa đơn ký hiệu mẫu số: " + _invoiceAdjusted.InvoiceSeries.Substring(0, 1) + ", ký hiệu hóa đơn " + _invoiceAdjusted.InvoiceSeries.Substring(1, 6) + ", số hóa đơn " + _invoiceAdjusted.InvoiceNumber.Value.ToString("D7") + string.Format(", ngày {0:dd}/{0:MM}/{0:yyyy}", _invoiceAdjusted.DateCreate);
                                         }
                                         else
                                         {
@@ -1379,7 +1379,7 @@ namespace DownloadCALVENIXInvoices
                         XRTable xrTableDetail = (XRTable)report.FindControl("xrTableDetail", true);
                         // Per-row layout is left to the BeforePrint handler. The table is used
                         // without a null check, so every template must contain "xrTableDetail".
-                        xrTableDetail.BeforePrint += (_xrTableDetail_BeforePrint);
+                        xrTableDetail.BeforePrint += _xrTableDetail_BeforePrint;
                     }
                 }
 
@@ -1387,13 +1387,13 @@ namespace DownloadCALVENIXInvoices
             // This runs after the template has been filled, so it also covers fonts set above.
             // Each control whose font family FontLoader can provide gets that family, with the
             // original size and style kept. Controls it cannot match keep their font.
-            foreach (var labelone in report.AllControls<XRControl>())
+            foreach (var control in report.AllControls<XRControl>())
             {
-                System.Drawing.FontFamily _fontFamily = FontLoader.GetFontFamily(labelone.Font.FontFamily.Name);
+                System.Drawing.FontFamily _fontFamily = FontLoader.GetFontFamily(control.Font.FontFamily.Name);
                 if (_fontFamily != null)
                 {
-                    Font labeloneSize = labelone.Font;
-                    labelone.Font = new Font(_fontFamily, labeloneSize.Size, labeloneSize.Style);
+                    Font oldFont = control.Font;
+                    control.Font = new Font(_fontFamily, oldFont.Size, oldFont.Style);
                 }
             }
 
