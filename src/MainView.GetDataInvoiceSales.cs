@@ -95,7 +95,7 @@ namespace DownloadCALVENIXInvoices
                         }
                     }
                     #endregion
-                    #region part2 Logo Co khong
+                    #region Logo Co khong
                     // Logo is read as a flag where false means a logo image should be shown; a
                     // true value clears any image the template carried. Value throws if the flag
                     // is null.
@@ -118,7 +118,7 @@ namespace DownloadCALVENIXInvoices
                         }
                     }
                     #endregion
-                    #region part2 Co Watermark khong
+                    #region Co Watermark khong
                     // Same inverted convention as the logo: a false Blurred flag loads the stored
                     // pattern as a background watermark image, a true one removes it.
                     if (!CRMITemplateFile.Blurred.Value)
@@ -853,7 +853,7 @@ namespace DownloadCALVENIXInvoices
                                 foreach (var item in ListHHD)
                                 {
                                     var itemInfo = new InvoiceItemInfo();
-                                    string TTruong = "";
+                                    string itemname = "";
                                     switch (item.TTruong)
                                     {
                                         case "SKhung":
@@ -863,8 +863,8 @@ namespace DownloadCALVENIXInvoices
                                             }
                                             else
                                             {
-                                                TTruong = "Số khung";
-                                                itemInfo.itemName = TTruong + ": " + item.DLieu;
+                                                itemname = "Số khung";
+                                                itemInfo.itemName = itemname + ": " + item.DLieu;
                                                 _invoiceItemInfos.Insert(ind + 1, itemInfo);
                                                 ind++;
                                             }
@@ -876,8 +876,8 @@ namespace DownloadCALVENIXInvoices
                                             }
                                             else
                                             {
-                                                TTruong = "Số máy";
-                                                itemInfo.itemName = TTruong + ": " + item.DLieu;
+                                                itemname = "Số máy";
+                                                itemInfo.itemName = itemname + ": " + item.DLieu;
                                                 _invoiceItemInfos.Insert(ind + 1, itemInfo);
                                                 ind++;
                                             }
@@ -889,8 +889,8 @@ namespace DownloadCALVENIXInvoices
                                             }
                                             else
                                             {
-                                                TTruong = "Biển kiểm soát phương tiện vận chuyển";
-                                                itemInfo.itemName = TTruong + ": " + item.DLieu;
+                                                itemname = "Biển kiểm soát phương tiện vận chuyển";
+                                                itemInfo.itemName = itemname + ": " + item.DLieu;
                                                 _invoiceItemInfos.Insert(ind + 1, itemInfo);
                                                 ind++;
                                             }
@@ -902,8 +902,8 @@ namespace DownloadCALVENIXInvoices
                                             }
                                             else
                                             {
-                                                TTruong = "Tên người gửi hàng";
-                                                itemInfo.itemName = TTruong + ": " + item.DLieu;
+                                                itemname = "Tên người gửi hàng";
+                                                itemInfo.itemName = itemname + ": " + item.DLieu;
                                                 _invoiceItemInfos.Insert(ind + 1, itemInfo);
                                                 ind++;
                                             }
@@ -915,8 +915,8 @@ namespace DownloadCALVENIXInvoices
                                             }
                                             else
                                             {
-                                                TTruong = "Địa chỉ người gửi hàng";
-                                                itemInfo.itemName = TTruong + ": " + item.DLieu;
+                                                itemname = "Địa chỉ người gửi hàng";
+                                                itemInfo.itemName = itemname + ": " + item.DLieu;
                                                 _invoiceItemInfos.Insert(ind + 1, itemInfo);
                                                 ind++;
                                             }
@@ -928,8 +928,8 @@ namespace DownloadCALVENIXInvoices
                                             }
                                             else
                                             {
-                                                TTruong = "MST người gửi hàng";
-                                                itemInfo.itemName = TTruong + ": " + item.DLieu;
+                                                itemname = "MST người gửi hàng";
+                                                itemInfo.itemName = itemname + ": " + item.DLieu;
                                                 _invoiceItemInfos.Insert(ind + 1, itemInfo);
                                                 ind++;
                                             }
@@ -941,8 +941,8 @@ namespace DownloadCALVENIXInvoices
                                             }
                                             else
                                             {
-                                                TTruong = "Mã định danh người gửi hàng";
-                                                itemInfo.itemName = TTruong + ": " + item.DLieu;
+                                                itemname = "Mã định danh người gửi hàng";
+                                                itemInfo.itemName = itemname + ": " + item.DLieu;
                                                 _invoiceItemInfos.Insert(ind + 1, itemInfo);
                                                 ind++;
                                             }
@@ -1018,8 +1018,8 @@ namespace DownloadCALVENIXInvoices
                         new XRBinding("Text", null, "MDDNGHang")
                         });
                     }
-                    XRTableCell _xrTableCellnote = (XRTableCell)report.FindControl("xrTableCellUnitName", true);
-                    _xrTableCellnote.DataBindings.AddRange(new XRBinding[]{
+                    XRTableCell _xrTableCellUnitName = (XRTableCell)report.FindControl("xrTableCellUnitName", true);
+                    _xrTableCellUnitName.DataBindings.AddRange(new XRBinding[]{
                     new XRBinding("Text", null, "unitName")
                     });
                     // Cell formats use the same per-field decimal counts as the string path. For
@@ -1377,12 +1377,12 @@ namespace DownloadCALVENIXInvoices
                             XRLabel _xrCNDigitalSigntures = (XRLabel)this.report.FindControl("CNDigitalSignturesCQT", true);
                             if (_xrCNDigitalSigntures != null)
                             {
-                                var sr = ControlerMessageRead.ReadMessagedInvoiceNameCQT(_invoiceSalesXML.InvoiceXMLSignCQT);
+                                var nameCQT = ControlerMessageRead.ReadMessagedInvoiceNameCQT(_invoiceSalesXML.InvoiceXMLSignCQT);
                                 // When no authority name is read from the XML, the template's own
                                 // text stays.
-                                if (!string.IsNullOrEmpty(sr))
+                                if (!string.IsNullOrEmpty(nameCQT))
                                 {
-                                    _xrCNDigitalSigntures.Text = sr;
+                                    _xrCNDigitalSigntures.Text = nameCQT;
                                 }
                                 _xrCNDigitalSigntures.Font = new System.Drawing.Font("Times New Roman", 11, System.Drawing.FontStyle.Bold);
                                 _xrCNDigitalSigntures.ForeColor = colorSign;
@@ -1504,11 +1504,11 @@ namespace DownloadCALVENIXInvoices
                 // family swapped for the one FontLoader returns by name; controls whose family it
                 // does not return keep their font. Size and style are carried over from the
                 // existing font.
-                System.Drawing.FontFamily tnrFamily = FontLoader.GetFontFamily(cntrl.Font.FontFamily.Name);
-                if (tnrFamily != null)
+                System.Drawing.FontFamily fontFamily = FontLoader.GetFontFamily(cntrl.Font.FontFamily.Name);
+                if (fontFamily != null)
                 {
-                    System.Drawing.Font tnrFont = cntrl.Font;
-                    cntrl.Font = new Font(tnrFamily, tnrFont.Size, tnrFont.Style);
+                    System.Drawing.Font oldFont = cntrl.Font;
+                    cntrl.Font = new Font(fontFamily, oldFont.Size, oldFont.Style);
                 }
             }
         }
