@@ -28,7 +28,7 @@ namespace DownloadCALVENIXInvoices
                 _usersCRMOption = ControllerInvoice.StringtoCRMOptions(_invoiceGTGTOne.CRMOptions);
             }
             var TemplateCode = _invoiceGTGTOne.CRMServiceId.Value;
-            var DateCreate = _invoiceGTGTOne.InvoiceIssuedDate.ToString();
+            var issuedDate = _invoiceGTGTOne.InvoiceIssuedDate.ToString();
             // The template is chosen by the service id stored on the invoice.
             CRMITemplateFile _CRMITemplateFile = ControllerInvoice.GetCRMITemplateFile(_CRMServerId, TemplateCode);
             var _listInvoiceGTGTOneXML = ControllerInvoice.GetListInvoiceGTGTOneXML(_CRMServerId, _invoiceGTGTOne.InvoiceGTGTOneId);
