@@ -2188,7 +2188,7 @@ namespace DownloadCALVENIXInvoices
 
                         // The tax-authority stamp needs all four conditions: Flag 3, status "Hoàn
                         // tất", an authority code, and the authority's signed XML.
-                        if (_invoiceGTGTs.Flag == 3 && _invoiceGTGTs.FlagStatus == "Hoàn tất" && _invoiceGTGTs.MCCQT != null && listInvoice.InvoiceXMLSignCQT != null)
+                        if (_invoiceGTGTs.Flag == (int)flagTracuuAdmin.cqtdagui && _invoiceGTGTs.FlagStatus == "Hoàn tất" && _invoiceGTGTs.MCCQT != null && listInvoice.InvoiceXMLSignCQT != null)
                         {
                             XRPictureBox xrPictureBoxcqt = (XRPictureBox)report.FindControl("pictureBox_imageSignCQT", true);
                             if (xrPictureBoxcqt != null)
@@ -2252,7 +2252,7 @@ namespace DownloadCALVENIXInvoices
                         if (_invoiceGTGTs.AdjustmentType != 1 && _invoiceGTGTs.AdjustmentType != 0)
                         {
                             xrlbDesc.Text = _invoiceGTGTs.additionalReferenceDesc;
-                            if (_invoiceGTGTs.AdjustmentType == 3)
+                            if (_invoiceGTGTs.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE)
                             {
                                 // For a replacement (type 3), the description names the replaced
                                 // invoice. For types 5 and 9, it names the adjusted invoice
@@ -2291,9 +2291,9 @@ namespace DownloadCALVENIXInvoices
                     // The status watermark is "ĐÃ HỦY" for Flag 3 with type 7 and "BỊ THAY THẾ"
                     // for Flag 3 with a passive type-3 replacement. Flag 2 gets "HÓA ĐƠN LỖI".
                     // Every other invoice gets no text watermark.
-                    if (_invoiceGTGTs.Flag == 3)
+                    if (_invoiceGTGTs.Flag == (int)flagTracuuAdmin.cqtdagui)
                     {
-                        if (_invoiceGTGTs.AdjustmentType == 7)
+                        if (_invoiceGTGTs.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY)
                         {
                             report.Watermark.Text = "ĐÃ HỦY";
                             report.Watermark.TextDirection = DevExpress.XtraPrinting.Drawing.DirectionMode.ForwardDiagonal;
@@ -2306,7 +2306,7 @@ namespace DownloadCALVENIXInvoices
                         }
                         else
                         {
-                            if (_invoiceGTGTs.AdjustmentType == 3 && _invoiceGTGTs.PassiveInvoice == true)
+                            if (_invoiceGTGTs.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && _invoiceGTGTs.PassiveInvoice == true)
                             {
                                 report.Watermark.Text = "BỊ THAY THẾ";
                                 report.Watermark.TextDirection = DevExpress.XtraPrinting.Drawing.DirectionMode.ForwardDiagonal;
@@ -2320,7 +2320,7 @@ namespace DownloadCALVENIXInvoices
                     }
                     else
                     {
-                        if (_invoiceGTGTs.Flag == 2)
+                        if (_invoiceGTGTs.Flag == (int)flagTracuuAdmin.loigui)
                         {
                             report.Watermark.Text = "HÓA ĐƠN LỖI";
                             report.Watermark.TextDirection = DevExpress.XtraPrinting.Drawing.DirectionMode.ForwardDiagonal;

@@ -1533,7 +1533,7 @@ namespace DownloadCALVENIXInvoices
 
                         }
                         //CQT
-                        if (_invoiceGTGTOne.Flag == 3 && _invoiceGTGTOne.FlagStatus == "Hoàn tất" && _invoiceGTGTOne.MCCQT != null && _ListInvoiceGTGTOneXML.InvoiceXMLSignCQT != null)
+                        if (_invoiceGTGTOne.Flag == (int)flagTracuuAdmin.cqtdagui && _invoiceGTGTOne.FlagStatus == "Hoàn tất" && _invoiceGTGTOne.MCCQT != null && _ListInvoiceGTGTOneXML.InvoiceXMLSignCQT != null)
                         {
                             XRPictureBox xrpsigndigitalCQT = (XRPictureBox)report.FindControl("pictureBox_imageSignCQT", true);
                             if (xrpsigndigitalCQT != null)
@@ -1605,7 +1605,7 @@ namespace DownloadCALVENIXInvoices
                         if (_invoiceGTGTOne.AdjustmentType != 1 && _invoiceGTGTOne.AdjustmentType != 0)
                         {
                             InvoiceDesc.Text = _invoiceGTGTOne.additionalReferenceDesc;
-                            if (_invoiceGTGTOne.AdjustmentType == 3)
+                            if (_invoiceGTGTOne.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE)
                             {
                                 var _ListInvoiceGTGTOne = ControllerInvoice.GetInvoiceHasOriginalInvoiceOneIReplacedPassive(_CRMServerId, _invoiceGTGTOne.InvoiceGTGTOneId);
                                 if (_ListInvoiceGTGTOne != null)
@@ -1644,9 +1644,9 @@ namespace DownloadCALVENIXInvoices
                     // Flag 3 gives a watermark only for cancelled invoices (type 7) and for
                     // replaced invoices marked passive (type 3). Flag 2 always gives the error
                     // watermark.
-                    if (_invoiceGTGTOne.Flag == 3)
+                    if (_invoiceGTGTOne.Flag == (int)flagTracuuAdmin.cqtdagui)
                     {
-                        if (_invoiceGTGTOne.AdjustmentType == 7)
+                        if (_invoiceGTGTOne.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY)
                         {
                             report.Watermark.Text = "ĐÃ HỦY";
                             report.Watermark.TextDirection = DirectionMode.ForwardDiagonal;
@@ -1656,7 +1656,7 @@ namespace DownloadCALVENIXInvoices
                             report.Watermark.ShowBehind = true;
                             report.Watermark.PageRange = "All";
                         }
-                        else if (_invoiceGTGTOne.AdjustmentType == 3 && _invoiceGTGTOne.PassiveInvoice == true)
+                        else if (_invoiceGTGTOne.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && _invoiceGTGTOne.PassiveInvoice == true)
                         {
                             report.Watermark.Text = "BỊ THAY THẾ";
                             report.Watermark.TextDirection = DirectionMode.ForwardDiagonal;
@@ -1668,7 +1668,7 @@ namespace DownloadCALVENIXInvoices
                         }
 
                     }
-                    else if (_invoiceGTGTOne.Flag == 2)
+                    else if (_invoiceGTGTOne.Flag == (int)flagTracuuAdmin.loigui)
                     {
                         report.Watermark.Text = "HÓA ĐƠN LỖI";
                         report.Watermark.TextDirection = DirectionMode.ForwardDiagonal;

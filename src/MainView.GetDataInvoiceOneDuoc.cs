@@ -1221,7 +1221,7 @@ namespace DownloadCALVENIXInvoices
                             // The tax-authority signature is shown only for invoices with Flag 3
                             // whose status text is exactly "Hoàn tất", that have an authority
                             // code, and whose stored XML carries the authority signature.
-                            if (_invoiceGTGTOne.Flag == 3 && _invoiceGTGTOne.FlagStatus == "Hoàn tất" && _invoiceGTGTOne.MCCQT != null && listInvoiceGTGTOneXML.InvoiceXMLSignCQT != null)
+                            if (_invoiceGTGTOne.Flag == (int)flagTracuuAdmin.cqtdagui && _invoiceGTGTOne.FlagStatus == "Hoàn tất" && _invoiceGTGTOne.MCCQT != null && listInvoiceGTGTOneXML.InvoiceXMLSignCQT != null)
                             {
                                 XRPictureBox pictureBox_imageSignCQT = (XRPictureBox)report.FindControl("pictureBox_imageSignCQT", true);
                                 if (pictureBox_imageSignCQT != null)
@@ -1294,7 +1294,7 @@ namespace DownloadCALVENIXInvoices
                             if (_invoiceGTGTOne.AdjustmentType != 1 && _invoiceGTGTOne.AdjustmentType != 0)
                             {
                                 InvoiceDesc.Text = _invoiceGTGTOne.additionalReferenceDesc;
-                                if (_invoiceGTGTOne.AdjustmentType == 3)
+                                if (_invoiceGTGTOne.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE)
                                 {
                                     ListInvoiceGTGTOne _invoiceReplaced = ControllerInvoice.GetInvoiceHasOriginalInvoiceOneIReplacedPassive(_CRMServerId, _invoiceGTGTOne.InvoiceGTGTOneId);
                                     if (_invoiceReplaced != null)
@@ -1334,9 +1334,9 @@ namespace DownloadCALVENIXInvoices
                         // Status stamps are red diagonal text behind the content on every page.
                         // Flag 3 stamps "ĐÃ HỦY" for type 7, or "BỊ THAY THẾ" for type 3 when it
                         // is passive. Flag 2 stamps "HÓA ĐƠN LỖI".
-                        if (_invoiceGTGTOne.Flag == 3)
+                        if (_invoiceGTGTOne.Flag == (int)flagTracuuAdmin.cqtdagui)
                         {
-                            if (_invoiceGTGTOne.AdjustmentType == 7)
+                            if (_invoiceGTGTOne.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY)
                             {
                                 // PageRange "All" stamps every page, and a transparency of 50
                                 // leaves the items readable under the text.
@@ -1350,7 +1350,7 @@ namespace DownloadCALVENIXInvoices
                             }
                             else
                             {
-                                if (_invoiceGTGTOne.AdjustmentType == 3 && _invoiceGTGTOne.PassiveInvoice == true)
+                                if (_invoiceGTGTOne.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && _invoiceGTGTOne.PassiveInvoice == true)
                                 {
                                     report.Watermark.Text = "BỊ THAY THẾ";
                                     report.Watermark.TextDirection = DevExpress.XtraPrinting.Drawing.DirectionMode.ForwardDiagonal;
@@ -1364,7 +1364,7 @@ namespace DownloadCALVENIXInvoices
 
                         }
 
-                        if (_invoiceGTGTOne.Flag == 2)
+                        if (_invoiceGTGTOne.Flag == (int)flagTracuuAdmin.loigui)
                         {
                             report.Watermark.Text = "HÓA ĐƠN LỖI";
                             report.Watermark.TextDirection = DevExpress.XtraPrinting.Drawing.DirectionMode.ForwardDiagonal;

@@ -1586,7 +1586,7 @@ namespace DownloadCALVENIXInvoices
                         // The tax-authority signature block appears only for a completed
                         // submission. That means Flag 3, FlagStatus "Hoàn tất", a tax-authority
                         // code present and the authority's signed XML stored.
-                        if (_invoiceGTGTOne.Flag == 3 && _invoiceGTGTOne.FlagStatus == "Hoàn tất" && _invoiceGTGTOne.MCCQT != null && _ListInvoiceGTGTOneXML.InvoiceXMLSignCQT != null)
+                        if (_invoiceGTGTOne.Flag == (int)flagTracuuAdmin.cqtdagui && _invoiceGTGTOne.FlagStatus == "Hoàn tất" && _invoiceGTGTOne.MCCQT != null && _ListInvoiceGTGTOneXML.InvoiceXMLSignCQT != null)
                         {
                             XRPictureBox _pictureBoxSignCQT = report.FindControl("pictureBox_imageSignCQT", true) as XRPictureBox;
                             if (_pictureBoxSignCQT != null)
@@ -1661,7 +1661,7 @@ namespace DownloadCALVENIXInvoices
                             // number) and the next six characters. Example: "1C22TAA" gives "1"
                             // and "C22TAA". The series needs at least seven characters, or
                             // Substring throws.
-                            if (_invoiceGTGTOne.AdjustmentType == 3)
+                            if (_invoiceGTGTOne.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE)
                             {
                                 var _InvoiceHasOriginalInvoiceOneIReplacedPassives = ControllerInvoice.GetInvoiceHasOriginalInvoiceOneIReplacedPassive(_CRMServerId, _invoiceGTGTOne.InvoiceGTGTOneId);
                                 if (_InvoiceHasOriginalInvoiceOneIReplacedPassives != null)
@@ -1698,9 +1698,9 @@ namespace DownloadCALVENIXInvoices
                     // on a passive invoice marks "BỊ THAY THẾ". Flag 2 marks "HÓA ĐƠN LỖI". Each
                     // is red diagonal text at half transparency, drawn behind the content on every
                     // page.
-                    if (_invoiceGTGTOne.Flag == 3)
+                    if (_invoiceGTGTOne.Flag == (int)flagTracuuAdmin.cqtdagui)
                     {
-                        if (_invoiceGTGTOne.AdjustmentType == 7)
+                        if (_invoiceGTGTOne.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY)
                         {
                             report.Watermark.Text = "ĐÃ HỦY";
                             report.Watermark.TextDirection = DevExpress.XtraPrinting.Drawing.DirectionMode.ForwardDiagonal;
@@ -1710,7 +1710,7 @@ namespace DownloadCALVENIXInvoices
                             report.Watermark.ShowBehind = true;
                             report.Watermark.PageRange = "All";
                         }
-                        else if (_invoiceGTGTOne.AdjustmentType == 3 && _invoiceGTGTOne.PassiveInvoice == true)
+                        else if (_invoiceGTGTOne.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && _invoiceGTGTOne.PassiveInvoice == true)
                         {
                             report.Watermark.Text = "BỊ THAY THẾ";
                             report.Watermark.TextDirection = DevExpress.XtraPrinting.Drawing.DirectionMode.ForwardDiagonal;
@@ -1723,7 +1723,7 @@ namespace DownloadCALVENIXInvoices
                     }
                     else
                     {
-                        if (_invoiceGTGTOne.Flag == 2)
+                        if (_invoiceGTGTOne.Flag == (int)flagTracuuAdmin.loigui)
                         {
                             report.Watermark.Text = "HÓA ĐƠN LỖI";
                             report.Watermark.TextDirection = DevExpress.XtraPrinting.Drawing.DirectionMode.ForwardDiagonal;

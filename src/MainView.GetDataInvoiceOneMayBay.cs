@@ -1445,7 +1445,7 @@ namespace DownloadCALVENIXInvoices
                         // The tax authority's marks need a finished status of "Hoàn tất", a tax
                         // code, and the authority's signed XML. This check sits inside the signed
                         // branch, so unsigned invoices never show it.
-                        if (_invoiceGTGTOne.Flag == 3 && _invoiceGTGTOne.FlagStatus == "Hoàn tất" && _invoiceGTGTOne.MCCQT != null && _listInvoiceGTGTOneXML.InvoiceXMLSignCQT != null)
+                        if (_invoiceGTGTOne.Flag == (int)flagTracuuAdmin.cqtdagui && _invoiceGTGTOne.FlagStatus == "Hoàn tất" && _invoiceGTGTOne.MCCQT != null && _listInvoiceGTGTOneXML.InvoiceXMLSignCQT != null)
                         {
                             var xrptbSignImageCQT = (DevExpress.XtraReports.UI.XRPictureBox)report.FindControl("pictureBox_imageSignCQT", true);
                             if (xrptbSignImageCQT != null)
@@ -1507,7 +1507,7 @@ namespace DownloadCALVENIXInvoices
                         if (_invoiceGTGTOne.AdjustmentType != 1 && _invoiceGTGTOne.AdjustmentType != 0)
                         {
                             InvoiceDesc.Text = _invoiceGTGTOne.additionalReferenceDesc;
-                            if (_invoiceGTGTOne.AdjustmentType == 3)
+                            if (_invoiceGTGTOne.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE)
                             {
                                 var invoiceOriginal = ControllerInvoice.GetInvoiceHasOriginalInvoiceOneIReplacedPassive(_CRMServerId, _invoiceGTGTOne.InvoiceGTGTOneId);
                                 if (invoiceOriginal != null)
@@ -1555,9 +1555,9 @@ namespace DownloadCALVENIXInvoices
                     // stays behind it. Flag 3 with adjustment type 7 prints "ĐÃ HỦY". Flag 3 with
                     // type 3 and a passive invoice prints "BỊ THAY THẾ". Flag 2 prints "HÓA ĐƠN
                     // LỖI".
-                    if (_invoiceGTGTOne.Flag == 3)
+                    if (_invoiceGTGTOne.Flag == (int)flagTracuuAdmin.cqtdagui)
                     {
-                        if (_invoiceGTGTOne.AdjustmentType == 7)
+                        if (_invoiceGTGTOne.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY)
                         {
                             report.Watermark.Text = "ĐÃ HỦY";
                             report.Watermark.TextDirection = DirectionMode.ForwardDiagonal;
@@ -1570,7 +1570,7 @@ namespace DownloadCALVENIXInvoices
                         }
                         else
                         {
-                            if (_invoiceGTGTOne.AdjustmentType == 3 && _invoiceGTGTOne.PassiveInvoice == true)
+                            if (_invoiceGTGTOne.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && _invoiceGTGTOne.PassiveInvoice == true)
                             {
                                 report.Watermark.Text = "BỊ THAY THẾ";
                                 report.Watermark.TextDirection = DirectionMode.ForwardDiagonal;
@@ -1585,7 +1585,7 @@ namespace DownloadCALVENIXInvoices
                     }
                     else
                     {
-                        if (_invoiceGTGTOne.Flag == 2)
+                        if (_invoiceGTGTOne.Flag == (int)flagTracuuAdmin.loigui)
                         {
                             report.Watermark.Text = "HÓA ĐƠN LỖI";
                             report.Watermark.TextDirection = DirectionMode.ForwardDiagonal;

@@ -1348,7 +1348,7 @@ namespace DownloadCALVENIXInvoices
                         // The tax-authority stamp appears only for invoices with flag 3, status
                         // "Hoàn tất", an authority code and the authority's signed XML all
                         // present.
-                        if (_invoiceSales.Flag == 3 && _invoiceSales.FlagStatus == "Hoàn tất" && _invoiceSales.MCCQT != null && _invoiceSalesXML.InvoiceXMLSignCQT != null)
+                        if (_invoiceSales.Flag == (int)flagTracuuAdmin.cqtdagui && _invoiceSales.FlagStatus == "Hoàn tất" && _invoiceSales.MCCQT != null && _invoiceSalesXML.InvoiceXMLSignCQT != null)
                         {
                             XRPictureBox _xrImageSignCQT = (XRPictureBox)this.report.FindControl("pictureBox_imageSignCQT", true);
                             if (_xrImageSignCQT != null)
@@ -1421,7 +1421,7 @@ namespace DownloadCALVENIXInvoices
                         if (_invoiceSales.AdjustmentType != 1 && _invoiceSales.AdjustmentType != 0)
                         {
                             _xrlInvoiceDesc.Text = _invoiceSales.additionalReferenceDesc;
-                            if (_invoiceSales.AdjustmentType == 3)
+                            if (_invoiceSales.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE)
                             {
                                 //Thay the
                                 var objectInvoiceLast = ControllerInvoice.GetInvoiceHasOriginalInvoiceSalesIReplacedPassive(_CRMServerId, _invoiceSales.InvoiceSaleId);
@@ -1467,7 +1467,7 @@ namespace DownloadCALVENIXInvoices
                     // Cancelled invoices (type 7) get a red diagonal "ĐÃ HỦY" on every page.
                     // Replaced invoices (type 3 marked passive) get "BỊ THAY THẾ". Both are drawn
                     // behind the content at half transparency.
-                    if (_invoiceSales.AdjustmentType == 7)
+                    if (_invoiceSales.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.HUY)
                     {
                         this.report.Watermark.Text = "ĐÃ HỦY";
                         this.report.Watermark.TextDirection = DevExpress.XtraPrinting.Drawing.DirectionMode.ForwardDiagonal;
@@ -1479,7 +1479,7 @@ namespace DownloadCALVENIXInvoices
                     }
                     else
                     {
-                        if (_invoiceSales.AdjustmentType == 3 && _invoiceSales.PassiveInvoice == true)
+                        if (_invoiceSales.AdjustmentType == (int)E_INVOICEADJUSTMENTTYPE.THAYTHE && _invoiceSales.PassiveInvoice == true)
                         {
                             this.report.Watermark.Text = "BỊ THAY THẾ";
                             this.report.Watermark.TextDirection = DevExpress.XtraPrinting.Drawing.DirectionMode.ForwardDiagonal;
